@@ -1,0 +1,300 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using DG.Tweening;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using cn.sharesdk.unity3d;
+using Mopsicus.Plugins;
+using AssemblyCSharp;
+
+public class WechatOperateScript : MonoBehaviour {
+	public ShareSDK shareSdk;  
+	//截屏存储路径
+	private string picPath;
+	private bool isShareorder;
+	private string OrderID;
+	// Use this for initialization
+	void Start () 
+	{
+		Debug.Log (" WechatOperateScript Start ##########");
+		if (shareSdk != null) {
+			shareSdk.showUserHandler = getUserInforCallback;
+			shareSdk.shareHandler = onShareCallBack;
+		}
+	}
+	// Update is called once per frame
+	void Update()
+	{
+		
+	}
+
+
+	public void login()
+	{
+		if (Application.isEditor) {
+			testLogin ();
+		} else {
+			shareSdk.CancelAuthorize (PlatformType.WeChat);
+			shareSdk.GetUserInfo (PlatformType.WeChat);
+		}
+
+	}
+
+	public void autoLogin()
+	{
+		if (LocalDataStorage.getLocalStringdata ("userInfo") == string.Empty) {
+			return;
+		}
+		string strInfo = LocalDataStorage.getLocalStringdata ("userInfo");
+		JsonData jsonData = JsonMapper.ToObject (strInfo);
+
+		WWWForm form = new WWWForm ();
+		form.AddField ("openId", jsonData["openId"].ToString());
+		form.AddField ("unionId", jsonData["unionId"].ToString());
+		form.AddField ("nickname", jsonData["nickname"].ToString());
+		form.AddField ("headIconPath", jsonData["headIconPath"].ToString());
+		form.AddField ("loginType", jsonData["loginType"].ToString());
+		WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, 1);
+	}
+
+	public void getUserInforCallback(int reqID, ResponseState state, PlatformType type, Hashtable data)
+	{
+		Debug.Log ("获取个人信息成功");
+		if (data != null) {
+			Debug.Log (MiniJsonExtensions.toJson(data));
+			LoginVo loginVo = new LoginVo ();
+			try{
+				WWWForm form = new WWWForm ();
+				form.AddField ("openId", data ["openid"].ToString());
+				form.AddField ("unionId", data ["unionid"].ToString());
+				form.AddField ("nickname", data["nickname"].ToString());
+				form.AddField ("headIconPath", data["headimgurl"].ToString());
+				form.AddField ("loginType", "wechat");
+				WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, 1);
+
+			}catch (Exception e){
+				Debug.Log("微信接口有变动！" + e.Message);
+				TipsManagerScript.getInstance().SetTipsFalse("请先打开你的微信客户端");
+			}
+		} else {
+			TipsManagerScript.getInstance().SetTipsFalse("微信登录失败");
+		}
+	}
+	//分享回调方法
+	public void onShareCallBack (int reqID, ResponseState state, PlatformType type, Hashtable result)
+	{        
+		//分享成功
+		if (state == ResponseState.Success) {
+			TipsManagerScript.getInstance().SetTipsTrue("分享成功");
+			if (isShareorder) {
+				WWWForm form = new WWWForm ();
+				form.AddField ("orderId", OrderID);
+				WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/ShareController/shareOrder", form, 4015);
+		
+			}
+		}else if(state==ResponseState.Fail)
+		{
+			Debug.Log("shar fail :"+result["error_msg"]);
+		}
+	}
+
+
+	//分享成就到微信
+	public void shareAchievementToWeChat(PlatformType platformType)
+	{
+		StartCoroutine (GetCapture (platformType));
+	}
+
+	//分享方法
+	void shareAchievement(PlatformType platformType)
+	{
+		ShareContent sc = new ShareContent ();
+		sc.SetText (string.Empty);      
+		sc.SetImagePath (picPath);
+		sc.SetShareType ((int)ContentType.Image);
+		sc.SetObjectID(string.Empty);
+		sc.SetShareContentCustomize(platformType, sc);
+		shareSdk.ShareContent (platformType, sc);
+	}
+
+
+	//截屏方法
+	IEnumerator GetCapture(PlatformType platformType)
+	{
+		//等待渲染线程结束
+		yield return new WaitForEndOfFrame ();
+		//选择保存路径
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			picPath = Application.persistentDataPath;
+		}
+		else if (Application.platform == RuntimePlatform.WindowsPlayer)
+		{
+			picPath = Application.dataPath;
+		}
+		else if (Application.platform == RuntimePlatform.WindowsEditor)
+		{
+			picPath = Application.dataPath;
+			picPath = picPath.Replace ("/Assets", "");
+		}
+		picPath = picPath + "/screencapture.png"; //注意这里的文件夹要存在，不然会报错
+		Debug.Log ("picPath:" + picPath);
+		int width = Screen.width;  
+		int height = Screen.height;  
+		Texture2D tex = new Texture2D (width, height, TextureFormat.RGB24, false);  
+		// 读取屏幕像素信息并存储为纹理数据，  
+		tex.ReadPixels (new Rect (0, 0, width, height), 0, 0,true);  
+		// 应用  
+		tex.Apply ();  
+		// Encode texture into PNG  
+		byte[] imagebytes = tex.EncodeToPNG ();  
+		tex.Compress (false);
+		Debug.Log ("imagebytes:" + imagebytes);
+		if (File.Exists (picPath)) {
+			File.Delete (picPath);
+		}
+		File.WriteAllBytes (picPath,imagebytes);//存储  
+		Destroy (tex);
+		shareAchievement (platformType);
+	}
+
+	#region 工具
+	public void inviteFriend()
+	{
+	}
+
+	//邀请
+	public void inviteFriendChexuan()
+	{
+		string content =string.Empty;
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle ("打黑枪，"+"房间名: "+"俱乐部号:");
+		content1.SetText (content);
+		content1.SetUrl ("http://download.fishgame.example/chexuan");
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+
+	public void inviteFriendClubChexuan(int clubId)
+	{
+		string content = "快快加入俱乐部，和我的小伙伴一起战斗!";
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle ("打黑枪，俱乐部号："+clubId);
+		content1.SetText (content);
+        content1.SetUrl("http://download.fishgame.example/chexuan");
+		content1.SetImageUrl("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+
+
+	public void shareAppToFriend(string title,string content,string url)
+	{
+		isShareorder = false;
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle (title);
+		content1.SetText (content);
+		content1.SetUrl (url);
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+	public void shareRedmoney(string title,string content,int id)
+	{
+		isShareorder = false;
+		string url = "http://www.fishgame.example:8080/manageServer/html/shop_redmoney.html?id="+id+"&title="+title;
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle (title);
+		content1.SetText (content);
+		content1.SetUrl (url);
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+	public void shareGroupBuy(string title,string content,int id)
+	{
+		isShareorder = false;
+		string url = "http://www.fishgame.example:8080/manageServer/html/group_buy.html?id="+id+"&title="+title;
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle (title);
+		content1.SetText (content);
+		content1.SetUrl (url);
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+	public void shareOrder(string orderid)
+	{
+		isShareorder = true;
+		OrderID = orderid;
+		string url = "http://www.fishgame.example:8080/manageServer/html/order.html";
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle ("鱼炮炮");
+		content1.SetText ("在《鱼炮炮》买票能打折，快来领取红包钓鱼吧！！！");
+		content1.SetUrl (url);
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+	public void shareTiezi(string title,string content,int id)
+	{
+		isShareorder = false;
+		string url = "http://www.fishgame.example:8080/manageServer/html/tiezi.html?id="+id+"&title="+title;
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle (title);
+		content1.SetText (content);
+		content1.SetUrl (url);
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+	public void shareShop(string title,string content,int id)
+	{
+		isShareorder = false;
+		string url = "http://www.fishgame.example:8080/manageServer/html/shop.html?id="+id+"&title="+title;
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle (title);
+		content1.SetText (content);
+		content1.SetUrl (url);
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+	public void shareActivity(string title,string content,string id)
+	{
+		isShareorder = false;
+		string url = "http://www.fishgame.example:8080/manageServer/html/match.html?id="+id+"&title="+title;
+		ShareContent content1 = new ShareContent ();
+		content1.SetTitle (title);
+		content1.SetText (content);
+		content1.SetUrl (url);
+		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		content1.SetShareType ((int)ContentType.Webpage);
+		content1.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, content1);
+	}
+	#endregion
+
+	private void testLogin()
+	{
+		WWWForm form = new WWWForm ();
+		form.AddField ("openId", "test_open_id_0000000000000000");
+		form.AddField ("unionId", 123);
+		form.AddField ("nickname", "按时11");
+		form.AddField ("headIconPath", "很快就收到");
+		form.AddField ("loginType", "wechat");
+		WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, 1);
+	}
+}
