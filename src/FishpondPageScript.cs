@@ -19,7 +19,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
 
     public SliderControl sliderControl;
 
-    public ScrollViewPage viewPage;
+    public SliderControl viewPage;
 
     public List<RawImage> fishpondTypeList;
 

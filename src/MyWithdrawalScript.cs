@@ -1,7 +1,5 @@
 using AssemblyCSharp;
 using LitJson;
-using RenderHeads.Media.AVProVideo;
-using Sfs2X.Entities.Data;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,6 +1,4 @@
-using RenderHeads.Media.AVProVideo;
 using System.Collections;
-using Sfs2X.Entities.Data;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,5 @@
 using AssemblyCSharp;
-using Sfs2X.Entities.Data;
 using LitJson;
-using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

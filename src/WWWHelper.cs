@@ -295,7 +295,7 @@ public class WWWHelper : MonoBehaviour
         // Uploads do not set mrequest and do not go through the queue, so an upload can run
         // alongside a queued post and share the code and _data fields with it.
         code = requestCode;
-        Uri httpURL = new Uri(_url);
+        Uri httpURL = new Uri(AssemblyCSharp.GameConfig.ServerUrl(_url));
         Debug.Log("url:" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
         request.Method = "POST";

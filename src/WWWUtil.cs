@@ -15,7 +15,7 @@ using UnityEngine.Networking;
 /// Same queued-post, cookie and image-cache design as WWWHelper, plus a blocking Commit path that
 /// runs on a delegate thread.
 /// </summary>
-public class WWWHelperOld : MonoBehaviour
+public class WWWUtil : MonoBehaviour
 {
     private List<RequestModel> requestQueueList = new List<RequestModel>();
 
@@ -65,7 +65,7 @@ public class WWWHelperOld : MonoBehaviour
         // code and _data are instance fields shared with the queued path, so a Commit running on a
         // worker thread can overwrite the values an in-flight queued request will report or write.
         code = requestCode;
-        Uri httpURL = new Uri(_url);
+        Uri httpURL = new Uri(AssemblyCSharp.GameConfig.ServerUrl(_url));
         Debug.Log("请求" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
         request.Method = "POST";
@@ -77,6 +77,8 @@ public class WWWHelperOld : MonoBehaviour
         request.KeepAlive = false;
         request.Timeout = 3000;
         request.ReadWriteTimeout = 3000;
+        request.Headers.Add("userId", userId.ToString());
+        request.Headers.Add("randomCode", systemRandomCode);
 
         // Blocking call, valid here only because Commit runs off the main thread through
         // HttpsPostAsyn.
@@ -154,7 +156,7 @@ public class WWWHelperOld : MonoBehaviour
     #region
 
     //单例模式
-    private static WWWHelperOld instance;
+    private static WWWUtil instance;
 
     //请求数据
     //POST的数据  
@@ -170,12 +172,12 @@ public class WWWHelperOld : MonoBehaviour
     /// Creates the host GameObject on first use and sets the shared static cache path by platform.
     /// Other platforms leave the path empty.
     /// </summary>
-    public static WWWHelperOld getInstance()
+    public static WWWUtil getInstance()
     {
         if (instance == null)
         {
             GameObject go = new GameObject();
-            instance = go.AddComponent<WWWHelperOld>();
+            instance = go.AddComponent<WWWUtil>();
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
                 cacheImagePath = Application.dataPath + "/StreamingAssets/Cache";
@@ -188,6 +190,18 @@ public class WWWHelperOld : MonoBehaviour
             ServicePointManager.DefaultConnectionLimit = 200;
         }
         return instance;
+    }
+
+    private string systemRandomCode = string.Empty;
+    private int userId;
+
+    /// <summary>
+    /// 登录成功后保存服务器给的随机码和用户id，之后的请求都带上
+    /// </summary>
+    public void setSystemRandomCode(string randomCode, int userId)
+    {
+        systemRandomCode = randomCode;
+        this.userId = userId;
     }
 
     void Start()
