@@ -31,7 +31,8 @@ public class ScrollRectRef : ScrollRect
         }
         // The content sits at y 0 when its top shows and at bottomY when its bottom shows.
         float y = content.anchoredPosition.y;
-        float bottomY = Mathf.Max(0, content.rect.height - ((RectTransform)transform).rect.height);
+        RectTransform view = viewport != null ? viewport : (RectTransform)transform;
+        float bottomY = Mathf.Max(0, content.rect.height - view.rect.height);
         if (y < -pullDistance)
         {
             pullType = 1;

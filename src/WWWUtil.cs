@@ -69,7 +69,13 @@ public class WWWUtil : MonoBehaviour
         Debug.Log("请求" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
         request.Method = "POST";
-        _data = strPostData.data;
+        // After login every request names the user and the server's random code.
+        if (systemRandomCode != string.Empty)
+        {
+            strPostData.AddField("userId", userId);
+            strPostData.AddField("randNum", systemRandomCode);
+        }
+        byte[] _data = strPostData.data;
         request.ContentType = "application/x-www-form-urlencoded;charset=UTF-8";
         // ContentLength must match the bytes written to the request stream below.
         request.ContentLength = _data.Length;
@@ -77,8 +83,6 @@ public class WWWUtil : MonoBehaviour
         request.KeepAlive = false;
         request.Timeout = 3000;
         request.ReadWriteTimeout = 3000;
-        request.Headers.Add("userId", userId.ToString());
-        request.Headers.Add("randomCode", systemRandomCode);
 
         // Blocking call, valid here only because Commit runs off the main thread through
         // HttpsPostAsyn.

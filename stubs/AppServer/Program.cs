@@ -273,11 +273,6 @@ namespace AppServer
             }
         }
 
-        public static JsonData Setting(string key)
-        {
-            return Db["settings"][key];
-        }
-
         // ---------------------------------------------------------------- values
 
         public static long Now()

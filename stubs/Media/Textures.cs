@@ -129,8 +129,6 @@ namespace UnityEngine
             return new RenderTexture(width, height, depthBuffer, format);
         }
         public static void ReleaseTemporary(RenderTexture temp) { }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public static class Graphics

@@ -22,10 +22,8 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public CertificateHandler certificateHandler { get; set; }
-        public int timeout { get; set; }
 
         public void SetRequestHeader(string name, string value) { requestHeaders[name] = value; }
-        public string GetRequestHeader(string name) { string v; return requestHeaders.TryGetValue(name, out v) ? v : null; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -34,7 +32,7 @@ namespace UnityEngine.Networking
             if (body != null && !headers.ContainsKey("Content-Type")) headers["Content-Type"] = uploadHandler.contentType ?? "application/octet-stream";
             var cert = certificateHandler;
             var dl = downloadHandler;
-            job = HttpJob.Start(method, url, body, headers, cert == null ? (Func<byte[], bool>)null : cert.Validate, timeout,
+            job = HttpJob.Start(method, url, body, headers, cert == null ? (Func<byte[], bool>)null : cert.Validate, 0,
                 j => { if (dl != null) dl.Receive(j.body); });
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
@@ -47,14 +45,12 @@ namespace UnityEngine.Networking
         public bool isHttpError { get { return isDone && !job.networkError && job.code >= 400; } }
         public long responseCode { get { return isDone ? job.code : 0; } }
         public string error { get { return isNetworkError ? job.error : isHttpError ? "HTTP/1.1 " + job.status : null; } }
-        public float downloadProgress { get { return isDone ? 1 : 0; } }
 
         public string GetResponseHeader(string name)
         {
             string v;
             return isDone && job.headers.TryGetValue(name, out v) ? v : null;
         }
-        public Dictionary<string, string> GetResponseHeaders() { return isDone ? job.headers : null; }
 
         public void Abort() { if (job != null) job.Abort(); }
         public void Dispose() { }

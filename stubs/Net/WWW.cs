@@ -110,7 +110,6 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone { get { return job.done; } }
-        public float progress { get { return isDone ? 1 : 0; } }
         public override bool keepWaiting { get { return !job.done; } }
 
         public string error
@@ -119,7 +118,6 @@ namespace UnityEngine
         }
         public byte[] bytes { get { return job.done && job.body != null ? job.body : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public Dictionary<string, string> responseHeaders { get { return job.done ? job.headers : new Dictionary<string, string>(); } }
 
         // A new texture per call, as in Unity; data that isn't an image gives an 8x8 placeholder.
         public Texture2D texture
@@ -132,7 +130,6 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-        public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
         public void Dispose() { if (!job.done) job.Abort(); }
     }
 

@@ -19,7 +19,6 @@ namespace UnityEngine
         public float alpha = 1;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 }
 
@@ -40,10 +39,9 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public Material material;
         [NonSerialized] internal bool hiddenByToggle;
-        public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
     }
 
-    public abstract class MaskableGraphic : Graphic { public bool maskable = true; }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
@@ -58,7 +56,6 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public bool preserveAspect;
         float m_FillAmount = 1;
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp(value, 0, 1); } }
     }

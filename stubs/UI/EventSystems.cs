@@ -19,18 +19,11 @@ namespace UnityEngine.EventSystems
         protected bool m_Used;
         public virtual bool used { get { return m_Used; } }
         public virtual void Use() { m_Used = true; }
-        public virtual void Reset() { m_Used = false; }
     }
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -52,7 +45,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerPress;
         public GameObject rawPointerPress;
         public GameObject pointerDrag;
-        public bool IsPointerMoving() { return delta.x != 0 || delta.y != 0; }
     }
 
     public static class ExecuteEvents
@@ -128,9 +120,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        GameObject m_Selected;
-        public GameObject currentSelectedGameObject { get { return m_Selected; } }
-        public void SetSelectedGameObject(GameObject selected) { m_Selected = selected; }
         protected override void OnEnable() { current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
     }

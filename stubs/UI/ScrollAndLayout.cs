@@ -117,7 +117,7 @@ namespace UnityEngine.UI
         public bool horizontal = true, vertical = true;
         public MovementType movementType = MovementType.Elastic;
         public bool inertia = true;
-                public Scrollbar horizontalScrollbar, verticalScrollbar;
+        public Scrollbar horizontalScrollbar, verticalScrollbar;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public Vector2 velocity { get; set; }
 
