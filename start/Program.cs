@@ -27,6 +27,7 @@ public static class Program
 
     public static int Main()
     {
+        Console.OutputEncoding = new System.Text.UTF8Encoding(false);
         var commands = new Queue<string>();
         var reader = new Thread(() =>
         {

@@ -39,6 +39,7 @@ namespace AppServer
 
         public static void Main(string[] args)
         {
+            Console.OutputEncoding = new UTF8Encoding(false);
             string port = args.FirstOrDefault(a => a.All(char.IsDigit));
             if (port == null)
             {

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public class GUIUtility
     {
-        // The stand-in clipboard; the Android clipboard calls read and write it too.
-        public static string systemCopyBuffer = string.Empty;
+        // The stand-in clipboard (at start, the setting CLIPBOARD); the Android clipboard calls read and write it too.
+        public static string systemCopyBuffer = System.Environment.GetEnvironmentVariable("CLIPBOARD") ?? string.Empty;
     }
 
     public class GUIContent
