@@ -16,6 +16,10 @@ public sealed class AppRun : IDisposable
     readonly StringBuilder log = new StringBuilder();
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
     public readonly int Port;
+    // The first start's terms agreed and the splash tapped away: the home tab shows.
+    public const string Home = "wait 2; click Canvas/ProtolPage/AgreeBtns/Agree; click Canvas/Splash; wait 1; ";
+    // Then signed in with WeChat from the "my" tab (the ShareSDK stand-in's user, openId wx_openid_standin).
+    public const string SignedIn = Home + "click Canvas/HomePage/Tabs/Myself; wait 0.5; click Canvas/HomePage/Login/Content/NoLogin; wait 2; ";
 
     // The base data every test starts from (tests/data.json), for the test to change before the server loads it.
     public static JsonData Data()
@@ -40,6 +44,12 @@ public sealed class AppRun : IDisposable
     }
 
     public string ServerLog { get { lock (log) return log.ToString(); } }
+
+    // The screens a start printed, one per `show`.
+    public static string[] Screens(string output)
+    {
+        return output.Split(new[] { "--\n" }, StringSplitOptions.None);
+    }
 
     // One start of the app (same phone storage each time); returns what it printed.
     public string Start(string commands, string clipboard = "")

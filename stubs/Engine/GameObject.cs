@@ -89,6 +89,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            // Like Unity: the object itself is searched even when inactive.
+            var own = GetComponent<T>();
+            if (own != null) return own;
             var all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }

@@ -71,6 +71,9 @@ namespace UnityEngine
 
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
+        // The app's scripts may not be loaded yet when the first view is read.
+        static ViewLoader() { try { Assembly.Load("Assembly-CSharp"); } catch (IOException) { } }
+
         public static GameObject Load(string file)
         {
             var ctx = new Context { file = file };

@@ -79,7 +79,7 @@ namespace UnityEngine
             {
                 code = (long)resp.StatusCode;
                 status = code + " " + resp.StatusDescription;
-                foreach (var k in resp.Headers.AllKeys) headers[k] = resp.Headers[k];
+                foreach (var k in resp.Headers.AllKeys) this.headers[k] = resp.Headers[k];
                 var ms = new MemoryStream();
                 using (var s = resp.GetResponseStream()) s.CopyTo(ms);
                 body = ms.ToArray();
