@@ -47,7 +47,7 @@ namespace UnityEngine
         internal object ShallowCopy() { return MemberwiseClone(); }
     }
 
-    // Deep copy for Instantiate: the tree's objects and components, field by field (see the contract).
+    // Deep copy for Instantiate: the tree's objects and components, field by field.
     static class Cloner
     {
         class RefEq : IEqualityComparer<object>

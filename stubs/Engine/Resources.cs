@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources: views (JSON files, see the contract) become prefab templates; images become textures.
+// Stand-in for Unity's Resources: views (JSON files, format in README.md) become prefab templates; images become textures.
 using System;
 using System.Collections;
 using System.Collections.Generic;
