@@ -313,9 +313,9 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
     /// <summary>
     /// 帖子类型点击
     /// </summary>
-    public void OrdinaryAndRecruitingClick()
+    public void OrdinaryAndRecruitingClick(int type)
     {
-        this.tieZiType = 1;
+        this.tieZiType = type;
     }
     /// <summary>
     /// ：打开活动界面

@@ -484,6 +484,7 @@ public class Home_MyselfScript : MonoBehaviour
             // 2550 shows as 25.5.
             amountText.text = (int)userBaseVo.money / 100.0 + "";
             uuid.text = "ID:" + userBaseVo.uuid + "";
+            nicKNameText.text = userBaseVo.nickname;
 
         }
         else

@@ -114,7 +114,7 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
             {
                 for (int i = 0; i < result.MatchOutLineProList.Count; i++)
                 {
-                    GameObject obj = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
+                    GameObject obj = PrefabManage.loadPerfab("Prefab/Activity/Activity_Item", content);
                     obj.GetComponent<ActivityItemScript>().SetData(result.MatchOutLineProList[i]);
                     // Dictionary.Add throws on a duplicate id, so a page repeating an already
                     // shown id stops the loop partway.

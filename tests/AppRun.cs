@@ -52,13 +52,14 @@ public sealed class AppRun : IDisposable
     }
 
     // One start of the app (same phone storage each time); returns what it printed.
-    public string Start(string commands, string clipboard = "")
+    public string Start(string commands, string clipboard = "", string gallery = "")
     {
         var app = Mono("start/bin/Debug/net48/Start.exe", "", p =>
         {
             p.EnvironmentVariables["APP_SERVER"] = "http://127.0.0.1:" + Port;
             p.EnvironmentVariables["APP_DATA_DIR"] = Dir;
             p.EnvironmentVariables["CLIPBOARD"] = clipboard;
+            p.EnvironmentVariables["GALLERY_IMAGE"] = gallery;
         });
         var output = new StringBuilder();
         app.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };

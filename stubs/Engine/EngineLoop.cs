@@ -18,6 +18,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         internal class ClipEndCall { public Animator animator; public string method; public int frame; }
         internal static readonly List<ClipEndCall> clipEnds = new List<ClipEndCall>();
+        internal static readonly List<Action> sceneRefs = new List<Action>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static readonly Stopwatch clock = Stopwatch.StartNew();
         static float fixedTime, lastFrame;
@@ -34,6 +35,8 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.frameCount++;
             Input.BeginFrame();
+            foreach (var set in sceneRefs.ToArray()) set();
+            sceneRefs.Clear();
 
             foreach (var b in behaviours.ToArray())
                 if (b.enabledState && !b.started) { b.started = true; CallByName(b, "Start"); }
@@ -77,7 +80,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in roots.ToArray()) DestroyNow(go);
-            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); clipEnds.Clear();
+            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); clipEnds.Clear(); sceneRefs.Clear();
             Resources.cache.Clear();
             PlayerPrefs.prefs = null;
             QuitRequested = false;

@@ -64,7 +64,12 @@ namespace UnityEngine
         internal class PendingRef
         {
             public object holder; public MemberInfo member; public int index; public JsonData json; public Type type; public string file;
-            public void Apply(object target, GameObject root) { Assign(target, member, index, Resolve(json, type, root, file)); }
+            // A "/Root/..." reference names another root of the scene: it is set when the next frame begins, once the start has made every root.
+            public void Apply(object target, GameObject root)
+            {
+                if (((string)json["$ref"]).StartsWith("/")) EngineLoop.sceneRefs.Add(() => Assign(target, member, index, Resolve(json, type, root, file)));
+                else Assign(target, member, index, Resolve(json, type, root, file));
+            }
         }
 
         class Context { public GameObject root; public string file; public List<PendingRef> pending = new List<PendingRef>(); }
@@ -160,7 +165,7 @@ namespace UnityEngine
             {
                 if (Has(v, "$res")) return Resources.Load((string)v["$res"], t);
                 if (!Has(v, "$ref")) return null;
-                if (((string)v["$ref"]).StartsWith(".."))
+                if (((string)v["$ref"]).StartsWith("..") || ((string)v["$ref"]).StartsWith("/"))
                 {
                     ctx.pending.Add(new PendingRef { holder = holder, member = m, index = index, json = v, type = t, file = ctx.file });
                     return null;
@@ -196,12 +201,12 @@ namespace UnityEngine
             return (string)v;
         }
 
-        // {"$ref": "a/b", "type": "T"} from the view's root ("" is the root, ".." its parent).
+        // {"$ref": "a/b", "type": "T"} from the view's root ("" is the root, ".." its parent, "/R/a" the scene's root R).
         static object Resolve(JsonData v, Type t, GameObject root, string file)
         {
             var path = (string)v["$ref"];
-            var go = root;
-            if (path != "")
+            var go = path.StartsWith("/") ? GameObject.Find(path) : root;
+            if (path != "" && !path.StartsWith("/"))
                 foreach (var part in path.Split('/'))
                 {
                     if (go == null) break;

@@ -56,6 +56,8 @@ namespace UnityEngine
                 case "PackageManager.getInstalledPackages": return new AndroidJavaObject("java.util.List");
                 case "List.size": return 0;
                 case "UnityPlayerActivity.openWechatPay": WechatPayStandIn.Open((string)args[0]); return null;
+                // No map app to open: the native side answers the page named OpenMapGameObject with MapBack.
+                case "UnityPlayerActivity.openMap": NativeCallbacks.Later(() => GameObject.Find("OpenMapGameObject").SendMessage("MapBack")); return null;
                 case "ClipboardTools.getTextFromClipboard": return GUIUtility.systemCopyBuffer;
                 case "ClipboardTools.copyTextToClipboard":
                 case "UnityPlayerActivity.copyTextToClipboard": GUIUtility.systemCopyBuffer = (string)args[1]; return null;
