@@ -8,18 +8,9 @@ public class AccountTests
     const string My = AppRun.SignedIn + "click Canvas/NewPeopleRedEnvelope(Clone)/Close; wait 0.3; ";
     const string Tab = "Canvas/HomePage/Login/Content/";
 
-    static JsonData WithUser(long money)
-    {
-        JsonData data = AppRun.Data();
-        JsonData user = JsonMapper.ToObject("{\"id\":1,\"uuid\":100001,\"openId\":\"wx_openid_standin\",\"unionId\":\"wx_unionid_standin\",\"nickname\":\"钓友小王\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"loginType\":\"wechat\",\"createTime\":1767225600000}");
-        user["money"] = money;
-        data["users"].Add(user);
-        return data;
-    }
-
     static void Add(JsonData data, string table, string row)
     {
-        data[table].Add(JsonMapper.ToObject(row));
+        data[table].Add(AppRun.Row(row));
     }
 
     [Fact]
@@ -55,7 +46,7 @@ public class AccountTests
     [Fact]
     public void D3_WechatSignInShowsTheNicknameAndBalanceTheServerGave()
     {
-        using (var run = new AppRun(WithUser(5000)))
+        using (var run = new AppRun(AppRun.WithUser(5000)))
         {
             string screen = run.Start(AppRun.SignedIn + "show");
             Assert.Contains("POST UserAccountController/login openId=wx_openid_standin", run.ServerLog);
@@ -68,7 +59,7 @@ public class AccountTests
     [Fact]
     public void D4_TheNextStartSignsInAgainWithWhatWasSaved()
     {
-        using (var run = new AppRun(WithUser(5000)))
+        using (var run = new AppRun(AppRun.WithUser(5000)))
         {
             run.Start(AppRun.SignedIn);
             string screen = run.Start("wait 2; click Canvas/Splash; click Canvas/HomePage/Tabs/Myself; wait 1; show");
@@ -95,7 +86,7 @@ public class AccountTests
     [Fact]
     public void D6_NewUserRedPacketsAreOfferedAndClaimedWithOneKey()
     {
-        using (var run = new AppRun(WithUser(0)))
+        using (var run = new AppRun(AppRun.WithUser(0)))
         {
             string[] screens = AppRun.Screens(run.Start(AppRun.SignedIn + "show; click Canvas/NewPeopleRedEnvelope(Clone)/Receive; wait 1; show"));
             Assert.Contains("Canvas/NewPeopleRedEnvelope(Clone)/Content/NewPeopleRedEnvelope_Item(Clone)[0]/Amount \"5\"", screens[0]);
@@ -127,7 +118,7 @@ public class AccountTests
     [Fact]
     public void D8_PullingTheMyTabDownRefreshesTheAccount()
     {
-        using (var run = new AppRun(WithUser(5050)))
+        using (var run = new AppRun(AppRun.WithUser(5050)))
         {
             string[] screens = AppRun.Screens(run.Start(My + "show; drag " + Tab + "Amount -300; wait 1; show"));
             Assert.Contains(Tab + "Amount \"50\"", screens[0]);
@@ -140,7 +131,7 @@ public class AccountTests
     [Fact]
     public void D9_ChangingTheNicknameShowsTheNewName()
     {
-        using (var run = new AppRun(WithUser(0)))
+        using (var run = new AppRun(AppRun.WithUser(0)))
         {
             string[] screens = AppRun.Screens(run.Start(My + "click " + Tab + "Nickname; wait 0.3; show; "
                 + "type Canvas/Nicknamemodification(Clone)/Nickname 大鱼; click Canvas/Nicknamemodification(Clone)/Save; wait 1; show"));
@@ -155,7 +146,7 @@ public class AccountTests
     [Fact]
     public void D10_BindingAPhoneWithItsCodeMarksItBound()
     {
-        using (var run = new AppRun(WithUser(0)))
+        using (var run = new AppRun(AppRun.WithUser(0)))
         {
             const string Page = "Canvas/BindCallPhonePage(Clone)/";
             string[] screens = AppRun.Screens(run.Start(My + "click " + Tab + "BindPhone; wait 0.3; type " + Page + "Phone 13800000009; click " + Page + "SendCode; wait 1.2; show; "
@@ -172,7 +163,7 @@ public class AccountTests
     [Fact]
     public void D11_WithdrawalRecordsListNewestFirst()
     {
-        JsonData data = WithUser(0);
+        JsonData data = AppRun.WithUser(0);
         Add(data, "withdrawals", "{\"id\":1,\"userId\":1,\"money\":2000,\"createTime\":1767657600000}");
         Add(data, "withdrawals", "{\"id\":2,\"userId\":1,\"money\":1505,\"createTime\":1771545600000}");
         using (var run = new AppRun(data))
@@ -187,7 +178,7 @@ public class AccountTests
     [Fact]
     public void D12_WithdrawingTakesTheAmountOffTheBalance()
     {
-        using (var run = new AppRun(WithUser(5000)))
+        using (var run = new AppRun(AppRun.WithUser(5000)))
         {
             const string Page = "Canvas/MyWithdrawal(Clone)/";
             string[] screens = AppRun.Screens(run.Start(My + "click " + Tab + "Withdraw; wait 0.5; show; "
@@ -219,7 +210,7 @@ public class AccountTests
     [Fact]
     public void D14_LoggingOutAsksFirstThenShowsTheSignedOutTab()
     {
-        using (var run = new AppRun(WithUser(5000)))
+        using (var run = new AppRun(AppRun.WithUser(5000)))
         {
             string[] screens = AppRun.Screens(run.Start(My + "click " + Tab + "Quit; wait 0.3; show; click Canvas/Panel_dialog(Clone)/Yes; wait 1; show"));
             Assert.Contains("Canvas/Panel_dialog(Clone)/Title \"退出登录\"", screens[0]);
@@ -247,7 +238,7 @@ public class AccountTests
     [Fact]
     public void D16_ReportingACommentIsAcknowledged()
     {
-        JsonData data = WithUser(0);
+        JsonData data = AppRun.WithUser(0);
         Add(data, "comments", "{\"id\":1,\"type\":1,\"fishFarmId\":1,\"userId\":1,\"comment\":\"水有点浑\",\"createTime\":1767657600000}");
         using (var run = new AppRun(data))
         {
@@ -276,7 +267,7 @@ public class AccountTests
     [Fact]
     public void NicknameAndPhoneMistakesGetTheCodesTips()
     {
-        using (var run = new AppRun(WithUser(0)))
+        using (var run = new AppRun(AppRun.WithUser(0)))
         {
             const string Page = "Canvas/BindCallPhonePage(Clone)/";
             string[] screens = AppRun.Screens(run.Start(My + "click " + Tab + "Nickname; wait 0.3; type Canvas/Nicknamemodification(Clone)/Nickname ; click Canvas/Nicknamemodification(Clone)/Save; wait 0.3; show; "
@@ -294,7 +285,7 @@ public class AccountTests
     [Fact]
     public void WithdrawalAmountIsCheckedBeforeAndByTheServer()
     {
-        using (var run = new AppRun(WithUser(5000)))
+        using (var run = new AppRun(AppRun.WithUser(5000)))
         {
             const string Page = "Canvas/MyWithdrawal(Clone)/";
             string[] screens = AppRun.Screens(run.Start(My + "click " + Tab + "Withdraw; wait 0.5; "
@@ -307,7 +298,7 @@ public class AccountTests
             Assert.Contains("Canvas/TipsPage(Clone)/Body \"账户余额不足\"", screens[2]);
             Assert.DoesNotContain(Page + "Done", screens[2]);
         }
-        using (var run = new AppRun(WithUser(0)))
+        using (var run = new AppRun(AppRun.WithUser(0)))
         {
             string screen = run.Start(My + "click " + Tab + "Withdraw; wait 0.5; click Canvas/MyWithdrawal(Clone)/Withdraw; wait 0.3; show");
             Assert.Contains("Canvas/TipsPage(Clone)/Body \"账户余额不足,不能提现\"", screen);

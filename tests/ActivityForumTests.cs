@@ -26,17 +26,11 @@ public class ActivityForumTests
     // The base data with the sign-in user (id 1, 5 yuan) and users 2 and 3; no new-user packets.
     static JsonData Data()
     {
-        JsonData data = AppRun.Data();
+        JsonData data = AppRun.WithUser(500);
         foreach (JsonData p in data["redMoney"]) p["newUser"] = false;
-        data["users"].Add(Row("{\"id\":1,\"uuid\":100001,\"openId\":\"wx_openid_standin\",\"nickname\":\"钓友小王\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"money\":500}"));
-        data["users"].Add(Row("{\"id\":2,\"uuid\":100002,\"openId\":\"o2\",\"nickname\":\"老李\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"money\":0}"));
-        data["users"].Add(Row("{\"id\":3,\"uuid\":100003,\"openId\":\"o3\",\"nickname\":\"阿强\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"money\":0}"));
+        data["users"].Add(AppRun.Row("{\"id\":2,\"uuid\":100002,\"openId\":\"o2\",\"nickname\":\"老李\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"money\":0}"));
+        data["users"].Add(AppRun.Row("{\"id\":3,\"uuid\":100003,\"openId\":\"o3\",\"nickname\":\"阿强\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"money\":0}"));
         return data;
-    }
-
-    static JsonData Row(string json)
-    {
-        return JsonMapper.ToObject(json);
     }
 
     // Older copies of row 0 of a table, with ids and titles of their own.
@@ -44,7 +38,7 @@ public class ActivityForumTests
     {
         for (int i = first; i <= last; i++)
         {
-            JsonData row = Row(data[table][0].ToJson());
+            JsonData row = AppRun.Row(data[table][0].ToJson());
             row["id"] = i;
             row["title"] = "旧" + i;
             row["createTime"] = 1767000000000L + i;
@@ -109,8 +103,8 @@ public class ActivityForumTests
     public void F4_PlayersOfAnActivity()
     {
         JsonData data = Data();
-        data["orders"].Add(Row("{\"id\":1,\"orderId\":\"O1\",\"userId\":2,\"type\":2,\"status\":1,\"fee\":2000,\"matchId\":1,\"fishFarmId\":1,\"createTime\":1767312000000}"));
-        data["orders"].Add(Row("{\"id\":2,\"orderId\":\"O2\",\"userId\":3,\"type\":2,\"status\":1,\"fee\":2000,\"matchId\":1,\"fishFarmId\":1,\"createTime\":1767312000001}"));
+        data["orders"].Add(AppRun.Row("{\"id\":1,\"orderId\":\"O1\",\"userId\":2,\"type\":2,\"status\":1,\"fee\":2000,\"matchId\":1,\"fishFarmId\":1,\"createTime\":1767312000000}"));
+        data["orders"].Add(AppRun.Row("{\"id\":2,\"orderId\":\"O2\",\"userId\":3,\"type\":2,\"status\":1,\"fee\":2000,\"matchId\":1,\"fishFarmId\":1,\"createTime\":1767312000001}"));
         using (var run = new AppRun(data))
         {
             string screen = run.Start(Detail + "click " + Act + "Players; wait 1.5; show");
@@ -152,7 +146,7 @@ public class ActivityForumTests
     {
         JsonData data = Data();
         data["matches"][1]["userId"] = 1;
-        data["follows"].Add(Row("{\"id\":1,\"userId\":1,\"type\":3,\"searchId\":1}"));
+        data["follows"].Add(AppRun.Row("{\"id\":1,\"userId\":1,\"type\":3,\"searchId\":1}"));
         using (var run = new AppRun(data))
         {
             const string Mine = "Canvas/MyPublishPage(Clone)/", Kept = "Canvas/MyCollectionPage(Clone)/";
@@ -201,7 +195,7 @@ public class ActivityForumTests
     {
         JsonData data = Data();
         AddOlder(data, "posts", 4, 7, (p, i) => { });
-        data["posts"].Add(Row("{\"id\":8,\"userId\":2,\"title\":\"招募钓友\",\"content\":\"招募钓友：周末比赛一起来，写满十个字以上。\",\"type\":2,\"createTime\":1767500000000,\"matchId\":1,\"pictures\":[]}"));
+        data["posts"].Add(AppRun.Row("{\"id\":8,\"userId\":2,\"title\":\"招募钓友\",\"content\":\"招募钓友：周末比赛一起来，写满十个字以上。\",\"type\":2,\"createTime\":1767500000000,\"matchId\":1,\"pictures\":[]}"));
         using (var run = new AppRun(data))
         {
             string[] screens = AppRun.Screens(run.Start(ForumTab + "show; drag Canvas/HomePage/TieziPage/List1 3000; wait 1.5; show; click Canvas/HomePage/TieziPage/Kinds/Huodong; wait 1.5; show"));
@@ -219,7 +213,7 @@ public class ActivityForumTests
     {
         JsonData data = Data();
         for (int i = 1; i <= 7; i++)
-            data["comments"].Add(Row("{\"id\":" + i + ",\"type\":2,\"postId\":2,\"userId\":3,\"comment\":\"评论" + i + "\",\"createTime\":" + (1767400000000L + i) + "}"));
+            data["comments"].Add(AppRun.Row("{\"id\":" + i + ",\"type\":2,\"postId\":2,\"userId\":3,\"comment\":\"评论" + i + "\",\"createTime\":" + (1767400000000L + i) + "}"));
         using (var run = new AppRun(data))
         {
             string[] screens = AppRun.Screens(run.Start(ForumTab + "click " + Posts + "TieZi_Item(Clone)[1]; wait 1.5; show; drag " + Post + "List 3000; wait 1.5; show"));
@@ -283,8 +277,8 @@ public class ActivityForumTests
     public void F14_SeeAPostsPictureLarge()
     {
         JsonData data = Data();
-        data["images"] = Row("{\"/upload/p1.png\":\"" + Png + "\"}");
-        data["posts"][1]["pictures"].Add(Row("{\"picPath\":\"/upload/p1.png\",\"listPicPath\":\"/upload/p1.png\"}"));
+        data["images"] = AppRun.Row("{\"/upload/p1.png\":\"" + Png + "\"}");
+        data["posts"][1]["pictures"].Add(AppRun.Row("{\"picPath\":\"/upload/p1.png\",\"listPicPath\":\"/upload/p1.png\"}"));
         using (var run = new AppRun(data))
         {
             string[] screens = AppRun.Screens(run.Start(ForumTab + "click " + Posts + "TieZi_Item(Clone)[1]; wait 1.5; click " + Post + "List/Content/Pics/Pic0; wait 1; show; click Canvas/TieziBigPic(Clone); show"));
@@ -361,7 +355,7 @@ public class ActivityForumTests
     public void SignUpIsRefusedWhenBoughtOrClosed()
     {
         JsonData data = Data();
-        data["orders"].Add(Row("{\"id\":1,\"orderId\":\"O1\",\"userId\":1,\"type\":2,\"status\":1,\"fee\":2000,\"matchId\":1,\"fishFarmId\":1,\"createTime\":1767312000000}"));
+        data["orders"].Add(AppRun.Row("{\"id\":1,\"orderId\":\"O1\",\"userId\":1,\"type\":2,\"status\":1,\"fee\":2000,\"matchId\":1,\"fishFarmId\":1,\"createTime\":1767312000000}"));
         using (var run = new AppRun(data))
         {
             string[] screens = AppRun.Screens(run.Start(Detail + "click " + Act + "SignUp; wait 0.5; show; click " + Act + "Back; wait 0.5; click " + Acts + "Activity_Item(Clone)[0]; wait 1.5; "

@@ -27,6 +27,21 @@ public sealed class AppRun : IDisposable
         return JsonMapper.ToObject(File.ReadAllText(Path.Combine(Root, "tests", "data.json")));
     }
 
+    public static JsonData Row(string json)
+    {
+        return JsonMapper.ToObject(json);
+    }
+
+    // The base data with the sign-in stand-in's user (id 1, openId wx_openid_standin) holding money (cents).
+    public static JsonData WithUser(long money)
+    {
+        JsonData data = Data();
+        JsonData user = Row("{\"id\":1,\"uuid\":100001,\"openId\":\"wx_openid_standin\",\"unionId\":\"wx_unionid_standin\",\"nickname\":\"钓友小王\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"loginType\":\"wechat\",\"createTime\":1767225600000}");
+        user["money"] = money;
+        data["users"].Add(user);
+        return data;
+    }
+
     public AppRun(JsonData data)
     {
         Directory.CreateDirectory(Dir);

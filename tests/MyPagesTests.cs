@@ -18,11 +18,10 @@ public class MyPagesTests
     // packet 5 (so no new-user packets are offered), with the given orders.
     static JsonData Data(params JsonData[] orders)
     {
-        JsonData data = AppRun.Data();
-        data["users"].Add(JsonMapper.ToObject("{\"id\":1,\"uuid\":100001,\"openId\":\"wx_openid_standin\",\"nickname\":\"钓友小王\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"money\":5000}"));
-        data["userRedMoney"].Add(JsonMapper.ToObject("{\"id\":1,\"userId\":1,\"redMoneyId\":1,\"used\":false}"));
-        data["userRedMoney"].Add(JsonMapper.ToObject("{\"id\":2,\"userId\":1,\"redMoneyId\":2,\"used\":true}"));
-        data["userRedMoney"].Add(JsonMapper.ToObject("{\"id\":3,\"userId\":1,\"redMoneyId\":5,\"used\":false}"));
+        JsonData data = AppRun.WithUser(5000);
+        data["userRedMoney"].Add(AppRun.Row("{\"id\":1,\"userId\":1,\"redMoneyId\":1,\"used\":false}"));
+        data["userRedMoney"].Add(AppRun.Row("{\"id\":2,\"userId\":1,\"redMoneyId\":2,\"used\":true}"));
+        data["userRedMoney"].Add(AppRun.Row("{\"id\":3,\"userId\":1,\"redMoneyId\":5,\"used\":false}"));
         foreach (JsonData o in orders) data["orders"].Add(o);
         return data;
     }

@@ -24,22 +24,14 @@ public class VenueTests
 
     const string Pixel = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGMwaDgAAAJUAXHIMWMAAAAAAElFTkSuQmCC";
 
-    static JsonData Row(string json)
-    {
-        return JsonMapper.ToObject(json);
-    }
-
     // The stand-in WeChat user with some balance, holding the new-user packets (so none is offered) and the given ones.
     static JsonData WithUser(long money, params int[] packets)
     {
-        JsonData data = AppRun.Data();
-        JsonData user = Row("{\"id\":1,\"uuid\":100001,\"openId\":\"wx_openid_standin\",\"unionId\":\"wx_unionid_standin\",\"nickname\":\"钓友小王\",\"headIconPath\":\"\",\"phoneNum\":\"\",\"loginType\":\"wechat\",\"createTime\":1767225600000}");
-        user["money"] = money;
-        data["users"].Add(user);
+        JsonData data = AppRun.WithUser(money);
         int id = 1;
         foreach (int packet in new[] { 1, 2 }.Concat(packets))
         {
-            data["userRedMoney"].Add(Row("{\"id\":" + id++ + ",\"userId\":1,\"redMoneyId\":" + packet + ",\"used\":false,\"createTime\":1767312000000}"));
+            data["userRedMoney"].Add(AppRun.Row("{\"id\":" + id++ + ",\"userId\":1,\"redMoneyId\":" + packet + ",\"used\":false,\"createTime\":1767312000000}"));
         }
         return data;
     }
@@ -68,7 +60,7 @@ public class VenueTests
     public void E2_ChoosingProvinceAndCityShowsThatCitysVenues()
     {
         JsonData data = AppRun.Data();
-        JsonData venue = Row(data["venues"][0].ToJson());
+        JsonData venue = AppRun.Row(data["venues"][0].ToJson());
         venue["id"] = 8;
         venue["name"] = "珠江钓鱼公园";
         venue["cityId"] = "440100";
@@ -112,7 +104,7 @@ public class VenueTests
         data["images"] = new JsonData();
         for (int i = 1; i <= 3; i++)
         {
-            data["venuePictures"].Add(Row("{\"id\":" + i + ",\"fishFarmId\":1,\"picPath\":\"/fishFarmPic/1_" + i + ".png\",\"picIndex\":" + i + "}"));
+            data["venuePictures"].Add(AppRun.Row("{\"id\":" + i + ",\"fishFarmId\":1,\"picPath\":\"/fishFarmPic/1_" + i + ".png\",\"picIndex\":" + i + "}"));
             data["images"]["/fishFarmPic/1_" + i + ".png"] = Pixel;
         }
         using (var run = new AppRun(data))
@@ -135,7 +127,7 @@ public class VenueTests
         JsonData data = WithUser(0);
         for (int i = 1; i <= 7; i++)
         {
-            data["comments"].Add(Row("{\"id\":" + i + ",\"type\":1,\"fishFarmId\":1,\"userId\":1,\"comment\":\"评论" + i + "\",\"createTime\":" + (1767312000000L + i * 60000) + "}"));
+            data["comments"].Add(AppRun.Row("{\"id\":" + i + ",\"type\":1,\"fishFarmId\":1,\"userId\":1,\"comment\":\"评论" + i + "\",\"createTime\":" + (1767312000000L + i * 60000) + "}"));
         }
         using (var run = new AppRun(data))
         {
@@ -234,7 +226,7 @@ public class VenueTests
         JsonData data = WithUser(0);
         for (int i = 1; i <= 2; i++)
         {
-            data["orders"].Add(Row("{\"id\":" + i + ",\"orderId\":\"20260101000000000" + i + "\",\"userId\":9,\"type\":4,\"groupBuyId\":1,\"fishFarmId\":1,\"fee\":3000,\"status\":1,\"ticketNum\":1}"));
+            data["orders"].Add(AppRun.Row("{\"id\":" + i + ",\"orderId\":\"20260101000000000" + i + "\",\"userId\":9,\"type\":4,\"groupBuyId\":1,\"fishFarmId\":1,\"fee\":3000,\"status\":1,\"ticketNum\":1}"));
         }
         using (var run = new AppRun(data))
         {
@@ -315,7 +307,7 @@ public class VenueTests
     public void CouponsCoveringTheFeeShowZeroAndNeedNoOnlinePay()
     {
         JsonData data = WithUser(0, 10);
-        data["redMoney"].Add(Row("{\"id\":10,\"money\":5000,\"fishFarmId\":1,\"type\":2,\"startGetTime\":1767225600000,\"endGetTime\":1924905600000,\"startUseTime\":1767225600000,\"endUseTime\":1924905600000,\"count\":10,\"getCount\":1}"));
+        data["redMoney"].Add(AppRun.Row("{\"id\":10,\"money\":5000,\"fishFarmId\":1,\"type\":2,\"startGetTime\":1767225600000,\"endGetTime\":1924905600000,\"startUseTime\":1767225600000,\"endUseTime\":1924905600000,\"count\":10,\"getCount\":1}"));
         using (var run = new AppRun(data))
         {
             string[] screens = AppRun.Screens(run.Start(BuyFirstPackage + "click " + Confirm + "/MerchantsRedEnvelope; click " + Confirm

@@ -80,7 +80,7 @@ namespace AppServer
         static void Serve(HttpListenerContext ctx)
         {
             HttpListenerRequest rq = ctx.Request;
-            string path = rq.Url.AbsolutePath;
+            string path = "/" + rq.Url.AbsolutePath.TrimStart('/'); // "//post/1.png" as a web server takes it
             byte[] file;
             if (rq.HttpMethod == "GET" && Files.TryGetValue(path, out file))
             {
