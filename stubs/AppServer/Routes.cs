@@ -552,7 +552,6 @@ namespace AppServer
             Auth("OrderController/getUserMatchSignUpOrder", r => OrderList(r, o => N(o, "type") <= 2));
             Auth("OrderController/getWaitForPayOrder", r => OrderList(r, o => N(o, "status") == 0));
             Auth("OrderController/getDisEvaluateOrder", r => OrderList(r, o => N(o, "status") == 5));
-            Auth("OrderController/getInvalidOrderByPage", r => OrderList(r, o => N(o, "status") == 2 || N(o, "status") == 4));
             Auth("OrderController/refoundTicket", r =>
             {
                 JsonData o = Find("orders", "orderId", r["orderId"]);
@@ -584,8 +583,6 @@ namespace AppServer
                 .Select(p => O("redMoneyBase", Shape(RedMoney, p), "flag", r.User != null && Holding(r.User, p) != null ? 1 : 0))));
             Auth("DiscountController/getFishFarmRedMoney", r =>
                 O("loginState", 1, "type", Claim(r.User, Find("redMoney", "id", r["redMoneyId"], "fishFarmId", r["fishFarmId"]))));
-            Auth("DiscountController/getUserRedMoneyUserList", r => O("loginState", 1, "dataList",
-                Arr(Where("userRedMoney", "userId", Uid(r)).Select(h => Shape(RedMoney, Pack(h))))));
             Auth("DiscountController/getUserCanGetRedMoneyList", r => O("loginState", 1, "allRedMoneyBaseList",
                 Arr(Rows("redMoney").Where(p => B(p, "newUser") && Gettable(p) && Holding(r.User, p) == null).Select(p => Shape(RedMoney, p)))));
             Auth("DiscountController/userGetSystemRedMoney", r =>
@@ -614,7 +611,6 @@ namespace AppServer
             // ------------------------------------------------------------ UploadAndDownController, and the IP look-up
             On("UploadAndDownController/uploadImg", Upload);
             On("UploadAndDownController/uploadImgSaveSmallAndBig", Upload);
-            On("UploadAndDownController/uploadImgPost", Upload);
             On("ipv4", r => O("ip", r.Ip));
         }
 

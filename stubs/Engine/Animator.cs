@@ -9,9 +9,6 @@ namespace UnityEngine
         public List<ClipEnd> clipEnds = new List<ClipEnd>();
 
         public void SetBool(string name, bool value) { Record(name, value ? "true" : "false"); }
-        public void SetTrigger(string name) { Record(name, "true"); }
-        public void SetInteger(string name, int value) { Record(name, value.ToString()); }
-        public void Play(string stateName) { Record(stateName, ""); }
 
         void Record(string parameter, string value)
         {

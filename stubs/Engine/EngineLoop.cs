@@ -77,18 +77,6 @@ namespace UnityEngine
             while (clock.Elapsed.TotalSeconds < end) { Frame(); Thread.Sleep(10); }
         }
 
-        public static void Reset()
-        {
-            foreach (var go in roots.ToArray()) DestroyNow(go);
-            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); clipEnds.Clear(); sceneRefs.Clear();
-            Resources.cache.Clear();
-            PlayerPrefs.prefs = null;
-            QuitRequested = false;
-            clock.Restart();
-            Time.time = Time.unscaledTime = fixedTime = lastFrame = 0;
-            Time.frameCount = 0;
-        }
-
         static void Each(string method)
         {
             foreach (var b in behaviours.ToArray())

@@ -18,7 +18,6 @@ namespace UnityEngine
             set { if (this is Component c) c.gameObject.name = value; else m_Name = value; }
         }
 
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return other is Object && this == (Object)other || other == null && this == null; }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
@@ -32,17 +31,10 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent); }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Instantiate(original, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Instantiate(original, parent); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineLoop.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         internal object ShallowCopy() { return MemberwiseClone(); }
     }

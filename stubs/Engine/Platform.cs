@@ -37,7 +37,7 @@ namespace UnityEngine
         internal static void EndFrame() { down.Clear(); }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
@@ -98,10 +98,8 @@ namespace UnityEngine
             }
         }
 
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Prefs.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Prefs[key] = value; Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonMapper.ToJson(Prefs)); }
     }
 
@@ -118,14 +116,11 @@ namespace UnityEngine
     public static class JsonUtility
     {
         public static T FromJson<T>(string json) { return JsonMapper.ToObject<T>(json); }
-        public static string ToJson(object obj) { return JsonMapper.ToJson(obj); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 }
 
 namespace UnityEngine.SceneManagement
@@ -138,7 +133,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetActiveScene() { return new Scene(); }
-        public static void LoadScene(string sceneName) { Debug.Log("LoadScene(" + sceneName + ") ignored: one scene only"); }
-        public static void LoadScene(int sceneBuildIndex) { Debug.Log("LoadScene(" + sceneBuildIndex + ") ignored: one scene only"); }
     }
 }

@@ -41,17 +41,6 @@ namespace UnityEngine
             if (parent != null) parent.children.Add(this);
         }
 
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                t = t.children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
         public void SetSiblingIndex(int index)
         {
             var s = m_Parent != null ? m_Parent.children : null;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's textures (Texture, Texture2D, RenderTexture, Sprite, Graphics.Blit, Material, Shader): pixels in memory, PNG/JPEG through System.Drawing.
+// Stand-in for Unity's textures (Texture, Texture2D, RenderTexture, Sprite, Graphics.Blit, Material): pixels in memory, PNG/JPEG through System.Drawing.
 using System;
 using System.Drawing.Imaging;
 using System.IO;
@@ -7,9 +7,9 @@ using Bitmap = System.Drawing.Bitmap;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
-    public enum RenderTextureReadWrite { Default, Linear, sRGB }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum RenderTextureFormat { Default = 7 }
+    public enum RenderTextureReadWrite { Default, Linear }
 
     // Pixels bottom row first, as Unity stores them.
     public class Texture : Object
@@ -33,20 +33,14 @@ namespace UnityEngine
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { format = textureFormat; Allocate(width, height); }
 
-        public Color GetPixel(int x, int y) { return pixels[Math.Max(0, Math.Min(y, h - 1)) * w + Math.Max(0, Math.Min(x, w - 1))]; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
-        public Color[] GetPixels() { return Array.ConvertAll(pixels, c => (Color)c); }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels(Color[] colors) { SetPixels32(Array.ConvertAll(colors, c => (Color32)c)); }
         public void SetPixels32(Color32[] colors)
         {
             if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             Array.Copy(colors, pixels, pixels.Length);
         }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
         public void Compress(bool highQuality) { }
-        public bool Resize(int width, int height) { Allocate(width, height); return true; }
 
         // Copies from RenderTexture.active; the screen reads as blank (opaque black).
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -86,8 +80,6 @@ namespace UnityEngine
         }
 
         public byte[] EncodeToPNG() { return Encode(ImageFormat.Png, 0); }
-        public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-        public byte[] EncodeToJPG(int quality) { return Encode(ImageFormat.Jpeg, quality); }
 
         byte[] Encode(ImageFormat fmt, int quality)
         {
@@ -154,15 +146,7 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     public class Material : Object
     {
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; name = source.name; }
     }
 }

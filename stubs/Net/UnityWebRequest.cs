@@ -11,11 +11,8 @@ namespace UnityEngine.Networking
         HttpJob job;
         string m_Method = "GET";
 
-        public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
-            : this(url, method) { this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
 
         public string url { get; set; }
         public string method { get { return m_Method; } set { m_Method = value.ToUpperInvariant(); } }
@@ -52,7 +49,6 @@ namespace UnityEngine.Networking
             return isDone && job.headers.TryGetValue(name, out v) ? v : null;
         }
 
-        public void Abort() { if (job != null) job.Abort(); }
         public void Dispose() { }
     }
 
@@ -62,20 +58,10 @@ namespace UnityEngine.Networking
         public override bool isDone { get { return webRequest.isDone; } }
     }
 
-    public static class UnityWebRequestTexture
-    {
-        public static UnityWebRequest GetTexture(string uri) { return GetTexture(uri, false); }
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable)
-        {
-            return new UnityWebRequest(uri, "GET", new DownloadHandlerTexture(!nonReadable), null);
-        }
-    }
-
     public class DownloadHandler : IDisposable
     {
         protected byte[] m_Data;
         public bool isDone { get; private set; }
-        public byte[] data { get { return GetData(); } }
         public string text { get { return GetText(); } }
         protected virtual byte[] GetData() { return m_Data; }
         protected virtual string GetText() { var d = GetData(); return d == null ? "" : Encoding.UTF8.GetString(d); }
@@ -85,7 +71,6 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www) { return www.downloadHandler.text; }
     }
 
     // Decodes on first access (on the caller's thread); null when the data isn't an image.
@@ -93,7 +78,6 @@ namespace UnityEngine.Networking
     {
         Texture2D m_Texture;
         bool decoded;
-        public DownloadHandlerTexture() { }
         public DownloadHandlerTexture(bool readable) { }
 
         public Texture2D texture
@@ -110,7 +94,6 @@ namespace UnityEngine.Networking
                 return m_Texture;
             }
         }
-        public static Texture2D GetContent(UnityWebRequest www) { return ((DownloadHandlerTexture)www.downloadHandler).texture; }
     }
 
     public class UploadHandler : IDisposable

@@ -98,8 +98,6 @@ namespace UnityEngine
         readonly HttpJob job;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -109,7 +107,6 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return job.done; } }
         public override bool keepWaiting { get { return !job.done; } }
 
         public string error
@@ -117,7 +114,6 @@ namespace UnityEngine
             get { return !job.done ? null : job.networkError ? job.error : job.code >= 400 ? job.status : null; }
         }
         public byte[] bytes { get { return job.done && job.body != null ? job.body : new byte[0]; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         // A new texture per call, as in Unity; data that isn't an image gives an 8x8 placeholder.
         public Texture2D texture
@@ -133,37 +129,15 @@ namespace UnityEngine
         public void Dispose() { if (!job.done) job.Abort(); }
     }
 
-    // Url-encoded body for plain fields; multipart/form-data once binary data is added.
+    // Url-encoded body of the fields.
     public class WWWForm
     {
-        class Part { public string name, fileName, mimeType; public byte[] value; }
+        class Part { public string name; public byte[] value; }
         readonly List<Part> parts = new List<Part>();
-        readonly string boundary = "----UnityFormBoundary" + Guid.NewGuid().ToString("N");
-        bool containsFiles;
 
         public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
         public void AddField(string fieldName, string value, Encoding e) { parts.Add(new Part { name = fieldName, value = e.GetBytes(value) }); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-        {
-            containsFiles = true;
-            bool png = contents.Length > 8 && contents[0] == 0x89 && contents[1] == 'P' && contents[2] == 'N' && contents[3] == 'G';
-            parts.Add(new Part
-            {
-                name = fieldName, value = contents,
-                fileName = fileName ?? fieldName + (png ? ".png" : ".dat"),
-                mimeType = mimeType ?? (png ? "image/png" : "application/octet-stream")
-            });
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                return new Dictionary<string, string> { { "Content-Type", containsFiles ? "multipart/form-data; boundary=" + boundary : "application/x-www-form-urlencoded" } };
-            }
-        }
 
         public byte[] data
         {
@@ -171,25 +145,12 @@ namespace UnityEngine
             {
                 var ms = new MemoryStream();
                 Action<string> w = s => { var b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
-                if (!containsFiles)
+                for (int i = 0; i < parts.Count; i++)
                 {
-                    for (int i = 0; i < parts.Count; i++)
-                    {
-                        w((i > 0 ? "&" : "") + WebUtility.UrlEncode(parts[i].name) + "=");
-                        var v = WebUtility.UrlEncodeToBytes(parts[i].value, 0, parts[i].value.Length);
-                        ms.Write(v, 0, v.Length);
-                    }
-                    return ms.ToArray();
+                    w((i > 0 ? "&" : "") + WebUtility.UrlEncode(parts[i].name) + "=");
+                    var v = WebUtility.UrlEncodeToBytes(parts[i].value, 0, parts[i].value.Length);
+                    ms.Write(v, 0, v.Length);
                 }
-                foreach (var p in parts)
-                {
-                    w("--" + boundary + "\r\n");
-                    if (p.fileName == null) w("Content-Type: text/plain; charset=\"utf-8\"\r\nContent-Disposition: form-data; name=\"" + p.name + "\"\r\n\r\n");
-                    else w("Content-Type: " + p.mimeType + "\r\nContent-Disposition: form-data; name=\"" + p.name + "\"; filename=\"" + p.fileName + "\"\r\n\r\n");
-                    ms.Write(p.value, 0, p.value.Length);
-                    w("\r\n");
-                }
-                w("--" + boundary + "--\r\n");
                 return ms.ToArray();
             }
         }

@@ -6,37 +6,21 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
     public sealed class Canvas : Behaviour
     {
-        public int sortingOrder;
-        public bool overrideSorting;
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
 namespace UnityEngine.UI
 {
-    public class CanvasScaler : UIBehaviour
-    {
-        public Vector2 referenceResolution = new Vector2(800, 600);
-        public float matchWidthOrHeight;
-    }
-    public class GraphicRaycaster : UIBehaviour { }
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
-    public class RectMask2D : UIBehaviour { }
-
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public Material material;
         [NonSerialized] internal bool hiddenByToggle;
     }
@@ -47,29 +31,21 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize = 14;
-        public TextAnchor alignment;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Type type;
-        float m_FillAmount = 1;
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp(value, 0, 1); } }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public virtual bool IsInteractable() { return interactable; }
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
@@ -144,25 +120,16 @@ namespace UnityEngine.UI
         {
             foreach (var t in toggles.ToArray()) if (t != toggle) t.Set(false, sendCallback);
         }
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in toggles.ToArray()) t.Set(false, sendCallback);
-            allowSwitchOff = old;
-        }
     }
 
     public class InputField : Selectable, IPointerClickHandler
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { Standard, IntegerNumber, DecimalNumber }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public Text textComponent;
-        public Graphic placeholder;
         public int characterLimit;
         public ContentType contentType;
         [SerializeField] string m_Text = "";
@@ -181,7 +148,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool isFocused { get { return m_Focused; } }
         public void ActivateInputField() { m_Focused = true; }
         public void DeactivateInputField()
         {
@@ -198,9 +164,7 @@ namespace UnityEngine.UI
         [Serializable] public class OptionData
         {
             public string text;
-            public Sprite image;
             public OptionData() { }
-            public OptionData(string text) { this.text = text; }
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
@@ -233,7 +197,6 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
-        public float size = 0.2f;
         [SerializeField] float m_Value;
 
         public float value

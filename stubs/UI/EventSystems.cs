@@ -1,7 +1,6 @@
-// Stand-in for Unity's UnityEngine.EventSystems: handler interfaces, event data, ExecuteEvents, EventSystem, EventTrigger, UIBehaviour.
+// Stand-in for Unity's UnityEngine.EventSystems: handler interfaces, event data, ExecuteEvents, EventSystem, UIBehaviour.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -16,9 +15,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-        public virtual bool used { get { return m_Used; } }
-        public virtual void Use() { m_Used = true; }
     }
 
     public class BaseEventData : AbstractEventData
@@ -28,10 +24,9 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { eligibleForClick = true; useDragThreshold = true; }
 
-        public int pointerId;
         public Vector2 position;
         public Vector2 delta;
         public Vector2 pressPosition;
@@ -43,7 +38,6 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public GameObject pointerEnter;
         public GameObject pointerPress;
-        public GameObject rawPointerPress;
         public GameObject pointerDrag;
     }
 
@@ -109,11 +103,8 @@ namespace UnityEngine.EventSystems
 
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
@@ -122,29 +113,5 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
         protected override void OnEnable() { current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
-    }
-
-    public enum EventTriggerType { PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14 }
-
-    // Calls the view's callbacks for the pointer events it receives.
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,
-        IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
-    {
-        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
-        [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
-
-        public List<Entry> triggers = new List<Entry>();
-
-        void Fire(EventTriggerType id, BaseEventData eventData)
-        {
-            foreach (var e in triggers) if (e.eventID == id && e.callback != null) e.callback.Invoke(eventData);
-        }
-        public virtual void OnPointerDown(PointerEventData eventData) { Fire(EventTriggerType.PointerDown, eventData); }
-        public virtual void OnPointerUp(PointerEventData eventData) { Fire(EventTriggerType.PointerUp, eventData); }
-        public virtual void OnPointerClick(PointerEventData eventData) { Fire(EventTriggerType.PointerClick, eventData); }
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { Fire(EventTriggerType.InitializePotentialDrag, eventData); }
-        public virtual void OnBeginDrag(PointerEventData eventData) { Fire(EventTriggerType.BeginDrag, eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { Fire(EventTriggerType.Drag, eventData); }
-        public virtual void OnEndDrag(PointerEventData eventData) { Fire(EventTriggerType.EndDrag, eventData); }
     }
 }

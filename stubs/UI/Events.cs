@@ -10,14 +10,13 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // One call a view wires up: method by name on target, with arg converted or objectArg.
+    // One call a view wires up: method by name on target, with arg converted.
     [Serializable]
     public class PersistentCall
     {
         public Object target;
         public string method;
         public string arg;
-        public Object objectArg;
 
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -38,8 +37,6 @@ namespace UnityEngine.Events
                     pick = one.FirstOrDefault(m => m.GetParameters()[0].ParameterType == typeof(string)) ?? one[0];
                     value = Convert(arg, pick.GetParameters()[0].ParameterType);
                 }
-                else if (objectArg != null && (pick = one.FirstOrDefault(m => m.GetParameters()[0].ParameterType.IsInstanceOfType(objectArg))) != null)
-                    value = objectArg;
                 else if (argType != null && (pick = one.FirstOrDefault(m => m.GetParameters()[0].ParameterType.IsAssignableFrom(argType))) != null)
                     value = eventArg;
                 else pick = none;
@@ -65,9 +62,6 @@ namespace UnityEngine.Events
 
         internal List<Delegate> listeners { get { return m_Listeners ?? (m_Listeners = new List<Delegate>()); } }
 
-        public int GetPersistentEventCount() { return calls == null ? 0 : calls.Count; }
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         // Persistent calls first, then a snapshot of the runtime listeners.
         protected Delegate[] RunPersistent(Type argType, object eventArg)
         {
@@ -79,16 +73,12 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { foreach (UnityAction a in RunPersistent(null, null)) a(); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in RunPersistent(typeof(T0), arg0)) a(arg0); }
     }
 }

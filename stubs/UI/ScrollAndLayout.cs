@@ -1,6 +1,5 @@
 // Stand-in for Unity's ScrollRect, layout groups, ContentSizeFitter, LayoutElement and LayoutRebuilder: vertical sizes only, no child placement.
 using System;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -10,7 +9,6 @@ namespace UnityEngine
     {
         public int left, right, top, bottom;
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
         public int horizontal { get { return left + right; } }
         public int vertical { get { return top + bottom; } }
     }
@@ -21,14 +19,11 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment;
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
-        public bool childForceExpandWidth = true, childForceExpandHeight = true;
-        public bool childControlWidth, childControlHeight;
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -45,14 +40,14 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit, verticalFit;
+        public enum FitMode { Unconstrained, PreferredSize }
+        public FitMode verticalFit;
     }
 
     public class LayoutElement : UIBehaviour
     {
         public bool ignoreLayout;
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
+        public float preferredHeight = -1;
     }
 
     public static class LayoutRebuilder
@@ -67,8 +62,6 @@ namespace UnityEngine.UI
             float h = PreferredHeight(layoutRoot);
             layoutRoot.sizeDelta = new Vector2(layoutRoot.sizeDelta.x, layoutRoot.sizeDelta.y + h - layoutRoot.rect.height);
         }
-
-        public static void MarkLayoutForRebuild(RectTransform rect) { ForceRebuildLayoutImmediate(rect); }
 
         static float PreferredHeight(RectTransform rt)
         {
@@ -109,16 +102,12 @@ namespace UnityEngine.UI
     // Drags move content.anchoredPosition with the finger (y == 0: content's top at the view's top); unless Unrestricted it snaps back inside after.
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public enum MovementType { Unrestricted, Elastic }
 
         public RectTransform content;
         public RectTransform viewport;
         public bool horizontal = true, vertical = true;
         public MovementType movementType = MovementType.Elastic;
-        public bool inertia = true;
-        public Scrollbar horizontalScrollbar, verticalScrollbar;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public Vector2 velocity { get; set; }
 
         [NonSerialized] bool m_Dragging;
@@ -134,29 +123,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
-        }
-        public float horizontalNormalizedPosition { get; set; }
-
-        public float verticalNormalizedPosition
-        {
-            get
-            {
-                if (content == null) return 0;
-                float hidden = HiddenHeight, y = content.anchoredPosition.y;
-                if (hidden <= 0) return y < hidden ? 1 : 0;
-                return 1 - y / hidden;
-            }
-            set
-            {
-                if (content == null) return;
-                SetContentAnchoredPosition(new Vector2(content.anchoredPosition.x, (1 - Mathf.Clamp(value, 0, 1)) * Math.Max(0, HiddenHeight)));
-            }
-        }
-
         public virtual void StopMovement() { velocity = Vector2.zero; }
 
         protected virtual void SetContentAnchoredPosition(Vector2 position)
@@ -165,7 +131,6 @@ namespace UnityEngine.UI
             if (!vertical) position.y = content.anchoredPosition.y;
             if (position.x == content.anchoredPosition.x && position.y == content.anchoredPosition.y) return;
             content.anchoredPosition = position;
-            onValueChanged.Invoke(normalizedPosition);
         }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
