@@ -18,6 +18,8 @@ public class HttpEventHandle : MonoBehaviour
 
     //回调消息的列表
     private List<ResponseMsg> callBackResponseList;
+    // Replies are added on the request threads and taken on the frame thread, each under this lock.
+    private readonly object responseLock = new object();
 
     #region 监听消息事件
     /// <summary>
@@ -361,17 +363,24 @@ public class HttpEventHandle : MonoBehaviour
 
     void FixedUpdate()
     {
-        // The list stays null until the first addResponse, so the null check is needed before any
-        // reply has arrived.
-        if (null != callBackResponseList && callBackResponseList.Count > 0)
+        ResponseMsg response = null;
+        lock (responseLock)
         {
-            // Only one reply is dispatched per physics step, in arrival order. With Unity's
-            // default fixed timestep of 0.02 s, that is at most 50 replies a second. Ten replies
-            // queued together take about 0.2 s to drain, and a burst delays the later callbacks.
-            ResponseMsg response = callBackResponseList[0];
-            // The reply is removed before dispatch. If a handler throws, that reply is dropped,
-            // not delivered again on every step.
-            callBackResponseList.RemoveAt(0);
+            // The list stays null until the first addResponse, so the null check is needed before any
+            // reply has arrived.
+            if (null != callBackResponseList && callBackResponseList.Count > 0)
+            {
+                // Only one reply is dispatched per physics step, in arrival order. With Unity's
+                // default fixed timestep of 0.02 s, that is at most 50 replies a second. Ten replies
+                // queued together take about 0.2 s to drain, and a burst delays the later callbacks.
+                response = callBackResponseList[0];
+                // The reply is removed before dispatch, which runs outside the lock. If a handler
+                // throws, that reply is dropped, not delivered again on every step.
+                callBackResponseList.RemoveAt(0);
+            }
+        }
+        if (null != response)
+        {
             dispatchHandle(response);
         }
     }
@@ -388,11 +397,14 @@ public class HttpEventHandle : MonoBehaviour
         response.mesgContent = msg;
 
         // Created lazily on the first reply, which is why FixedUpdate must tolerate null.
-        if (null == callBackResponseList)
+        lock (responseLock)
         {
-            callBackResponseList = new List<ResponseMsg>();
+            if (null == callBackResponseList)
+            {
+                callBackResponseList = new List<ResponseMsg>();
+            }
+            callBackResponseList.Add(response);
         }
-        callBackResponseList.Add(response);
     }
 
     /// <summary>
