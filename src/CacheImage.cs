@@ -89,20 +89,30 @@ public class CacheImage {
         mb.StartCoroutine(LoadTexture(cacheImageData));
     }
 
+    // The queued image now loading; null when none is.
+    CacheImageData loadingData;
+
     //列表数据同时加载的太多会导致出现远程断开的错误
     //此处将图片依次发过来加载图片   通过缓存列表依次取出数据加载  知道数据加载完毕
     //所有图片全部都会从开始下载因为源码里只调用了一次StartCorountine方法
-    private void startLoadImg() {
-        // Each finished load calls this again, so the queue drains one image at a time; if a
-        // coroutine fails to start, the next item is tried.
+    private void startLoadImg(RawImage finished = null) {
+        // Each finished load calls this again with its image, so the queue drains one image at a
+        // time; while a queued image loads, neither a new request nor another load's end starts the
+        // next. A load whose page is gone or hidden (its coroutine stopped) holds the queue no longer.
+        // If a coroutine fails to start, the next item is tried.
+        if (loadingData != null && loadingData.mb != null && loadingData.mb.gameObject.activeInHierarchy && loadingData.rawImage != finished) {
+            return;
+        }
+        loadingData = null;
         if (cacheImageDataList != null && cacheImageDataList.Count > 0) {
             CacheImageData cacheImageData = cacheImageDataList[0];
             cacheImageDataList.RemoveAt(0);
+            loadingData = cacheImageData;
             //试试catch 
             try {
                 cacheImageData.mb.StartCoroutine(LoadTexture(cacheImageData));
             } catch (System.Exception) {
-                startLoadImg();
+                startLoadImg(cacheImageData.rawImage);
             }
            
         }
@@ -127,6 +137,7 @@ public class CacheImage {
     IEnumerator LoadTexture(CacheImageData cacheImageData) {
         string url = cacheImageData.path;
         if (string.IsNullOrEmpty(url)) {
+            startLoadImg(cacheImageData.rawImage);
             yield break;
         }
         // The cache key is the url's MD5 in lowercase hex, so the same url always maps to the same
@@ -162,7 +173,7 @@ public class CacheImage {
             var fac = www.texture.height / ((float)www.texture.width);
             rawImage.GetComponent<RectTransform>().sizeDelta = new Vector3(width, width * fac);
         }
-        startLoadImg();
+        startLoadImg(rawImage);
     }
 
     /// <summary>
@@ -178,7 +189,7 @@ public class CacheImage {
         if (!string.IsNullOrEmpty(www.error)) {
             Debug.Log("缓存失败");
             Debug.Log(string.Format("Failed to load image: {0}, {1}", url, www.error));
-            startLoadImg();
+            startLoadImg(rawImage);
             yield break;
         }
         Debug.Log("urlurlurlurlurl============" + url);
@@ -193,7 +204,7 @@ public class CacheImage {
             var fac = www.texture.height / ((float)www.texture.width);
             rawImage.GetComponent<RectTransform>().sizeDelta = new Vector3(width, width * fac);
         }
-        startLoadImg();
+        startLoadImg(rawImage);
     }
 
 

@@ -189,9 +189,9 @@ public class WWWHelper : MonoBehaviour
     /// <param name="requestModel"></param>
     private void realPostData(RequestModel requestModel)
     {
-        // code and _data are single fields shared by queued posts and uploadImg. The response
-        // callback reads code when the reply arrives, so a call that overwrites them first changes
-        // which requestCode the reply is reported under.
+        // The body and the requestCode go with the request to its callbacks, so an upload started
+        // meanwhile (it sets the code and _data fields too) changes neither what this post writes nor
+        // the requestCode its reply is reported under.
         code = requestModel.requestCode;
         Uri httpURL = new Uri(requestModel._url);
         Debug.Log("请求" + httpURL);
@@ -220,36 +220,37 @@ public class WWWHelper : MonoBehaviour
         // mrequest must be set before BeginGetRequestStream, so FixedUpdate cannot start a second
         // queued post before the callback runs.
         mrequest = request;
-        request.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), request);
+        request.BeginGetRequestStream(ar => GetRequestStreamCallback(ar, requestModel._wForm.data, requestModel.requestCode), request);
     }
 
     private HttpWebRequest mrequest = null;
 
     #region 异步处理
-    private void GetRequestStreamCallback(IAsyncResult asynchronousResult)
+    private void GetRequestStreamCallback(IAsyncResult asynchronousResult, byte[] _data, int code)
     {
         try
         {
             HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
-            // This uses the shared _data captured when the request was created, not data attached
-            // to the async state.
+            // _data and code are this request's own, handed on by the call that started it.
             Stream postStream = webRequest.EndGetRequestStream(asynchronousResult);
             postStream.Write(_data, 0, _data.Length);
             postStream.Close();
-            webRequest.BeginGetResponse(new AsyncCallback(GetResponseCallback), webRequest);
+            webRequest.BeginGetResponse(ar => GetResponseCallback(ar, code), webRequest);
         }
         catch (Exception e)
         {
             Debug.LogError("网络错误" + e.Message);
-            mrequest.Abort();
-            mrequest = null;
+            // The failed request is aborted; mrequest is released only when it is this request, as an
+            // upload is never the queued post in flight.
+            ((HttpWebRequest)asynchronousResult.AsyncState).Abort();
+            if (mrequest == asynchronousResult.AsyncState) mrequest = null;
             // After a failed request-stream write, a fresh container replaces the stored one, so
             // later requests start without the session cookies.
             CookieContainer = new CookieContainer();
         }
     }
 
-    private void GetResponseCallback(IAsyncResult asynchronousResult)
+    private void GetResponseCallback(IAsyncResult asynchronousResult, int code)
     {
         HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
         HttpWebResponse response;
@@ -260,7 +261,7 @@ public class WWWHelper : MonoBehaviour
         catch (Exception e)
         {
             Debug.LogError("网络错误" + e.Message);
-            mrequest = null;
+            if (mrequest == webRequest) mrequest = null;
             return;
         }
         // The container from the finished request is kept, so cookies the server set in this reply
@@ -269,10 +270,19 @@ public class WWWHelper : MonoBehaviour
         // Start reading data from the response stream
         Stream responseStream = response.GetResponseStream();
         StreamReader streamReader = new StreamReader(responseStream);
-        var responseString = streamReader.ReadToEnd();
-        Debug.Log("返回:" + code + ":  " + responseString);
-        // The reply is handed over on the async callback thread, not on Unity's main thread.
-        HttpEventHandle.getInstance().addResponse(responseString, code);
+        // A body that fails to read, or a reply that fails to hand over, is logged; the response is
+        // still closed and the queue released below.
+        try
+        {
+            var responseString = streamReader.ReadToEnd();
+            Debug.Log("返回:" + code + ":  " + responseString);
+            // The reply is handed over on the async callback thread, not on Unity's main thread.
+            HttpEventHandle.getInstance().addResponse(responseString, code);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("网络错误" + e.Message);
+        }
         // Close the stream object
         responseStream.Close();
         streamReader.Close();
@@ -280,7 +290,7 @@ public class WWWHelper : MonoBehaviour
         webRequest.Abort();
         response.Close();
 
-        mrequest = null;
+        if (mrequest == webRequest) mrequest = null;
     }
     #endregion
 
@@ -293,7 +303,7 @@ public class WWWHelper : MonoBehaviour
     public void uploadImg(string _url, byte[] bytes, int requestCode, int index)
     {
         // Uploads do not set mrequest and do not go through the queue, so an upload can run
-        // alongside a queued post and share the code and _data fields with it.
+        // alongside a queued post; each hands its own bytes and requestCode to its callbacks.
         code = requestCode;
         Uri httpURL = new Uri(AssemblyCSharp.GameConfig.ServerUrl(_url));
         Debug.Log("url:" + httpURL);
@@ -313,7 +323,7 @@ public class WWWHelper : MonoBehaviour
         {
             request.CookieContainer = CookieContainer;
         }
-        request.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), request);
+        request.BeginGetRequestStream(ar => GetRequestStreamCallback(ar, bytes, requestCode), request);
     }
 
 
@@ -454,12 +464,12 @@ public class WWWHelper : MonoBehaviour
         DownloadHandlerTexture texDl = new DownloadHandlerTexture(true);
         wr.downloadHandler = texDl;
         yield return wr.SendWebRequest();
-        // A network error only skips the assignment. The texture is still encoded and written to
-        // the cache below.
-        if (!wr.isNetworkError)
+        // A failed download (network or HTTP error) is neither shown nor cached.
+        if (wr.isNetworkError || wr.isHttpError)
         {
-            rawImage.texture = texDl.texture;
+            yield break;
         }
+        rawImage.texture = texDl.texture;
         Texture2D image = texDl.texture;
         byte[] pngData = image.EncodeToPNG();
         File.WriteAllBytes(Path.Combine(cacheImagePath, identifyId), pngData);

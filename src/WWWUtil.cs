@@ -62,8 +62,8 @@ public class WWWUtil : MonoBehaviour
         // This replaces the process-wide validation callback on every call, for all
         // HttpWebRequests in the app, not just this one.
         ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(CheckValidationResult);
-        // code and _data are instance fields shared with the queued path, so a Commit running on a
-        // worker thread can overwrite the values an in-flight queued request will report or write.
+        // Setting the code field here changes no request in flight: the queued path and uploads hand
+        // their own body and requestCode to their callbacks, and Commit's body is a local.
         code = requestCode;
         Uri httpURL = new Uri(AssemblyCSharp.GameConfig.ServerUrl(_url));
         Debug.Log("请求" + httpURL);
@@ -95,15 +95,22 @@ public class WWWUtil : MonoBehaviour
 
         Stream responseStream = response.GetResponseStream();
         StreamReader streamReader = new StreamReader(responseStream);
-        var responseString = streamReader.ReadToEnd();
-        Debug.Log("responseFromServer:" + responseString);
-        // The reply is passed with the requestCode argument, not the shared code field.
-        HttpEventHandle.getInstance().addResponse(responseString, requestCode);
-        // Close the stream object
-        streamReader.Close();
-        responseStream.Close();
-        // Release the HttpWebResponse
-        response.Close();
+        // The response is closed even when reading the body or handing it over throws.
+        try
+        {
+            var responseString = streamReader.ReadToEnd();
+            Debug.Log("responseFromServer:" + responseString);
+            // The reply is passed with the requestCode argument, not the shared code field.
+            HttpEventHandle.getInstance().addResponse(responseString, requestCode);
+        }
+        finally
+        {
+            // Close the stream object
+            streamReader.Close();
+            responseStream.Close();
+            // Release the HttpWebResponse
+            response.Close();
+        }
 
     }
     /// <summary>  
@@ -346,9 +353,9 @@ public class WWWUtil : MonoBehaviour
             request.CookieContainer = CookieContainer;
         }
         // This is set before BeginGetRequestStream so FixedUpdate cannot start a second post while
-        // this one is pending.
+        // this one is pending. The body and requestCode go with the request to its callbacks.
         mrequest = request;
-        request.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), request);
+        request.BeginGetRequestStream(ar => GetRequestStreamCallback(ar, requestModel._wForm.data, requestModel.requestCode), request);
     }
 
 
@@ -356,7 +363,7 @@ public class WWWUtil : MonoBehaviour
     public CookieContainer CookieContainer = new CookieContainer();
 
     #region 异步处理
-    private void GetRequestStreamCallback(IAsyncResult asynchronousResult)
+    private void GetRequestStreamCallback(IAsyncResult asynchronousResult, byte[] _data, int code)
     {
         try
         {
@@ -364,20 +371,21 @@ public class WWWUtil : MonoBehaviour
             Stream postStream = webRequest.EndGetRequestStream(asynchronousResult);
             postStream.Write(_data, 0, _data.Length);
             postStream.Close();
-            webRequest.BeginGetResponse(new AsyncCallback(GetResponseCallback), webRequest);
+            webRequest.BeginGetResponse(ar => GetResponseCallback(ar, code), webRequest);
         }
         catch (Exception e)
         {
             Debug.LogError("网络错误" + e.Message);
-            mrequest.Abort();
-            mrequest = null;
+            // Only the failed request is aborted, and mrequest released only when it is this one.
+            ((HttpWebRequest)asynchronousResult.AsyncState).Abort();
+            if (mrequest == asynchronousResult.AsyncState) mrequest = null;
             // After a failed request-stream write, the stored cookies are dropped and later
             // requests start without a session.
             CookieContainer = new CookieContainer();
         }
     }
 
-    private void GetResponseCallback(IAsyncResult asynchronousResult)
+    private void GetResponseCallback(IAsyncResult asynchronousResult, int code)
     {
         HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
         HttpWebResponse response;
@@ -388,7 +396,7 @@ public class WWWUtil : MonoBehaviour
         catch (Exception e)
         {
             Debug.LogError("网络错误" + e.Message);
-            mrequest = null;
+            if (mrequest == webRequest) mrequest = null;
             return;
         }
         // The request's container is kept, so cookies the server sets carry into later posts and
@@ -397,10 +405,19 @@ public class WWWUtil : MonoBehaviour
         // Start reading data from the response stream
         Stream responseStream = response.GetResponseStream();
         StreamReader streamReader = new StreamReader(responseStream);
-        var responseString = streamReader.ReadToEnd();
-        Debug.Log("返回:" + code + ":  " + responseString);
-        // Runs on the async callback thread, not on Unity's main thread.
-        HttpEventHandle.getInstance().addResponse(responseString, code);
+        // A body that fails to read, or a reply that fails to hand over, is logged; the response is
+        // still closed and the queue released below.
+        try
+        {
+            var responseString = streamReader.ReadToEnd();
+            Debug.Log("返回:" + code + ":  " + responseString);
+            // Runs on the async callback thread, not on Unity's main thread.
+            HttpEventHandle.getInstance().addResponse(responseString, code);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError("网络错误" + e.Message);
+        }
         // Close the stream object
         responseStream.Close();
         streamReader.Close();
@@ -408,7 +425,7 @@ public class WWWUtil : MonoBehaviour
         webRequest.Abort();
         response.Close();
 
-        mrequest = null;
+        if (mrequest == webRequest) mrequest = null;
     }
     #endregion
 
@@ -425,8 +442,8 @@ public class WWWUtil : MonoBehaviour
         Debug.Log("url:" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
         request.Method = "POST";
-        // Uploads bypass the queue and do not set mrequest, so they can overlap a queued post and
-        // share code and _data with it.
+        // Uploads bypass the queue and do not set mrequest, so they can overlap a queued post; each
+        // hands its own bytes and requestCode to its callbacks.
         request.Headers.Add("index:" + index);
         _data = bytes;
         request.ContentType = "image/png";
@@ -441,7 +458,7 @@ public class WWWUtil : MonoBehaviour
         {
             request.CookieContainer = CookieContainer;
         }
-        request.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), request);
+        request.BeginGetRequestStream(ar => GetRequestStreamCallback(ar, bytes, requestCode), request);
     }
     #endregion
 
@@ -578,12 +595,12 @@ public class WWWUtil : MonoBehaviour
         DownloadHandlerTexture texDl = new DownloadHandlerTexture(true);
         wr.downloadHandler = texDl;
         yield return wr.SendWebRequest();
-        // On a network error the texture is left unassigned, but encoding and the cache write
-        // below still run.
-        if (!wr.isNetworkError)
+        // A failed download (network or HTTP error) is neither shown nor cached.
+        if (wr.isNetworkError || wr.isHttpError)
         {
-            rawImage.texture = texDl.texture;
+            yield break;
         }
+        rawImage.texture = texDl.texture;
         Texture2D image = texDl.texture;
         byte[] pngData = image.EncodeToPNG();
         File.WriteAllBytes(Path.Combine(cacheImagePath, identifyId), pngData);

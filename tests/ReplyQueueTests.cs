@@ -7,6 +7,7 @@ using Xunit;
 
 // Every job: the server's replies reach the screens through HttpEventHandle, handed over on the
 // request threads and dispatched on the frame thread.
+[Collection("Engine")]
 public class ReplyQueueTests
 {
     [Fact]
