@@ -110,7 +110,10 @@ public class CacheImage {
             loadingData = cacheImageData;
             //试试catch 
             try {
-                cacheImageData.mb.StartCoroutine(LoadTexture(cacheImageData));
+                // A hidden page starts no coroutine (null); its image is skipped like a failed start.
+                if (cacheImageData.mb.StartCoroutine(LoadTexture(cacheImageData)) == null) {
+                    startLoadImg(cacheImageData.rawImage);
+                }
             } catch (System.Exception) {
                 startLoadImg(cacheImageData.rawImage);
             }

@@ -94,15 +94,23 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
-    public void ImagesOfAListLoadOneAtATime()
+    public void ImagesOfAListLoadOneAtATimeAndAHiddenListHoldsNoneBack()
     {
-        var host = new GameObject("List").AddComponent<Host>();
-        var images = Enumerable.Range(0, 3).Select(i => new GameObject("Image" + i).AddComponent<RawImage>()).ToList();
         string run = Guid.NewGuid().ToString("N");
-        for (int i = 0; i < 3; i++) CacheImage.getInstance().DownLoad(host, url + "img/" + run + i + ".png", images[i]);
-        RunUntil(() => images.All(r => r.texture != null));
-        Assert.All(images, r => Assert.NotNull(r.texture));
+        var images = Enumerable.Range(0, 6).Select(i => new GameObject("Image" + i).AddComponent<RawImage>()).ToList();
+        var list = new GameObject("List").AddComponent<Host>();
+        for (int i = 0; i < 3; i++) CacheImage.getInstance().DownLoad(list, url + "img/" + run + i + ".png", images[i]);
+        RunUntil(() => images.Take(3).All(r => r.texture != null));
+        Assert.All(images.Take(3), r => Assert.NotNull(r.texture));
         Assert.Equal(1, mostImagesInFlight);
+
+        // A page hidden while its first image loads (its coroutines stop), then another page's image.
+        var hidden = new GameObject("Hidden").AddComponent<Host>();
+        for (int i = 3; i < 5; i++) CacheImage.getInstance().DownLoad(hidden, url + "img/" + run + i + ".png", images[i]);
+        hidden.gameObject.SetActive(false);
+        CacheImage.getInstance().DownLoad(list, url + "img/" + run + "5.png", images[5]);
+        RunUntil(() => images[5].texture != null);
+        Assert.NotNull(images[5].texture);
     }
 
     [Fact]
