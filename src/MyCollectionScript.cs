@@ -77,6 +77,9 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
     private void GetMyFollowMatchOutLineListPagingPro(ResponseMsg response)
     {
         // Events reply: page 0 clears the list and sets the empty marker, later pages append.
+        // A reply that comes after the user left the events tab is dropped.
+        if (orderType != 2)
+            return;
         MatchOutLineListPagingProVo result = JsonUtility.FromJson<MatchOutLineListPagingProVo>(response.mesgContent);
         // resultType 2 means the session is not logged in; the list is left untouched.
         if (result.resultType == 2)
@@ -116,9 +119,9 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
                 {
                     GameObject obj = PrefabManage.loadPerfab("Prefab/Activity/Activity_Item", content);
                     obj.GetComponent<ActivityItemScript>().SetData(result.MatchOutLineProList[i]);
-                    // Dictionary.Add throws on a duplicate id, so a page repeating an already
-                    // shown id stops the loop partway.
-                    TieZiDic.Add(result.MatchOutLineProList[i].id,obj);
+                    // Set by index, not Add, so a second page-0 reply (two quick refreshes) or a
+                    // page repeating a shown id points the id at its newest row.
+                    TieZiDic[result.MatchOutLineProList[i].id] = obj;
                 }
                 // currentPage was already incremented by UpdateNextPage, so going past totalPage
                 // means the user scrolled beyond the last page.
@@ -140,6 +143,9 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
     //帖子列表
     private void GetMyFollowPostListPaging(ResponseMsg response)
     {
+        // Dropped when it comes after the user left the posts tab.
+        if (orderType != 3)
+            return;
         PostListPagingProVo result = JsonUtility.FromJson<PostListPagingProVo>(response.mesgContent);
         if (result.resultType == 2)
         {
@@ -177,7 +183,7 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
                     GameObject obj = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
                     // The second argument 1 is passed to TieziItemScript.SetData as is.
                     obj.GetComponent<TieziItemScript>().SetData(result.postProList[i],1);
-                    TieZiDic.Add(result.postProList[i].id, obj);
+                    TieZiDic[result.postProList[i].id] = obj;
                 }
                 downMoreObj.transform.SetAsLastSibling();
                 //重置布局
@@ -194,6 +200,9 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
     private void GetMyFollowFishFarmListPagingPro(ResponseMsg response)
     {
         // Farm reply; farm rows use the Fishpond_Item prefab rather than the post item prefab.
+        // Dropped when it comes after the user left the farms tab.
+        if (orderType != 1)
+            return;
         FishFarmOutlineListPagingProVo result = JsonUtility.FromJson<FishFarmOutlineListPagingProVo>(response.mesgContent);
         if (result.resultType == 2)
         {
@@ -228,7 +237,7 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
                 {
                     GameObject obj = PrefabManage.loadPerfab("Prefab/Home/Fishpond_Item", content);
                     obj.GetComponent<FishpondItemScript>().SetData(result.fishFarmOutlineProList[i]);
-                    TieZiDic.Add(result.fishFarmOutlineProList[i].id,obj);
+                    TieZiDic[result.fishFarmOutlineProList[i].id] = obj;
                 }
                 downMoreObj.transform.SetAsLastSibling();
                 //重置布局
@@ -289,9 +298,12 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
                 {
                     mesg = "取消收藏成功";
                     int iid = int.Parse(result["id"].ToString());
-                    // Indexing throws KeyNotFoundException if the id is not in the current list,
-                    // for example after a tab switch rebuilt the dictionary.
-                    Destroy(TieZiDic[iid].gameObject);
+                    // An id not in the current list (unsaved on another page, or after a tab
+                    // switch rebuilt the dictionary) has no row to remove.
+                    if (TieZiDic.ContainsKey(iid))
+                    {
+                        Destroy(TieZiDic[iid].gameObject);
+                    }
                 }
                 TipsManagerScript.getInstance().SetTipsTrue(mesg);
                 break;

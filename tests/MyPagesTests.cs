@@ -242,6 +242,30 @@ public class MyPagesTests
     }
 
     [Fact]
+    public void G8_FavouritesKeepTheirRowsOnAQuickSecondRefreshAndAVenueUnsavedFromItsPage()
+    {
+        JsonData data = Data();
+        data["matches"][0]["fishFarmId"] = 2;
+        data["follows"].Add(JsonMapper.ToObject("{\"id\":1,\"userId\":1,\"type\":1,\"searchId\":2}"));
+        data["follows"].Add(JsonMapper.ToObject("{\"id\":2,\"userId\":1,\"type\":1,\"searchId\":3}"));
+        data["follows"].Add(JsonMapper.ToObject("{\"id\":3,\"userId\":1,\"type\":3,\"searchId\":1}"));
+        using (var run = new AppRun(data))
+        {
+            // Two pulls before the first answer; then activity 1 (at venue 2) opened, and venue 2 unsaved from its page.
+            const string Page = "Canvas/MyCollectionPage(Clone)/";
+            string[] screens = AppRun.Screens(Start(run, "click " + Me + "Collection; wait 1; drag " + Page + "List -300; drag " + Page + "List -300; wait 1; show; "
+                + "click " + Page + "Tabs/Activity; wait 2.5; click " + Page + "List/Content/Activity_Item(Clone); wait 1.5; click Canvas/OpenMapGameObject/Venue; wait 1.5; "
+                + "click Canvas/OpenMapGameObject[1]/Collection; wait 1; show"));
+            Assert.Contains(Page + "List/Content/Fishpond_Item(Clone)[0]/Name \"龙泉农家乐鱼庄\"", screens[0]);
+            Assert.Contains(Page + "List/Content/Fishpond_Item(Clone)[1]/Name \"锦江斤塘\"", screens[0]);
+            Assert.Contains("POST FollowController/follow searchId=2 type=1 operateType=0", run.ServerLog);
+            Assert.Contains("/Body \"取消收藏成功\"", screens[1]);
+            Assert.DoesNotContain("Collection/Collected", screens[1]);
+            Assert.Contains(Page + "List/Content/Activity_Item(Clone)/Title \"活动主题:周末鲫鱼友谊赛\"", screens[1]);
+        }
+    }
+
+    [Fact]
     public void G9_MyPublishedActivityIsCancelledAndMyPostDeleted()
     {
         JsonData data = Data();
