@@ -57,6 +57,12 @@ public class MyAllOrderScript : MonoBehaviour {
             }
             return;
         }
+        // Each reply replaces the whole list, so a second refresh shows no order twice.
+        foreach (Transform child in content.transform) {
+            if (child.GetComponent<MyAllOrderItemScript>()) {
+                Destroy(child.gameObject);
+            }
+        }
 		String json1 = "{ \"list\": " + jsonData["dataList"].ToJson() + "}";
 		ResponseVo<OrderVo> responseVo = JsonUtility.FromJson<ResponseVo<OrderVo>>(json1);
 		// An empty or missing list shows both a tip and the no-data object.
@@ -67,7 +73,7 @@ public class MyAllOrderScript : MonoBehaviour {
         }
         nodataObj.SetActive(false);
 
-		// Rows are only appended and never cleared, so a second request adds duplicate rows.
+		// The rows of an earlier reply were removed above, so these are the only rows.
 		for (int i = 0; i < responseVo.list.Count;i++) {
 			if (responseVo.list[i] != null) {
 
