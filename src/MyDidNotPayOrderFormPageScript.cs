@@ -93,7 +93,7 @@ public class MyDidNotPayOrderFormPageScript : MonoBehaviour, PageInterface
                 GameObject orderItem = null;
 
                 // Order type picks the prefab: 1 and 2 are activities, 3 is tickets, 4 is group
-                // buys. Any other type leaves orderItem null and throws on the next line.
+                // buys. An order of any other type gets no row.
                 if (listResult.list[i].type == 1 || listResult.list[i].type == 2)
                 {
                     orderItem = PrefabManage.loadPerfab("Prefab/Myself/StayEvaluationOrder_Item_huodong", content);
@@ -107,7 +107,10 @@ public class MyDidNotPayOrderFormPageScript : MonoBehaviour, PageInterface
                     orderItem = PrefabManage.loadPerfab("Prefab/Myself/StayEvaluationOrder_Item_tuangou", content);
                 }
 
-                orderItem.GetComponent<DidNotPayOrderItemScript>().SetData(listResult.list[i]);
+                if (orderItem != null)
+                {
+                    orderItem.GetComponent<DidNotPayOrderItemScript>().SetData(listResult.list[i]);
+                }
             }
 
             downMoreObj.transform.SetAsLastSibling();

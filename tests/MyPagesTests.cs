@@ -183,7 +183,8 @@ public class MyPagesTests
     [Fact]
     public void G6_UnpaidOrdersPayStaysUnpaidAndCancelRemovesTheOrder()
     {
-        using (var run = new AppRun(Data(Order(1, 3, 0, 4), Order(2, 2, 0, 1))))
+        // Order 3, of a type the app has no row for, is listed first.
+        using (var run = new AppRun(Data(Order(1, 3, 0, 4), Order(2, 2, 0, 1), Order(3, 5, 0, 1))))
         {
             const string List = "Canvas/MyDidNotPayOrderFormPage(Clone)/List/Content/";
             string[] screens = AppRun.Screens(Start(run, "click " + Me + "NotPaid; wait 1; show; click " + List + "StayEvaluationOrder_Item_yupiao(Clone)/Pay; wait 1.5; "
