@@ -178,8 +178,8 @@ public class MyPublishScript : MonoBehaviour,PageInterface
                 }
             }
         }
-        // postProList is read even when the first-page check found it null.
-        for (int i = 0; i < data.postProList.Count; i++)
+        // A null postProList (a user with no posts) adds no row.
+        for (int i = 0; data.postProList != null && i < data.postProList.Count; i++)
         {
             GameObject Tiezi = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
             Tiezi.GetComponent<TieziItemScript>().SetData(data.postProList[i],0);
@@ -279,20 +279,20 @@ public class MyPublishScript : MonoBehaviour,PageInterface
                 }
             }
         }
-        for (int i = 0; i < matchPageVo.matchBases.Count; i++)
+        for (int i = 0; matchPageVo.matchBases != null && i < matchPageVo.matchBases.Count; i++)
         {
             GameObject ActivityItem = PrefabManage.loadPerfab("Prefab/Activity/Activity_Item", content);
             ActivityItem.GetComponent<ActivityItemScript>().SetData(matchPageVo.matchBases[i]);
         }
-        if (currentPage > matchPageVo.totalPage)
+        // currentPage counts from 0 and the server from 1, so the page asked for is currentPage + 1.
+        if (currentPage + 1 > matchPageVo.totalPage)
         {
             TipsManagerScript.getInstance().SetTipsFalse("已经到底了");
         }
         downMoreObj.transform.SetAsLastSibling();
         LayoutRebuilder.ForceRebuildLayoutImmediate(content.GetComponent<RectTransform>());
-        // This stores the 1-based server page, so the next increment sends currentPage + 1 and the
-        // request adds 1 more.
-        currentPage = matchPageVo.currentPage;
+        // The 1-based server page is stored 0-based, as the request adds 1 to it.
+        currentPage = matchPageVo.currentPage - 1;
     }
 
     private void CancelSignUpMatch(ResponseMsg response)
@@ -369,6 +369,7 @@ public class MyPublishScript : MonoBehaviour,PageInterface
         else
         {
             String errorMsg = data["errorMsg"].ToString();
+            TipsManagerScript.getInstance().SetTipsFalse(errorMsg);
         }
     }
 

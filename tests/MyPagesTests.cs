@@ -288,6 +288,29 @@ public class MyPagesTests
     }
 
     [Fact]
+    public void G9_MyPublishedActivitiesTakeTheNextPageByDragThenSayItIsTheEnd()
+    {
+        // Six activities of the user's, five to a page.
+        JsonData data = Data();
+        for (int i = 4; i <= 9; i++)
+        {
+            JsonData m = AppRun.Row(data["matches"][1].ToJson());
+            m["id"] = i;
+            m["orderId"] = "2026010108000000" + i.ToString("D2");
+            m["userId"] = 1;
+            data["matches"].Add(m);
+        }
+        using (var run = new AppRun(data))
+        {
+            const string Page = "Canvas/MyPublishPage(Clone)/";
+            string[] screens = AppRun.Screens(Start(run, "click " + Me + "Publish; wait 1; drag " + Page + "List 3000; wait 1.5; show; drag " + Page + "List 3000; wait 1; show"));
+            Assert.Contains("POST MatchController/getSelfPublishMatchByPage msg=2", run.ServerLog);
+            Assert.Contains(Page + "List/Content/Activity_Item(Clone)[5]/Title", screens[0]);
+            Assert.Contains("Canvas/TipsPage(Clone)/Body \"已经到底了\"", screens[1]);
+        }
+    }
+
+    [Fact]
     public void G10_CouponsByTabAndUsingAVenueCouponOpensItsVenue()
     {
         using (var run = new AppRun(Data()))
