@@ -36,12 +36,14 @@ public class MyRedPaperScript : MonoBehaviour,PageInterface {
     public void AddListener()
     {
 
+        HttpEventHandle.getInstance().GetTieziList += GetTieziList;
         scrollRect.ShowMoreObjEvent += ShowMoreObj;
         scrollRect.DownUpdateEvent += UpdateNextPage;
         scrollRect.UpUpdateEvent += UpdateAll;
     }
     public void RemoveListner()
     {
+        HttpEventHandle.getInstance().GetTieziList -= GetTieziList;
         scrollRect.ShowMoreObjEvent -= ShowMoreObj;
         scrollRect.DownUpdateEvent -= UpdateNextPage;
         scrollRect.UpUpdateEvent -= UpdateAll;
@@ -69,11 +71,12 @@ public class MyRedPaperScript : MonoBehaviour,PageInterface {
         // The raw message must be a bare JSON array; it is wrapped so JsonUtility can read it as
         // the list field.
         String res = "{ \"list\": " + responseMsg.mesgContent + "}";
-        ResponseVo<TieziVo> tieziList = JsonUtility.FromJson<ResponseVo<TieziVo>>(res);
+        ResponseVo<PostProVo> tieziList = JsonUtility.FromJson<ResponseVo<PostProVo>>(res);
         if (tieziList!= null)
         {
             for (int i = 0; i < tieziList.list.Count; i++) {
                 GameObject order = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
+                order.GetComponent<TieziItemScript>().SetData(tieziList.list[i]);
             }
             downMoreObj.transform.SetAsLastSibling();
             LayoutRebuilder.ForceRebuildLayoutImmediate(content.GetComponent<RectTransform>());

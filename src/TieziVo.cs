@@ -1,5 +1,5 @@
 /*
- * A post row of the collection and red-packet lists; the lists only count the rows.
+ * A post row of the collection list's post handler, which only counts the rows.
  */
 using System;
 
