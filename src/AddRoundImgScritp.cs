@@ -142,7 +142,7 @@ public class AddRoundImgScritp : MonoBehaviour, AssemblyCSharp.PageInterface
 
               
             }
-        }, "选择一张图片作为头像", "image/png");
+        }, "选择一张图片作为头像", "image/*");
 
 
         Debug.Log("Permission result: " + permission);
@@ -154,16 +154,16 @@ public class AddRoundImgScritp : MonoBehaviour, AssemblyCSharp.PageInterface
     /// <param name="picHeight"></param>
     public void reSizePic(int picWidth, int picHeight)
     {
-        // Uses an integer aspect ratio: a 1600 by 400 picture with height 618 gives ratio 4 and a
-        // view of 6400 by 618. A picture whose short side already meets the crop keeps its own
-        // size. A zero side throws on the division.
+        // A picture whose short side is below the crop is scaled up to it, keeping its aspect: a
+        // 1600 by 400 picture with height 618 gives a view of 2472 by 618. A picture whose short
+        // side already meets the crop keeps its own size. A zero side throws on the division.
         if (picWidth > picHeight)
         {//宽图
             primaryBilie = picWidth / picHeight;
             //高度小于固定值
             if (picHeight < height)
             {
-                loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2(picWidth * primaryBilie, height);
+                loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2(picWidth * height / picHeight, height);
                 return;
             }
         }
@@ -173,7 +173,7 @@ public class AddRoundImgScritp : MonoBehaviour, AssemblyCSharp.PageInterface
             //宽度小于固定值
             if (picWidth < width)
             {
-                loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2(width, picHeight * primaryBilie);
+                loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2(width, picHeight * width / picWidth);
                 return;
             }
         }
