@@ -62,6 +62,11 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
 
     private void GetMatchSignUpOrderByPage(ResponseMsg responseMsg)
     {
+        // A reply that comes after the user left the activity tab is dropped.
+        if (orderType != 1)
+        {
+            return;
+        }
         JsonData data = JsonMapper.ToObject(responseMsg.mesgContent);
         // A loginState of 0 stops handling and raises notLogged; the list is left untouched.
         int loginState = int.Parse(data["loginState"].ToString());
@@ -106,6 +111,11 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
 
     private void GetFishFarmOrderByPage(ResponseMsg responseMsg)
     {
+        // A reply that comes after the user left the fish-farm tab is dropped.
+        if (orderType != 2)
+        {
+            return;
+        }
         JsonData data = JsonMapper.ToObject(responseMsg.mesgContent);
         int loginState = int.Parse(data["loginState"].ToString());
         if (loginState == 0)
