@@ -80,6 +80,8 @@ public class ElectronicTicketScript : MonoBehaviour, PageInterface
     {
         // Handlers are removed before Destroy so no event fires on a destroyed page.
         RemoveListner();
+        // The QR texture made by SetData goes with the page.
+        Destroy(encoded);
         Destroy(this.gameObject);
     }
 

@@ -103,6 +103,8 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
     public void ClosePage()
     {
         RemoveListner();
+        // The QR texture made in Start goes with the page.
+        Destroy(encoded);
         Destroy(this.gameObject);
     }
 
