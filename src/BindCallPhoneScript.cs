@@ -94,10 +94,11 @@ public class BindCallPhoneScript : MonoBehaviour,PageInterface
             case "1":
                 TipsManagerScript.getInstance().SetTipsTrue("验证码发送成功!");
                 break;
-            // On a failed send the button is re-enabled, but the countdown Invoke keeps running
-            // and will overwrite this label on its next tick.
+            // On a failed send the countdown is stopped and hidden, and the button re-enabled.
             case "2":
                 TipsManagerScript.getInstance().SetTipsFalse("验证码发送失败!");
+                CancelInvoke("sendYzmCountDown");
+                countdownObj.SetActive(false);
                 YzmCuuntDownText.text = "发送验证码";
                 sendYzm.interactable = true;
                 break;
