@@ -182,9 +182,9 @@ public class Home_MyselfScript : MonoBehaviour
     {
         NoLoginText.gameObject.SetActive(false);
         nicKNameText.text = nickName;
-        // amount is a cent string cut by integer division, so "2550" shows as 25. A non-integer
-        // string throws before the later fields are set.
-        amountText.text = int.Parse(amount) / 100 + "";
+        // amount is a cent string and keeps its fraction, so "2550" shows as 25.5, as a refresh
+        // shows it. A non-integer string throws before the later fields are set.
+        amountText.text = int.Parse(amount) / 100.0 + "";
         fishFarnRedPackNumText.text = fishFarnRedPackNum + "";
         systemRedPackNumText.text = systemRedPackNum + "";
         bindCallType = phoneNumType;
@@ -441,6 +441,9 @@ public class Home_MyselfScript : MonoBehaviour
         amountText.text = "0";
         fishFarnRedPackNumText.text = "0";
         systemRedPackNumText.text = "0";
+        uuid.text = string.Empty;
+        bindCallType = false;
+        bindCallTypeText.text = string.Empty;
 
         // The default avatar is loaded from Resources to replace the downloaded one.
         headIconImage.texture = Resources.Load<Texture>("Image/Login/touxiang");

@@ -121,7 +121,8 @@ public class AccountTests
         using (var run = new AppRun(AppRun.WithUser(5050)))
         {
             string[] screens = AppRun.Screens(run.Start(My + "show; drag " + Tab + "Amount -300; wait 1; show"));
-            Assert.Contains(Tab + "Amount \"50\"", screens[0]);
+            Assert.Contains(Tab + "Amount \"50.5\"", screens[0]);
+            Assert.DoesNotContain(Tab + "Uuid", screens[0]);
             Assert.Contains("POST UserAccountController/getUserAccountInfo userId=1", run.ServerLog);
             Assert.Contains(Tab + "Amount \"50.5\"", screens[1]);
             Assert.Contains(Tab + "Uuid \"ID:100001\"", screens[1]);
