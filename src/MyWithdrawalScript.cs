@@ -54,8 +54,9 @@ public class MyWithdrawalScript : MonoBehaviour,PageInterface
             return;
         }
         // The minimum is 1 yuan. It is checked on the yuan value the user typed, before the
-        // conversion below.
-        if (double.Parse((myMoneyOneText.text).ToString()) < 1)
+        // conversion below; what is no number (such as ".") gets the same tip.
+        double amount;
+        if (!double.TryParse((myMoneyOneText.text).ToString(), out amount) || amount < 1)
         {
             TipsManagerScript.getInstance().SetTipsFalse("提现金额不能小于1元");
             return;
