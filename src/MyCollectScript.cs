@@ -34,12 +34,14 @@ public class MyCollectScript : MonoBehaviour, PageInterface
     }
     public void AddListener()
     {
+        HttpEventHandle.getInstance().GetTieziList += GetTieziList;
         scrollRect.ShowMoreObjEvent += ShowMoreObj;
         scrollRect.DownUpdateEvent += UpdateNextPage;
         scrollRect.UpUpdateEvent += UpdateAll;
     }
     public void RemoveListner()
     {
+        HttpEventHandle.getInstance().GetTieziList -= GetTieziList;
         scrollRect.ShowMoreObjEvent -= ShowMoreObj;
         scrollRect.DownUpdateEvent -= UpdateNextPage;
         scrollRect.UpUpdateEvent -= UpdateAll;
@@ -48,6 +50,36 @@ public class MyCollectScript : MonoBehaviour, PageInterface
     {
         RemoveListner();
         Destroy(gameObject);
+    }
+    /// <summary>
+    /// The post list reply (id 2000) of both tabs, shown as MyRedPaperScript shows it: page 0
+    /// replaces the post rows, later pages are appended.
+    /// </summary>
+    private void GetTieziList(ResponseMsg responseMsg)
+    {
+        if (currentPage == 0)
+        {
+            foreach (Transform child in content.transform)
+            {
+                if (child.GetComponent<TieziItemScript>())
+                {
+                    Destroy(child.gameObject);
+                }
+            }
+        }
+        // The reply is a bare JSON array, wrapped so JsonUtility can read it as the list field.
+        string res = "{ \"list\": " + responseMsg.mesgContent + "}";
+        ResponseVo<PostProVo> tieziList = JsonUtility.FromJson<ResponseVo<PostProVo>>(res);
+        if (tieziList != null)
+        {
+            for (int i = 0; i < tieziList.list.Count; i++)
+            {
+                GameObject item = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
+                item.GetComponent<TieziItemScript>().SetData(tieziList.list[i]);
+            }
+            downMoreObj.transform.SetAsLastSibling();
+            LayoutRebuilder.ForceRebuildLayoutImmediate(content.GetComponent<RectTransform>());
+        }
     }
     /// <summary>
     /// 刷新所有数据
