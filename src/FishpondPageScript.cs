@@ -220,9 +220,12 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
 
         List<FishFarmPriceVo> fishFarmPriceVos = fishPondVo.priceList;
 
-        // Cents become whole yuan from the first price entry, so an empty priceList throws. 1550
-        // shows "15元/".
-        amountText.text = (int)(fishFarmPriceVos[0].price / 100) +"元/"+fishPondVo.baseInfo.anglingTime +"小时";
+        // Cents become whole yuan from the first price entry; 1550 shows "15元/". With an empty
+        // priceList the price stays blank.
+        if (fishFarmPriceVos.Count > 0)
+        {
+            amountText.text = (int)(fishFarmPriceVos[0].price / 100) +"元/"+fishPondVo.baseInfo.anglingTime +"小时";
+        }
         
         int commentCount = fishPondVo.commentCount;
         commentText.text = commentCount + "条评论";

@@ -92,8 +92,12 @@ public class VenueTests
             Assert.DoesNotContain("SearchFishpondItem(Clone)[", screens[0]);
             Assert.Contains(Venue + "/Title \"三岔湖库钓点\"", screens[1]);
             Assert.DoesNotContain(Page, screens[1]);
+            // The venue has no prices: its page still shows its kind and its (empty) comments.
+            Assert.Contains(Venue + "/Kind \"湖库\"", screens[1]);
+            Assert.Contains(Venue + "/CommentCount \"(0条评论)\"", screens[1]);
             Assert.Contains("searchFishFarm searchInfo=湖库", run.ServerLog);
             Assert.Contains("getFishFarmDetail fishFarmId=4", run.ServerLog);
+            Assert.Contains("getCommentList searchId=4", run.ServerLog);
         }
     }
 
