@@ -24,8 +24,8 @@ public class JiangchiAniScript : MonoBehaviour
         for (int i=0;i<30;i++) {
             for (int n = 0; n < 10; n++)
             {
-                // Each LoadJinbi call also schedules another Invoke, so this burst adds 300
-                // repeating spawn chains on top of the coins themselves.
+                // Each LoadJinbi call reschedules the one spawn chain, so this burst adds only its
+                // 300 coins.
                 LoadJinbi();
             }           
             yield return new WaitForSeconds(0.2f);
@@ -37,6 +37,7 @@ public class JiangchiAniScript : MonoBehaviour
         float scale = UnityEngine.Random.Range(0.6f, 1f);
         GameObject go = PrefabManage.loadPerfab2("Prefab/Myself/jiangchiItem_jinbi", content);
         go.GetComponent<JiangchiItem_jinbiScript>().SetUI(new Vector3(scale, scale, scale));
+        CancelInvoke("LoadJinbi");
         Invoke("LoadJinbi", 0.2f);
     }
 }

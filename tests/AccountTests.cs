@@ -1,7 +1,10 @@
 using LitJson;
+using UnityEngine;
 using Xunit;
 
-// Group D: start and account.
+// Group D: start and account. One case drives the engine in this process, so the class shares a
+// collection (never run at once) with ReplyQueueTests.
+[Collection("Engine in the test process")]
 public class AccountTests
 {
     // Signed in with WeChat and the new-user red packet offer closed: the "my" tab shows.
@@ -305,5 +308,26 @@ public class AccountTests
             Assert.Contains("Canvas/TipsPage(Clone)/Body \"账户余额不足,不能提现\"", screen);
             Assert.DoesNotContain("userWithdrawal", run.ServerLog);
         }
+    }
+
+    [Fact]
+    public void CoinBurstAddsItsCoinsOnTopOfOneSpawnChain()
+    {
+        var pool = new GameObject("Jiangchi");
+        var content = new GameObject("Content");
+        content.transform.SetParent(pool.transform);
+        var ani = pool.AddComponent<JiangchiAniScript>();
+        ani.content = content;
+        Time.timeScale = 5;
+        EngineLoop.Frame();
+        ani.startShowJinbi();
+        // 30 rounds of 10 coins, 0.2 s apart, end well within 20 s; the chain adds at most one coin
+        // each 0.2 s.
+        float end = Time.time + 20;
+        while (Time.time < end) EngineLoop.RunFor(0.05f);
+        int coins = content.transform.childCount;
+        Object.Destroy(pool);
+        EngineLoop.Frame();
+        Assert.InRange(coins, 301, 402);
     }
 }

@@ -13,7 +13,7 @@ using Xunit;
 // Every job: the network layer (WWWHelper, WWWUtil, CacheImage) run by the engine's frame loop in this
 // process, against a server of the test's own. Its path says how it answers: /slow after 0.8 s, /cut
 // stalls in its body, /img/... a PNG after 0.3 s, /missing 404; any other path at once.
-[Collection("Engine")]
+[Collection("Engine in the test process")]
 public class NetworkTests : IDisposable
 {
     static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGMwaDgAAAJUAXHIMWMAAAAAAElFTkSuQmCC");

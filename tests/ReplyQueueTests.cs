@@ -7,7 +7,7 @@ using Xunit;
 
 // Every job: the server's replies reach the screens through HttpEventHandle, handed over on the
 // request threads and dispatched on the frame thread.
-[Collection("Engine")]
+[Collection("Engine in the test process")]
 public class ReplyQueueTests
 {
     [Fact]
