@@ -143,7 +143,7 @@ public class OrderElectronicTicketScript : MonoBehaviour,PageInterface
         if (flag_ == 1)
         {
             int operationType_ = int.Parse(jsonData["operationType"].ToString());
-            // An operationType of 0 is a successful share. Other values do nothing.
+            // An operationType of 0 is a successful share. Other values show the share button again.
             if (operationType_ == 0)//分享成功
             {
                 // Closes the page first. The reward popup is shown only when redmoneyId is not -1.
@@ -156,9 +156,14 @@ public class OrderElectronicTicketScript : MonoBehaviour,PageInterface
                     go_.GetComponent<ShareRedScript>().SetUI(money_);
                 }
             }
+            else
+            {
+                shareBtn.SetActive(true);
+            }
         }
         else
         {
+            shareBtn.SetActive(true);
             if (CommonEvent.getInstance().notLogged != null)
             {
                 CommonEvent.getInstance().notLogged(true);
@@ -169,7 +174,7 @@ public class OrderElectronicTicketScript : MonoBehaviour,PageInterface
 
     public void shareOrder()
     {
-        // Hidden to block repeated shares. The result comes back through ShareorderResponse.
+        // Hidden to block repeated shares until the result comes back through ShareorderResponse.
         shareBtn.SetActive(false);
         GlobalData.getInstance().wechatOperate.shareOrder(orderId);
     }
