@@ -105,6 +105,7 @@ public class WechatOperateScript : MonoBehaviour {
 	//分享成就到微信
 	public void shareAchievementToWeChat(PlatformType platformType)
 	{
+		isShareorder = false;
 		StartCoroutine (GetCapture (platformType));
 	}
 
@@ -140,6 +141,10 @@ public class WechatOperateScript : MonoBehaviour {
 			picPath = Application.dataPath;
 			picPath = picPath.Replace ("/Assets", "");
 		}
+		else
+		{
+			picPath = Application.persistentDataPath;
+		}
 		picPath = picPath + "/screencapture.png"; //注意这里的文件夹要存在，不然会报错
 		Debug.Log ("picPath:" + picPath);
 		int width = Screen.width;  
@@ -169,6 +174,7 @@ public class WechatOperateScript : MonoBehaviour {
 	//邀请
 	public void inviteFriendChexuan()
 	{
+		isShareorder = false;
 		string content =string.Empty;
 		ShareContent content1 = new ShareContent ();
 		content1.SetTitle ("打黑枪，"+"房间名: "+"俱乐部号:");
@@ -182,6 +188,7 @@ public class WechatOperateScript : MonoBehaviour {
 
 	public void inviteFriendClubChexuan(int clubId)
 	{
+		isShareorder = false;
 		string content = "快快加入俱乐部，和我的小伙伴一起战斗!";
 		ShareContent content1 = new ShareContent ();
 		content1.SetTitle ("打黑枪，俱乐部号："+clubId);
@@ -209,7 +216,7 @@ public class WechatOperateScript : MonoBehaviour {
 	public void shareRedmoney(string title,string content,int id)
 	{
 		isShareorder = false;
-		string url = "http://www.fishgame.example:8080/manageServer/html/shop_redmoney.html?id="+id+"&title="+title;
+		string url = "http://www.fishgame.example:8080/manageServer/html/shop_redmoney.html?id="+id+"&title="+Uri.EscapeDataString(title);
 		ShareContent content1 = new ShareContent ();
 		content1.SetTitle (title);
 		content1.SetText (content);
@@ -222,7 +229,7 @@ public class WechatOperateScript : MonoBehaviour {
 	public void shareGroupBuy(string title,string content,int id)
 	{
 		isShareorder = false;
-		string url = "http://www.fishgame.example:8080/manageServer/html/group_buy.html?id="+id+"&title="+title;
+		string url = "http://www.fishgame.example:8080/manageServer/html/group_buy.html?id="+id+"&title="+Uri.EscapeDataString(title);
 		ShareContent content1 = new ShareContent ();
 		content1.SetTitle (title);
 		content1.SetText (content);
@@ -249,7 +256,7 @@ public class WechatOperateScript : MonoBehaviour {
 	public void shareTiezi(string title,string content,int id)
 	{
 		isShareorder = false;
-		string url = "http://www.fishgame.example:8080/manageServer/html/tiezi.html?id="+id+"&title="+title;
+		string url = "http://www.fishgame.example:8080/manageServer/html/tiezi.html?id="+id+"&title="+Uri.EscapeDataString(title);
 		ShareContent content1 = new ShareContent ();
 		content1.SetTitle (title);
 		content1.SetText (content);
@@ -262,7 +269,7 @@ public class WechatOperateScript : MonoBehaviour {
 	public void shareShop(string title,string content,int id)
 	{
 		isShareorder = false;
-		string url = "http://www.fishgame.example:8080/manageServer/html/shop.html?id="+id+"&title="+title;
+		string url = "http://www.fishgame.example:8080/manageServer/html/shop.html?id="+id+"&title="+Uri.EscapeDataString(title);
 		ShareContent content1 = new ShareContent ();
 		content1.SetTitle (title);
 		content1.SetText (content);
@@ -275,7 +282,7 @@ public class WechatOperateScript : MonoBehaviour {
 	public void shareActivity(string title,string content,string id)
 	{
 		isShareorder = false;
-		string url = "http://www.fishgame.example:8080/manageServer/html/match.html?id="+id+"&title="+title;
+		string url = "http://www.fishgame.example:8080/manageServer/html/match.html?id="+id+"&title="+Uri.EscapeDataString(title);
 		ShareContent content1 = new ShareContent ();
 		content1.SetTitle (title);
 		content1.SetText (content);
