@@ -35,7 +35,7 @@ public class FishpondItemScript : MonoBehaviour
     public GameObject hongimage;  //钓场有红包
     public GameObject tuanimage;  //团购有活动
     public FishPondItemVo fishPondItem;
-    private DateTime lastClickTime = DateTime.Now;
+    private DateTime lastClickTime = DateTime.MinValue;
 
     // Start is called before the first frame update
     void Start()
@@ -104,7 +104,8 @@ public class FishpondItemScript : MonoBehaviour
         fishopenId = fishFarmOutlineProVo.id;
         nickNameText.text = fishFarmOutlineProVo.name;
         
-        // No negative-distance check in this overload; the distance is always shown.
+        // As in the other overload, a negative (unknown) distance hides the label.
+        juliText.gameObject.SetActive(fishFarmOutlineProVo.distance >= 0);
         juliText.text = fishFarmOutlineProVo.distance > 1000 ? fishFarmOutlineProVo.distance / 1000 + "km" : fishFarmOutlineProVo.distance + "m";
         addressText.text = fishFarmOutlineProVo.addr;
         fishTypeText.text = fishFarmOutlineProVo.putFishType;
