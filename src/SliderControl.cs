@@ -139,6 +139,9 @@ public class SliderControl : MonoBehaviour
                 Debug.LogError("!!!!!");
                 break;
         }
+        // The page text and the carousel position follow the chosen page, as after a drag.
+        this.value = mTargetValue;
+        OnPointerUp(this.value);
         mNeedMove = true;
     }
 
