@@ -13,7 +13,7 @@ public class AppStatusBar : MonoBehaviour
     [Tooltip("状态栏是否显示状态及通知")]
     public bool statusBar;
     [Tooltip("状态栏样式")]
-    AndroidStatusBar.States states = AndroidStatusBar.States.Visible;
+    public AndroidStatusBar.States states = AndroidStatusBar.States.Visible;
     void Awake()
     {
         if (Application.platform == RuntimePlatform.Android)

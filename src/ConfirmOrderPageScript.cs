@@ -479,7 +479,7 @@ public class ConfirmOrderPageScript : MonoBehaviour, PageInterface
         // delay until the server returns a code.
         if (json["ticketActivationCode"].ToString().Trim() == string.Empty)
         {
-            Debug.Log("ticketActivationCode" + json["ticketActivationCode"].ToString().Trim() == string.Empty);
+            Debug.Log("ticketActivationCode" + json["ticketActivationCode"].ToString().Trim());
             PaySuccessful(preOrder.orderId);
         }
         else

@@ -121,6 +121,7 @@ public class InitializationConfigScritp : MonoBehaviour
         catch (Exception)
         {
         }
+        www.Dispose();
 
 
     }

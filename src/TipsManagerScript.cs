@@ -12,7 +12,8 @@ public class TipsManagerScript : MonoBehaviour {
 	}
 	public static TipsManagerScript getInstance()
 	{
-		if (_instance == null)
+		// Compared as a plain object: a MonoBehaviour made with new always equals null to Unity.
+		if ((object)_instance == null)
 		{
 			_instance = new TipsManagerScript();
 		}
