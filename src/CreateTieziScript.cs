@@ -25,7 +25,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
     public GameObject ordinaryImageObj;
     public GameObject recruitingImageObj;
 
-    private ResponseVo<MatchBaseVo> matchBases;
+    private ResponseVo<MatchBaseVo> matchBases = new ResponseVo<MatchBaseVo> { list = new List<MatchBaseVo>() };
     private List<string> picPathList;
     private int tieZiType;
     public ServerCallBackEvent uploadOriginal;
@@ -155,7 +155,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
     }
     /// <summary>
     /// Handles the 3007 response. A loginState of 0 or an errorMsg key returns early and leaves
-    /// matchBases null, which PublishPostClick later dereferences.
+    /// matchBases with its empty list, so PublishPostClick treats the user as having no activities.
     /// </summary>
     private void GetSelfPublishMatchByPage(ResponseMsg response)
     {

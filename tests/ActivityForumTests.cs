@@ -307,6 +307,18 @@ public class ActivityForumTests
     }
 
     [Fact]
+    public void F15_PublishAPostAfterSigningInFromItsPage()
+    {
+        using (var run = new AppRun(Data()))
+        {
+            string screen = run.Start(AppRun.Home + "click Canvas/HomePage/Tabs/Tiezi; wait 1; click Canvas/HomePage/TieziPage/Create; wait 1; click Canvas/ToLogIn/Go; wait 2; "
+                + "type " + NewPost + "Title 周末钓鱼; type " + NewPost + "Content 周末一起去钓鱼吧，欢迎大家来！; click " + NewPost + "Publish; wait 1; show");
+            Assert.Contains("POST PostController/publishPost title=周末钓鱼 content=周末一起去钓鱼吧，欢迎大家来！ postType=1 matchId=1", run.ServerLog);
+            Assert.Contains("Canvas/TipsPage2(Clone)/Body \"发布成功!!!\"", screen);
+        }
+    }
+
+    [Fact]
     public void CreateActivityChecksItsFields()
     {
         using (var run = new AppRun(Data()))
