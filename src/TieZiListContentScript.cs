@@ -84,6 +84,7 @@ public class TieZiListContentScript : MonoBehaviour
                     {
                         if (item.GetComponent<TieziItemScript>())
                         {
+                            item.gameObject.SetActive(false);
                             Destroy(item.gameObject);
                         }
                     }
@@ -108,6 +109,7 @@ public class TieZiListContentScript : MonoBehaviour
                             // and 3 posts destroys children 5 and 4, leaving rows 1 to 3.
                             for (int i = count - 2; i > linkList.postProList.Count; i--)
                             {
+                                content.transform.GetChild(i).gameObject.SetActive(false);
                                 Destroy(content.transform.GetChild(i).gameObject);
                             }
                         }
@@ -175,13 +177,14 @@ public class TieZiListContentScript : MonoBehaviour
 
 
         // Rebuilds the id-to-row map that UpdatePostPraiseNum and share use, skipping the header
-        // and footer children. A repeated id keeps the later row.
+        // and footer children and the rows hidden above for destroying. A repeated id keeps the
+        // later row.
         if (content.transform.childCount > 2)
         {
             TieZiDic = new Dictionary<int, TieziItemScript>();
             for (int i = 1; i < content.transform.childCount - 1; i++)
             {
-                if (content.transform.GetChild(i).GetComponent<TieziItemScript>() != null)
+                if (content.transform.GetChild(i).GetComponent<TieziItemScript>() != null && content.transform.GetChild(i).gameObject.activeSelf)
                 {
                     if (TieZiDic.ContainsKey(content.transform.GetChild(i).GetComponent<TieziItemScript>().postPro.id))
                     {

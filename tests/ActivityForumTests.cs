@@ -209,6 +209,24 @@ public class ActivityForumTests
     }
 
     [Fact]
+    public void F9_ARowTakesItsLikeAfterARefreshDroppedAPost()
+    {
+        JsonData data = Data();
+        data["posts"][0]["createTime"] = 1767600000000L;
+        using (var run = new AppRun(data))
+        {
+            const string Mine = "Canvas/MyPublishPage(Clone)/";
+            string screen = run.Start(ForumTab + "click Canvas/HomePage/Tabs/Myself; wait 0.5; click " + Me + "Publish; wait 1.5; click " + Mine + "Tabs/Tiezi; wait 1; "
+                + "click " + Mine + "List/Content/TieZi_Item(Clone)/Remove; wait 1.5; click " + Mine + "Back; wait 0.5; click Canvas/HomePage/Tabs/Tiezi; wait 1; "
+                + "click " + Posts + "TieZi_Item(Clone)[1]/Actions/Like; wait 1; show");
+            Assert.Contains("POST PostController/updatePostPraiseNum id=2 type=1", run.ServerLog);
+            Assert.Contains(Posts + "TieZi_Item(Clone)[1]/Title \"新手求教调漂\"", screen);
+            Assert.Contains(Posts + "TieZi_Item(Clone)[1]/Likes \"1\"", screen);
+            Assert.DoesNotContain("TieZi_Item(Clone)[2]", screen);
+        }
+    }
+
+    [Fact]
     public void F10_PostWithItsCommentsPaged()
     {
         JsonData data = Data();
