@@ -345,6 +345,8 @@ public class ActivityScript : MonoBehaviour, PageInterface
         }
         wf.AddField("type", 3);
         WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/follow", wf, 5);
+        // The next tap sends the opposite request.
+        collectionState = !collectionState;
     }
 
     //导航

@@ -122,10 +122,11 @@ public class ActivityForumTests
     {
         using (var run = new AppRun(Data()))
         {
-            string screen = run.Start(Detail + "click " + Act + "Share; wait 1; show; click " + Act + "Collect; wait 1");
+            string screen = run.Start(Detail + "click " + Act + "Share; wait 1; show; click " + Act + "Collect; wait 1; click " + Act + "Collect; wait 1");
             Assert.Contains("Canvas/TipsPage(Clone)/Body \"分享成功\"", screen);
             Assert.Contains("POST ShareController/share searchId=1 type=3", run.ServerLog);
             Assert.Contains("POST FollowController/follow searchId=1 operateType=1 type=3", run.ServerLog);
+            Assert.Contains("POST FollowController/follow searchId=1 operateType=0 type=3", run.ServerLog);
         }
     }
 
