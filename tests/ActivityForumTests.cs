@@ -168,9 +168,10 @@ public class ActivityForumTests
         {
             const string Search = "Canvas/SearchFishpondPage(Clone)/", Days = Create + "MatchPicker/chooseDataPanel(Clone)/";
             string[] screens = AppRun.Screens(run.Start(ActivityTab + "click Canvas/HomePage/ActivityPage/Create; wait 1; type " + Create + "Name 夜钓大赛; type " + Create + "Fee 30; "
-                + "type " + Create + "Phone 13800000009; type " + Create + "MinPeople 2; type " + Create + "MaxPeople 20; type " + Create + "FishPrice 12.5; type " + Create + "FishSum 300; "
+                + "type " + Create + "Phone 13800000009; type " + Create + "MinPeople 2; type " + Create + "MaxPeople 20; type " + Create + "FishPrice 2.55; type " + Create + "FishSum 300; "
                 + "click " + Create + "ChooseVenue; wait 0.5; type " + Search + "Input 锦江; wait 1; click " + Search + "List/SearchFishpondItem(Clone); wait 0.5; "
-                + "click " + Create + "MatchDay; click " + Days + "Next; click " + Days + "Day20; click " + Create + "EndHour; click " + Create + "HourPicker/chooseDataHourPanel(Clone)/Hour17; "
+                + "click " + Create + "MatchDay; click " + Days + "Next; click " + Days + "Day20; click " + Create + "MatchEndDay; click " + Days + "Next; click " + Days + "Day21; "
+                + "click " + Create + "EndHour; click " + Create + "HourPicker/chooseDataHourPanel(Clone)/Hour17; "
                 + "click " + Create + "Poster; wait 1; click Canvas/choosePicture(Clone)/Capture/Sure; wait 1.5; show; click " + Create + "Publish; wait 1.5; show; "
                 + "click " + Pay + "Back; wait 0.5; show; click Canvas/Panel_dialog(Clone)/Cancel; click " + Pay + "Pay; wait 1.5; show", gallery: Gallery(run)));
             Assert.Contains(Create + "Venue [input \"锦江斤塘\"]", screens[0]);
@@ -179,11 +180,13 @@ public class ActivityForumTests
             Assert.DoesNotContain("Poster/State", screens[0]);
             Assert.Contains("POST UploadAndDownController/uploadImg index=1 [upload", run.ServerLog);
             string day = Regex.Match(screens[0], Regex.Escape(Create) + "MatchDay \"([0-9/]+)\"").Groups[1].Value;
-            Assert.Contains("\"matchEndTime\":" + TimeToolScript.TransformTime2(day, "17:00") + ",", run.ServerLog);
+            string endDay = Regex.Match(screens[0], Regex.Escape(Create) + "MatchEndDay \"([0-9/]+)\"").Groups[1].Value;
+            Assert.Contains("\"matchStartTime\":" + TimeToolScript.TransformTime2(day, "9:00") + ",", run.ServerLog);
+            Assert.Contains("\"matchEndTime\":" + TimeToolScript.TransformTime2(endDay, "17:00") + ",", run.ServerLog);
             Assert.Contains("\"fishFarmId\":2,", run.ServerLog);
             Assert.Contains("\"fee\":3000,", run.ServerLog);
             Assert.Contains("\"posterImgPath\":\"/upload/1.png\"", run.ServerLog);
-            Assert.Contains("\"fishPerJinPrice\":1250,", run.ServerLog);
+            Assert.Contains("\"fishPerJinPrice\":255,", run.ServerLog);
             Assert.Contains(Pay + "Total \"￥10\"", screens[1]);
             Assert.Contains("Canvas/Panel_dialog(Clone)/Title \"确认取消创建活动\"", screens[2]);
             Assert.Contains("userLeftAmount=False payMethod=wxPay", run.ServerLog);

@@ -322,19 +322,19 @@ namespace AssemblyCSharp
                 matchBaseVo.matchDescription = activityInfoInput.text;
                 matchBaseVo.fishFarmId = selectFishFarmId;
 
-                // The unit price may have decimals; 12.5 becomes 1250 fen. The cast drops any
-                // fraction of a fen.
-                matchBaseVo.fishPerJinPrice =(int)(double.Parse(huiyudanjia.text.ToString())*100);
+                // The unit price may have decimals; 12.5 becomes 1250 fen. It is rounded to the
+                // nearest fen, so 0.29 stays 29 fen although the double product is 28.999...
+                matchBaseVo.fishPerJinPrice =(int)Math.Round(double.Parse(huiyudanjia.text.ToString())*100);
                 matchBaseVo.fishJinSum = int.Parse(huiyunumber.text.ToString()); ;
 
                 // Both sign-up times are set to midnight of the chosen day.
                 matchBaseVo.signUpStartTime= TimeToolScript.TransformTime2(timeTextList[0].text,"00:00");
                 matchBaseVo.signUpEndTime= TimeToolScript.TransformTime2(timeTextList[1].text, "00:00");
 
-                // Start and end both use the date in slot 2 with different hours, so the match
-                // never spans days; the date in slot 3 is not read.
+                // The start uses the date in slot 2 and the end the date in slot 3, each with its
+                // own hour, so a match may span days.
                 matchBaseVo.matchStartTime= TimeToolScript.TransformTime2(timeTextList[2].text, timeTextList[4].text);
-                matchBaseVo.matchEndTime= TimeToolScript.TransformTime2(timeTextList[2].text, timeTextList[5].text);
+                matchBaseVo.matchEndTime= TimeToolScript.TransformTime2(timeTextList[3].text, timeTextList[5].text);
 
                 matchBaseVo.posterImgPath = picPath;
                 
