@@ -43,7 +43,7 @@ public class ActivityItemScript : MonoBehaviour
     DateTime endTime = new DateTime();
 
     public MatchBaseVo matchBase;
-    DateTime lastClickTime = DateTime.Now;
+    DateTime lastClickTime = DateTime.MinValue;
     void Start()
     {
 
@@ -76,9 +76,10 @@ public class ActivityItemScript : MonoBehaviour
         // later.
         fishMatchtime.text = label + TimeToolScript.getCutDownTime(endTime);
 
-        // This loop has no stop condition, so it runs every second for as long as the card is
-        // enabled. Calling a data method again on the same card adds a second loop.
-        Invoke("cutDownTime", 1f);
+        // The loop stops once endTime has passed. A data method called again on the same card
+        // cancels the loop of the earlier data first.
+        if (endTime > DateTime.Now)
+            Invoke("cutDownTime", 1f);
     }
 
     /// <summary>
@@ -87,6 +88,7 @@ public class ActivityItemScript : MonoBehaviour
     /// <param name="matchBaseVo"></param>
     public void activityInformationAssignment(MatchBaseVo matchBaseVo)
     {
+        CancelInvoke("cutDownTime");
         matchBase = matchBaseVo;
         orderId = matchBaseVo.orderId;
 
@@ -224,6 +226,7 @@ public class ActivityItemScript : MonoBehaviour
     //附近活动
     public void SetData(MatchBaseVo matchBase)
     {
+        CancelInvoke("cutDownTime");
         type = 0;
         deleteButtonObj.SetActive(false);
 

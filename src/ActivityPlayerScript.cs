@@ -147,12 +147,13 @@ public class ActivityPlayerScript : MonoBehaviour, PageInterface
                 }
             }
 
+            // An appended page numbers on from the rows already shown.
+            int shown = currentPage <= 1 ? 0 : content.GetComponentsInChildren<ActivityPlayerItemScript>(false).Length;
             for (int i = 0; i < matchSignUpPage.userBases.Count; i++)
             {
                 GameObject activityPlayerItem = PrefabManage.loadPerfab("Prefab/Activity/ActivityPlayer_Item", content);
 
-                // Numbers restart at 1 on every page, so an appended page shows 1..n again.
-                activityPlayerItem.GetComponent<ActivityPlayerItemScript>().number.text = (i + 1) + string.Empty;
+                activityPlayerItem.GetComponent<ActivityPlayerItemScript>().number.text = (shown + i + 1) + string.Empty;
 
                 activityPlayerItem.GetComponent<ActivityPlayerItemScript>().
                     activityPlayerItemAssignment(matchSignUpPage.userBases[i]);

@@ -320,11 +320,13 @@ public class ActivityScript : MonoBehaviour, PageInterface
     private void GetFishpondInfo(ResponseMsg responseMsg)
     {
         JsonData json = JsonMapper.ToObject(responseMsg.mesgContent);
-        // Here loginState is compared as a string; notLogged is called without a null check,
-        // unlike the other handlers.
+        // Here loginState is compared as a string; notLogged is tested for null as in the other
+        // handlers.
         if (json["loginState"].ToString() == "0")
         {
-            CommonEvent.getInstance().notLogged(true);
+            if (CommonEvent.getInstance().notLogged != null) {
+                CommonEvent.getInstance().notLogged(true);
+            }
             return;
         }
         GameObject obj = PrefabManage.loadPerfab("Prefab/Home/FishpondPage");
@@ -333,6 +335,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
 
     //收藏
     public void CollectionClick() {
+        if (matchBaseVo == null) return;
 
         WWWForm wf = new WWWForm();
         wf.AddField("searchId",matchBaseVo.id);
@@ -351,6 +354,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
 
     //导航
     public void OpenMaps() {
+        if (fishFarmBaseVo == null) return;
 
         // The address is copied to the clipboard, so the user can paste it if the map app does not
         // find the place.

@@ -30,7 +30,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
     private int tieZiType;
     public ServerCallBackEvent uploadOriginal;
     int num = 0;
-    private DateTime lastClickTime = DateTime.Now;
+    private DateTime lastClickTime = DateTime.MinValue;
 
     public delegate void ServerCallBackEvent(string str1);
 
@@ -132,6 +132,9 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
         HttpEventHandle.getInstance().GetSelfPublishMatchByPage -= GetSelfPublishMatchByPage;
         HttpEventHandle.getInstance().PublishPost -= PublishPost;
         HttpEventHandle.getInstance().uploadPicResponse -= uploadPicResponse;
+        Mopsicus.Plugins.MobileInput.OnPrepareKeyboard -= OnPrepareKeyboard;
+        Mopsicus.Plugins.MobileInput.OnShowKeyboard -= OnShowKeyboard;
+        Mopsicus.Plugins.MobileInput.huoquID -= huoquID;
     }
     /// <summary>
     /// 关闭

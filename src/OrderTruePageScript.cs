@@ -93,6 +93,7 @@ public class OrderTruePageScript : MonoBehaviour, PageInterface
         else
         {
             string errMsg = jsonData["errorMsg"].ToString();
+            TipsManagerScript.getInstance().SetTipsFalse(errMsg);
         }
     }
 

@@ -167,7 +167,8 @@ public class TieZiListContentScript : MonoBehaviour
                 LayoutRebuilder.ForceRebuildLayoutImmediate(content.GetComponent<RectTransform>());
             }
 
-            // Only shown when a requested page lies past totalPage.
+            // Only shown when a requested page lies past totalPage, as when the list shrank since
+            // the last reply; UpdateNextPage shows it when no request is sent.
             if (currentPage > linkList.totalPage)
             {
                 TipsManagerScript.getInstance().SetTipsFalse("已经到底了");
@@ -227,7 +228,7 @@ public class TieZiListContentScript : MonoBehaviour
 
     /// <summary>
     /// Increments before checking the range, so currentPage stays advanced even when no request is
-    /// sent.
+    /// sent; past the last page the end-of-list tip shows instead.
     /// </summary>
     public void UpdateNextPage()
     {
@@ -240,6 +241,10 @@ public class TieZiListContentScript : MonoBehaviour
             {
 
                 Request(currentPage);
+            }
+            else
+            {
+                TipsManagerScript.getInstance().SetTipsFalse("已经到底了");
             }
         }
     }

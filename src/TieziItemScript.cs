@@ -29,7 +29,7 @@ public class TieziItemScript : MonoBehaviour
     int fishopenId;
     int type;
     public PostProVo postPro;
-    private System.DateTime lastClickTime = System.DateTime.Now;
+    private System.DateTime lastClickTime = System.DateTime.MinValue;
     // Use this for initialization
     void Start()
     {

@@ -156,6 +156,8 @@ public class UploadImageScript : MonoBehaviour, PageInterface
                 rawImage.gameObject.SetActive(true);
 
                 //显示选择的图片
+                if (rawImage.texture != null)
+                    Destroy(rawImage.texture);
                 rawImage.texture = texture as Texture;
                 bytes = ReadTexture(path);
 

@@ -15,7 +15,7 @@ public class ActivityForumTests
     const string Create = "Canvas/CreateActivityPage(Clone)/";
     const string NewPost = "Canvas/CreateTieziPage(Clone)/";
     const string Pay = "Canvas/AndroidManager/";
-    // Signed in, on the activity or forum tab (a row takes taps 2 s after it is made).
+    // Signed in, on the activity or forum tab, its first list loaded.
     const string ActivityTab = AppRun.SignedIn + "click Canvas/HomePage/Tabs/Activity; wait 2.5; ";
     const string ForumTab = AppRun.SignedIn + "click Canvas/HomePage/Tabs/Tiezi; wait 2.5; ";
     // Activity 1 (周末鲫鱼友谊赛, fee 20 yuan) opened: the third row, the list being newest first.

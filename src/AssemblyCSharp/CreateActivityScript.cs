@@ -55,7 +55,7 @@ namespace AssemblyCSharp
 
         bool IsCaipanBool;
 
-        int postFee;
+        double postFee;
 
         //活动发布成功所需参数
         string wechatPreOrderId = string.Empty;
@@ -91,8 +91,8 @@ namespace AssemblyCSharp
         // Start is called before the first frame update
         void Start()
         {
-            // These MobileInput handlers are never removed in RemoveListner, so they stay attached
-            // after the page is destroyed.
+            // These MobileInput handlers are removed again in RemoveListner, before the page is
+            // destroyed.
             MobileInput.OnPrepareKeyboard += OnPrepareKeyboard;
             MobileInput.OnShowKeyboard += OnShowKeyboard;
 
@@ -155,6 +155,9 @@ namespace AssemblyCSharp
             HttpEventHandle.getInstance().getPostFeeCallBack -= getPostFeeCallBack;
             HttpEventHandle.getInstance().uploadPicBigResponse -= uploadPicBigResponse;
             HttpEventHandle.getInstance().uploadPicResponse -= uploadPicResponse;
+            MobileInput.OnPrepareKeyboard -= OnPrepareKeyboard;
+            MobileInput.OnShowKeyboard -= OnShowKeyboard;
+            MobileInput.huoquID -= huoquID;
         }
         
         /// <summary>
@@ -385,15 +388,14 @@ namespace AssemblyCSharp
             string orderId = json["orderId"].ToString();
             GameObject obj= PrefabManage.loadPerfab("Prefab/Activity/CreateActivityPreOrderPage");
             obj.GetComponent<ActivityPreOderInfoScript>().setOrderId(orderId);
+            // The close animation calls ClosePage when it ends.
             StartClosePageAni();
-            ClosePage();
 
         }
 
         private void getPostFeeCallBack(ResponseMsg responseMsg) {
-            // The fee arrives in fen and integer division turns it into whole yuan, so 150 shows
-            // as 1元.
-            int vo = int.Parse(responseMsg.mesgContent)/100;
+            // The fee arrives in fen and is divided as a double, so 150 shows as 1.5元.
+            double vo = int.Parse(responseMsg.mesgContent)/100.0;
             if (vo == 0)
             {
                 postFeeText.text="发布";
@@ -563,6 +565,8 @@ namespace AssemblyCSharp
         private void uploadOriginal(Texture2D texture,byte[] bytes){
             loadPicWaringText.gameObject.SetActive(true);
             rawImage.gameObject.SetActive(true);
+            if (rawImage.texture != null)
+                Destroy(rawImage.texture);
             rawImage.texture=texture;
             loadPicWaringText.text="上传中";
             WWWHelper.getInstance().uploadImg("https://www.fishing-app.example:8082/appServer/controller/UploadAndDownController/uploadImg",bytes,6004,1);
