@@ -15,8 +15,7 @@ public class VenueTests
     const string Confirm = "Canvas/AndroidManager";
     const string Ticket = "Canvas/OrderElectronicTicket(Clone)";
     const string Tip = "Canvas/TipsPage(Clone)/Body ";
-    // The first venue of the list (青城山黑坑钓场) opened, with or without signing in first (a row takes
-    // no tap within 2 s of the first list).
+    // The first venue of the list (青城山黑坑钓场) opened, with or without signing in first.
     const string OpenVenue = "wait 1; click " + List + "/Content/Fishpond_Item(Clone)[0]; wait 1.5; ";
     const string SignedInVenue = AppRun.SignedIn + "click Canvas/HomePage/Tabs/Shouye; " + OpenVenue;
     // Its first package (30元/1人) bought: the confirm page shows.
