@@ -25,7 +25,6 @@ public class WWWHelper : MonoBehaviour
 
     static string cacheImagePath = string.Empty;
     private byte[] _data;  //POST的数据
-    private int code;
     private static WWWHelper instance;
 
     private bool startCheckFlag = false;
@@ -190,9 +189,8 @@ public class WWWHelper : MonoBehaviour
     private void realPostData(RequestModel requestModel)
     {
         // The body and the requestCode go with the request to its callbacks, so an upload started
-        // meanwhile (it sets the code and _data fields too) changes neither what this post writes nor
-        // the requestCode its reply is reported under.
-        code = requestModel.requestCode;
+        // meanwhile (it sets the _data field too) changes neither what this post writes nor the
+        // requestCode its reply is reported under.
         Uri httpURL = new Uri(requestModel._url);
         Debug.Log("请求" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
@@ -304,7 +302,6 @@ public class WWWHelper : MonoBehaviour
     {
         // Uploads do not set mrequest and do not go through the queue, so an upload can run
         // alongside a queued post; each hands its own bytes and requestCode to its callbacks.
-        code = requestCode;
         Uri httpURL = new Uri(AssemblyCSharp.GameConfig.ServerUrl(_url));
         Debug.Log("url:" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);

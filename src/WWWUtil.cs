@@ -62,9 +62,8 @@ public class WWWUtil : MonoBehaviour
         // This replaces the process-wide validation callback on every call, for all
         // HttpWebRequests in the app, not just this one.
         ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(CheckValidationResult);
-        // Setting the code field here changes no request in flight: the queued path and uploads hand
-        // their own body and requestCode to their callbacks, and Commit's body is a local.
-        code = requestCode;
+        // Commit's body is a local and its reply goes with requestCode; the queued path and uploads
+        // hand their own body and requestCode to their callbacks, so nothing here changes them.
         Uri httpURL = new Uri(AssemblyCSharp.GameConfig.ServerUrl(_url));
         Debug.Log("请求" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
@@ -100,7 +99,7 @@ public class WWWUtil : MonoBehaviour
         {
             var responseString = streamReader.ReadToEnd();
             Debug.Log("responseFromServer:" + responseString);
-            // The reply is passed with the requestCode argument, not the shared code field.
+            // The reply is passed with the requestCode argument.
             HttpEventHandle.getInstance().addResponse(responseString, requestCode);
         }
         finally
@@ -172,7 +171,6 @@ public class WWWUtil : MonoBehaviour
     //请求数据
     //POST的数据  
     private byte[] _data;
-    private int code;
 
     private bool startCheckFlag = false;
 
@@ -331,7 +329,6 @@ public class WWWUtil : MonoBehaviour
     /// <param name="requestModel"></param>
     private void realPostData(RequestModel requestModel)
     {
-        code = requestModel.requestCode;
         Uri httpURL = new Uri(requestModel._url);
         Debug.Log("请求" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
@@ -437,7 +434,6 @@ public class WWWUtil : MonoBehaviour
     /// <param name="requestCode">请求code</param>
     public void uploadImg(string _url, byte[] bytes, int requestCode, int index)
     {
-        code = requestCode;
         Uri httpURL = new Uri(_url);
         Debug.Log("url:" + httpURL);
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpURL);
