@@ -157,7 +157,7 @@ public class HomeScript : MonoBehaviour {
 
             WWWForm form = new WWWForm();
             // The red-packet check runs only after a successful login.
-            WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/DiscountController/getUserCanGetRedMoneyList", form, 5003);
+            WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/DiscountController/getUserCanGetRedMoneyList", form, Api.GETUSERCANGETREDMONEYLIST);
 
         } else {
             //新账户注册失败，
