@@ -170,7 +170,7 @@ public class InitializationConfigScritp : MonoBehaviour
                     //向服务器请求鱼塘详情
                     WWWForm getFishPondDetailForm = new WWWForm();
                     getFishPondDetailForm.AddField("fishFarmId", id);
-                    WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/FishFarmUserController/getFishFarmDetail", getFishPondDetailForm, 1003);
+                    WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/FishFarmUserController/getFishFarmDetail", getFishPondDetailForm, Api.GETFISHPONDINFO);
                     break;
                 case "match":
                     String selectMatchId = clipboardStr.Split('+')[1];
@@ -207,7 +207,7 @@ public class InitializationConfigScritp : MonoBehaviour
     }
     void getCancleOrderRate() {
         WWWForm form = new WWWForm();
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/UserAccountController/cancleOrderRate",form,8);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/UserAccountController/cancleOrderRate",form,Api.GET_CANCLE_ORDER_RATE);
         // Refreshes the rate every 10 minutes for as long as this object lives.
         Invoke("getCancleOrderRate", 60*10f);
     }
