@@ -176,8 +176,8 @@ public class HomeScript : MonoBehaviour {
         JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
         // A loginState of 0 means the user is not logged in; the login prompt is raised and no
         // offer is shown.
-        int iosTest = int.Parse(jsonData["loginState"].ToString());
-        if (iosTest == 0) {
+        int loginState = int.Parse(jsonData["loginState"].ToString());
+        if (loginState == GlobalData.LLOGIN_EXPIRE) {
             if (CommonEvent.getInstance().notLogged != null) {
                 CommonEvent.getInstance().notLogged(true);
             }
