@@ -186,8 +186,8 @@ public class HomeScript : MonoBehaviour {
 
         // The list key may be missing; in that case no dialog is shown.
         if (jsonData.Keys.Contains("allRedMoneyBaseList")) {
-            String json1 = "{ \"list\": " + jsonData["allRedMoneyBaseList"].ToJson() + "}";
-            ResponseVo<RedMoneyBaseVo> responseVo = JsonUtility.FromJson<ResponseVo<RedMoneyBaseVo>>(json1);
+            String listJson = "{ \"list\": " + jsonData["allRedMoneyBaseList"].ToJson() + "}";
+            ResponseVo<RedMoneyBaseVo> responseVo = JsonUtility.FromJson<ResponseVo<RedMoneyBaseVo>>(listJson);
 
             if (responseVo != null && responseVo.list.Count > 0) {
                 GameObject gameObject = PrefabManage.loadPerfab("Prefab/MySelf/NewPeopleRedEnvelope");
