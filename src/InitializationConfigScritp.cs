@@ -73,8 +73,7 @@ public class InitializationConfigScritp : MonoBehaviour
         // agreeCallback starts the splash after acceptance.
         if (agreeFlag=="yes")
         {
-            UnityEngine.UI.Image im = splashImage;
-            im.gameObject.SetActive(true);
+            splashImage.gameObject.SetActive(true);
             StartCoroutine(loadSplashImage());
         }
         else
@@ -87,14 +86,12 @@ public class InitializationConfigScritp : MonoBehaviour
     }
     void agreeCallback()
     {
-        UnityEngine.UI.Image im = splashImage;
-        im.gameObject.SetActive(true);
+        splashImage.gameObject.SetActive(true);
         StartCoroutine(loadSplashImage());
     }
     public void hideSplashImage()
     {
-        UnityEngine.UI.Image im = splashImage;
-        im.gameObject.SetActive(false);        
+        splashImage.gameObject.SetActive(false);        
     }
     public System.Collections.IEnumerator loadSplashImage()
     {
