@@ -18,7 +18,7 @@ public static class PrefabManage
     /// </summary>
     public static GameObject loadPerfab(string path, GameObject parent)
     {
-        GameObject obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>(path));
+        GameObject obj = Object.Instantiate(Resources.Load<GameObject>(path));
         obj.transform.SetParent(parent.transform, false);
         return obj;
     }
@@ -29,7 +29,7 @@ public static class PrefabManage
     /// </summary>
     public static GameObject loadPerfab2(string path, GameObject parent)
     {
-        GameObject obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>(path));
+        GameObject obj = Object.Instantiate(Resources.Load<GameObject>(path));
         obj.transform.position = parent.transform.position;
         obj.transform.SetParent(parent.transform, true);
         return obj;
