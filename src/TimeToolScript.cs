@@ -30,19 +30,19 @@ public static class TimeToolScript {
         // The stamp is in milliseconds, so integer division by 1000 drops the millisecond part;
         // the result is how many seconds ago the stamp lies, negative for a future stamp. Example:
         // a stamp 90000 ms before now gives 90.
-        int dayff = (int)(nowStamp - dateTime/1000);
+        int secondsAgo = (int)(nowStamp - dateTime/1000);
 
         // Stepping back that many seconds from now gives the stamp's local date and time, e.g. 90
         // seconds earlier.
-        DateTime ms = DateTime.Now.AddSeconds(-1*dayff);
-        string year = ms.Year + "";
+        DateTime time = DateTime.Now.AddSeconds(-1*secondsAgo);
+        string year = time.Year + "";
         // Values below 10 get a leading zero, so month 3 becomes "03" while 11 stays "11"; day,
         // hour, minute and second are padded the same way.
-        string month = ms.Month>=10?ms.Month+"":"0"+ms.Month;
-        string day = ms.Day>=10?ms.Day+"":"0"+ms.Day;
-        string hour = ms.Hour>=10?ms.Hour+"":"0"+ms.Hour;
-        string minit = ms.Minute>=10?ms.Minute+"":"0"+ms.Minute;
-        string scend = ms.Second>=10?ms.Second+"":"0"+ms.Second;
+        string month = time.Month>=10?time.Month+"":"0"+time.Month;
+        string day = time.Day>=10?time.Day+"":"0"+time.Day;
+        string hour = time.Hour>=10?time.Hour+"":"0"+time.Hour;
+        string minit = time.Minute>=10?time.Minute+"":"0"+time.Minute;
+        string scend = time.Second>=10?time.Second+"":"0"+time.Second;
 
         // Gives year-month-day, two spaces, then hour:minute:second, e.g. "2016-09-20  13:05:07".
         return year + "-" +  month + "-" +  day + "  " + hour + ":" + minit + ":" + scend;
@@ -56,15 +56,15 @@ public static class TimeToolScript {
  
         long nowStamp = (long)timeSpan.TotalSeconds;
  
-        int dayff = (int)(nowStamp - dateTime/1000);
+        int secondsAgo = (int)(nowStamp - dateTime/1000);
  
-        DateTime ms = DateTime.Now.AddSeconds(-1*dayff);
-        string year = ms.Year + "";
-        string month = ms.Month+1>=10?ms.Month+"":"0"+ms.Month;
-        string day = ms.Day>=10?ms.Day+"":"0"+ms.Day;
-        string hour = ms.Hour>=10?ms.Hour+"":"0"+ms.Hour;
-        string minit = ms.Minute>=10?ms.Minute+"":"0"+ms.Minute;
-        string scend = ms.Second>=10?ms.Second+"":"0"+ms.Second;
+        DateTime time = DateTime.Now.AddSeconds(-1*secondsAgo);
+        string year = time.Year + "";
+        string month = time.Month+1>=10?time.Month+"":"0"+time.Month;
+        string day = time.Day>=10?time.Day+"":"0"+time.Day;
+        string hour = time.Hour>=10?time.Hour+"":"0"+time.Hour;
+        string minit = time.Minute>=10?time.Minute+"":"0"+time.Minute;
+        string scend = time.Second>=10?time.Second+"":"0"+time.Second;
  
         return minit + ":" + scend;
  
@@ -77,15 +77,15 @@ public static class TimeToolScript {
  
         long nowStamp = (long)timeSpan.TotalSeconds;
  
-        int dayff = (int)(nowStamp - dateTime/1000);
+        int secondsAgo = (int)(nowStamp - dateTime/1000);
  
-        DateTime ms = DateTime.Now.AddSeconds(-1*dayff);
-        string year = ms.Year + "";
-        string month = ms.Month>=10?ms.Month+"":"0"+ms.Month;
-        string day = ms.Day>=10?ms.Day+"":"0"+ms.Day;
-        string hour = ms.Hour>=10?ms.Hour+"":"0"+ms.Hour;
-        string minit = ms.Minute>=10?ms.Minute+"":"0"+ms.Minute;
-        string scend = ms.Second>=10?ms.Second+"":"0"+ms.Second;
+        DateTime time = DateTime.Now.AddSeconds(-1*secondsAgo);
+        string year = time.Year + "";
+        string month = time.Month>=10?time.Month+"":"0"+time.Month;
+        string day = time.Day>=10?time.Day+"":"0"+time.Day;
+        string hour = time.Hour>=10?time.Hour+"":"0"+time.Hour;
+        string minit = time.Minute>=10?time.Minute+"":"0"+time.Minute;
+        string scend = time.Second>=10?time.Second+"":"0"+time.Second;
  
         return year + "." +  month + "." +  day;
  
@@ -100,15 +100,15 @@ public static class TimeToolScript {
  
         long nowStamp = (long)timeSpan.TotalSeconds;
  
-        int dayff = (int)(nowStamp - dateTime/1000);
+        int secondsAgo = (int)(nowStamp - dateTime/1000);
  
-        DateTime ms = DateTime.Now.AddSeconds(-1*dayff);
-        string year = ms.Year + "";
-        string month = ms.Month+1>=10?ms.Month+"":"0"+ms.Month;
-        string day = ms.Day>=10?ms.Day+"":"0"+ms.Day;
-        string hour = ms.Hour>=10?ms.Hour+"":"0"+ms.Hour;
-        string minit = ms.Minute>=10?ms.Minute+"":"0"+ms.Minute;
-        string scend = ms.Second>=10?ms.Second+"":"0"+ms.Second;
+        DateTime time = DateTime.Now.AddSeconds(-1*secondsAgo);
+        string year = time.Year + "";
+        string month = time.Month+1>=10?time.Month+"":"0"+time.Month;
+        string day = time.Day>=10?time.Day+"":"0"+time.Day;
+        string hour = time.Hour>=10?time.Hour+"":"0"+time.Hour;
+        string minit = time.Minute>=10?time.Minute+"":"0"+time.Minute;
+        string scend = time.Second>=10?time.Second+"":"0"+time.Second;
         return  hour + ":" + minit + ":" + scend;
  
     }
@@ -121,15 +121,15 @@ public static class TimeToolScript {
  
         long nowStamp = (long)timeSpan.TotalSeconds;
  
-        int dayff = (int)(nowStamp - dateTime/1000);
+        int secondsAgo = (int)(nowStamp - dateTime/1000);
  
-        DateTime ms = DateTime.Now.AddSeconds(-1*dayff);
-        string year = ms.Year + "";
-        string month = ms.Month>=10?ms.Month+"":"0"+ms.Month;
-        string day = ms.Day>=10?ms.Day+"":"0"+ms.Day;
-        string hour = ms.Hour>=10?ms.Hour+"":"0"+ms.Hour;
-        string minit = ms.Minute>=10?ms.Minute+"":"0"+ms.Minute;
-        string scend = ms.Second>=10?ms.Second+"":"0"+ms.Second;
+        DateTime time = DateTime.Now.AddSeconds(-1*secondsAgo);
+        string year = time.Year + "";
+        string month = time.Month>=10?time.Month+"":"0"+time.Month;
+        string day = time.Day>=10?time.Day+"":"0"+time.Day;
+        string hour = time.Hour>=10?time.Hour+"":"0"+time.Hour;
+        string minit = time.Minute>=10?time.Minute+"":"0"+time.Minute;
+        string scend = time.Second>=10?time.Second+"":"0"+time.Second;
  
         return month + "-" +  day + " " + hour + ":" + minit ;
  
@@ -142,15 +142,15 @@ public static class TimeToolScript {
  
         long nowStamp = (long)timeSpan.TotalSeconds;
  
-        int dayff = (int)(nowStamp - dateTime/1000);
+        int secondsAgo = (int)(nowStamp - dateTime/1000);
  
-        DateTime ms = DateTime.Now.AddSeconds(-1*dayff);
-        string year = ms.Year + "";
-        string month = ms.Month>=10?ms.Month+"":"0"+ms.Month;
-        string day = ms.Day>=10?ms.Day+"":"0"+ms.Day;
-        string hour = ms.Hour>=10?ms.Hour+"":"0"+ms.Hour;
-        string minit = ms.Minute>=10?ms.Minute+"":"0"+ms.Minute;
-        string scend = ms.Second>=10?ms.Second+"":"0"+ms.Second;
+        DateTime time = DateTime.Now.AddSeconds(-1*secondsAgo);
+        string year = time.Year + "";
+        string month = time.Month>=10?time.Month+"":"0"+time.Month;
+        string day = time.Day>=10?time.Day+"":"0"+time.Day;
+        string hour = time.Hour>=10?time.Hour+"":"0"+time.Hour;
+        string minit = time.Minute>=10?time.Minute+"":"0"+time.Minute;
+        string scend = time.Second>=10?time.Second+"":"0"+time.Second;
  
         return month + "-" +  day + "-" +  hour + "-" + minit ;
  
@@ -165,15 +165,15 @@ public static class TimeToolScript {
 
 		long nowStamp = (long)timeSpan.TotalSeconds;
 
-		int dayff = (int)(nowStamp - dateTime/1000);
+		int secondsAgo = (int)(nowStamp - dateTime/1000);
 
-		DateTime ms = DateTime.Now.AddSeconds(-1*dayff);
-		string year = ms.Year + "";
-		string month = ms.Month+1>=10?ms.Month+"":"0"+ms.Month;
-		string day = ms.Day>=10?ms.Day+"":"0"+ms.Day;
-		string hour = ms.Hour>=10?ms.Hour+"":"0"+ms.Hour;
-		string minit = ms.Minute>=10?ms.Minute+"":"0"+ms.Minute;
-		string scend = ms.Second>=10?ms.Second+"":"0"+ms.Second;
+		DateTime time = DateTime.Now.AddSeconds(-1*secondsAgo);
+		string year = time.Year + "";
+		string month = time.Month+1>=10?time.Month+"":"0"+time.Month;
+		string day = time.Day>=10?time.Day+"":"0"+time.Day;
+		string hour = time.Hour>=10?time.Hour+"":"0"+time.Hour;
+		string minit = time.Minute>=10?time.Minute+"":"0"+time.Minute;
+		string scend = time.Second>=10?time.Second+"":"0"+time.Second;
 		return hour+ ":" + minit;
 
 	}
