@@ -27,7 +27,7 @@ public class WWWUtil : MonoBehaviour
     }
 
 
-    public delegate void Asyncdelegate(string url, WWWForm strPostData, int requestCode, WebProxy objName);
+    public delegate void Asyncdelegate(string url, WWWForm form, int requestCode, WebProxy proxy);
 
     void CallbackMethod(IAsyncResult ar)
     {
@@ -44,20 +44,20 @@ public class WWWUtil : MonoBehaviour
     /// 异步POST
     /// </summary>
     /// <param name="url"></param>
-    /// <param name="strPostData"></param>
+    /// <param name="form"></param>
     /// <param name="requestCode"></param>
-    public void HttpsPostAsyn(string url, WWWForm strPostData, int requestCode)
+    public void HttpsPostAsyn(string url, WWWForm form, int requestCode)
     {
         Asyncdelegate dlgt = Commit;
-        IAsyncResult ar = dlgt.BeginInvoke(url, strPostData, requestCode, null, new AsyncCallback(CallbackMethod), dlgt);
+        IAsyncResult ar = dlgt.BeginInvoke(url, form, requestCode, null, new AsyncCallback(CallbackMethod), dlgt);
     }
 
     /// <summary>
     /// HTTPs
     /// </summary>
     /// <param name="_url"></param>
-    /// <param name="strPostData"></param>
-    public virtual void Commit(string _url, WWWForm strPostData, int requestCode, WebProxy objName = null)
+    /// <param name="form"></param>
+    public virtual void Commit(string _url, WWWForm form, int requestCode, WebProxy proxy = null)
     {
         // This replaces the process-wide validation callback on every call, for all
         // HttpWebRequests in the app, not just this one.
@@ -71,10 +71,10 @@ public class WWWUtil : MonoBehaviour
         // After login every request names the user and the server's random code.
         if (systemRandomCode != string.Empty)
         {
-            strPostData.AddField("userId", userId);
-            strPostData.AddField("randNum", systemRandomCode);
+            form.AddField("userId", userId);
+            form.AddField("randNum", systemRandomCode);
         }
-        byte[] _data = strPostData.data;
+        byte[] _data = form.data;
         request.ContentType = "application/x-www-form-urlencoded;charset=UTF-8";
         // ContentLength must match the bytes written to the request stream below.
         request.ContentLength = _data.Length;
