@@ -57,7 +57,7 @@ public class WechatOperateScript : MonoBehaviour {
 		form.AddField ("nickname", jsonData["nickname"].ToString());
 		form.AddField ("headIconPath", jsonData["headIconPath"].ToString());
 		form.AddField ("loginType", jsonData["loginType"].ToString());
-		WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, 1);
+		WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, Api.LOGIN);
 	}
 
 	public void getUserInforCallback(int reqID, ResponseState state, PlatformType type, Hashtable data)
@@ -73,7 +73,7 @@ public class WechatOperateScript : MonoBehaviour {
 				form.AddField ("nickname", data["nickname"].ToString());
 				form.AddField ("headIconPath", data["headimgurl"].ToString());
 				form.AddField ("loginType", "wechat");
-				WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, 1);
+				WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, Api.LOGIN);
 
 			}catch (Exception e){
 				Debug.Log("微信接口有变动！" + e.Message);
@@ -92,7 +92,7 @@ public class WechatOperateScript : MonoBehaviour {
 			if (isShareorder) {
 				WWWForm form = new WWWForm ();
 				form.AddField ("orderId", OrderID);
-				WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/ShareController/shareOrder", form, 4015);
+				WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/ShareController/shareOrder", form, Api.SHAREORDER);
 		
 			}
 		}else if(state==ResponseState.Fail)
@@ -302,6 +302,6 @@ public class WechatOperateScript : MonoBehaviour {
 		form.AddField ("nickname", "按时11");
 		form.AddField ("headIconPath", "很快就收到");
 		form.AddField ("loginType", "wechat");
-		WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, 1);
+		WWWUtil.getInstance ().HttpsPostAsyn ("https://www.fishgame.example:8082/appServer/controller/UserAccountController/login", form, Api.LOGIN);
 	}
 }
