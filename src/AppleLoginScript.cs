@@ -48,7 +48,7 @@ public class AppleLoginScript : MonoBehaviour
         wWWForm.AddField("loginType", userInfoJson["loginType"].ToString());
       
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, 1);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, Api.LOGIN);
     }
 
 
@@ -71,7 +71,7 @@ public class AppleLoginScript : MonoBehaviour
         wWWForm.AddField("loginType", "apple");
        
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, 1);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, Api.LOGIN);
     }
 
     void GetCredentialStateCallback(SignInWithApple.CallbackArgs callbackArgs)
@@ -94,7 +94,7 @@ public class AppleLoginScript : MonoBehaviour
         wWWForm.AddField("loginType", "apple");
        
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, 1);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, Api.LOGIN);
 
         // The ?? fallbacks print empty text in place of null fields.
         Debug.Log(string.Format("Display Name: {0}\nEmail: {1}\nUser ID: {2}",
