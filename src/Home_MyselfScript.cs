@@ -232,7 +232,7 @@ public class Home_MyselfScript : MonoBehaviour
     public void GetWithdrawalRecordClick()
     {
         WWWForm sendData = new WWWForm();
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getWithdrawalRecord", sendData, 40001);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getWithdrawalRecord", sendData, Api.GETWITHDRAWALRECORD);
     }
 
     private void GetWithdrawalRecord(ResponseMsg response)
@@ -272,7 +272,7 @@ public class Home_MyselfScript : MonoBehaviour
         WWWForm sendData = new WWWForm();
         // This request uses code 40004, so its reply goes to UserWithdrawalGetUserAccountInfo and
         // opens the withdrawal page. Code 40005 only refreshes this page.
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getUserAccountInfo", sendData, 40004);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getUserAccountInfo", sendData, Api.USERWITHDRAWALGETUSERACCOUNTINFOONE);
     }
     private void UserWithdrawalGetUserAccountInfo(ResponseMsg response)
     {
@@ -411,7 +411,7 @@ public class Home_MyselfScript : MonoBehaviour
     public void okClick()
     {
         WWWForm sendData = new WWWForm();
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/quiteLogin", sendData, 7);  
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/quiteLogin", sendData, Api.QUITELOGIN);  
     }
 
     public void cancleClick()
@@ -455,7 +455,7 @@ public class Home_MyselfScript : MonoBehaviour
         // Each pass waits 5 seconds, sends a refresh and then starts a new copy of itself.
         yield return new WaitForSeconds(5.0f);
         WWWForm sendData = new WWWForm();
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getUserAccountInfo", sendData, 40005);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getUserAccountInfo", sendData, Api.USERWITHDRAWALGETUSERACCOUNTINFONEW);
         StartCoroutine(getAccountData());
     }
 
@@ -468,7 +468,7 @@ public class Home_MyselfScript : MonoBehaviour
         WWWForm sendData = new WWWForm();
         // Code 40005 routes the reply to UserWithdrawalGetUserAccountInfoNew, which only updates
         // the fields on this page.
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getUserAccountInfo", sendData, 40005);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/UserAccountController/getUserAccountInfo", sendData, Api.USERWITHDRAWALGETUSERACCOUNTINFONEW);
     }
 
     private void UserWithdrawalGetUserAccountInfoNew(ResponseMsg response)
