@@ -55,7 +55,7 @@ public class Nicknamemodification : MonoBehaviour,PageInterface
         WWWForm form = new WWWForm();
         form.AddField("nickname", nickname.text);
         // 400011 is the response event id for the rename request.
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/UserAccountController/changeUserName",form,400011);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/UserAccountController/changeUserName",form,Api.CHANGEUSERNAME);
     }
     // Start is called before the first frame update
     void Start()
