@@ -82,7 +82,7 @@ public class BindCallPhoneScript : MonoBehaviour,PageInterface
         WWWForm form = new WWWForm();
         form.AddField("phoneNumber", phoneNumInput.text);
         form.AddField("authcode", yanzhengmaNumInput.text);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/UserAccountController/bindPhoneNum", form, 4000);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/UserAccountController/bindPhoneNum", form, Api.BINDPHONENUM);
     }
 
 
@@ -190,7 +190,7 @@ public class BindCallPhoneScript : MonoBehaviour,PageInterface
         }
         WWWForm form = new WWWForm();
         form.AddField("phoneNumber", phoneNumInput.text);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/CommonController/getAuthCode", form, 400010);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/CommonController/getAuthCode", form, Api.GETAUTHCODE);
         // The button is disabled before the reply arrives, so a second tap cannot send again
         // during the countdown.
         sendYzm.interactable = false;
