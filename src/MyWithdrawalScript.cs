@@ -67,7 +67,7 @@ public class MyWithdrawalScript : MonoBehaviour,PageInterface
         WWWForm form = new WWWForm();
         form.AddField("money", money.ToString());
         // Request code 40003 is what routes the reply to UserWithdrawal through HttpEventHandle.
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/UserAccountController/userWithdrawal", form, 40003);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/UserAccountController/userWithdrawal", form, Api.USERWITHDRAWAL);
     }
 
     private void UserWithdrawal(ResponseMsg response)
