@@ -36,7 +36,7 @@ public class NewPeopleRedEnvelopeScript : MonoBehaviour,PageInterface
     {
         WWWForm form = new WWWForm();
         // The form is sent empty. Request code 5004 routes the reply to UserGetSystemRedMoney.
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/DiscountController/userGetSystemRedMoney", form, 5004);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/DiscountController/userGetSystemRedMoney", form, Api.USERGETSYSTEMREDMONEY);
     }
 
     void UserGetSystemRedMoney(ResponseMsg responseMsg)
