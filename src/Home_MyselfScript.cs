@@ -362,7 +362,7 @@ public class Home_MyselfScript : MonoBehaviour
         JsonData jd = JsonMapper.ToObject(responseMsg.mesgContent);
         int stutesState = int.Parse(jd["loginState"].ToString());
         // Here only 0 is treated as logged out. Any other state goes on to parse userAccount.
-        if (stutesState == 0)
+        if (stutesState == GlobalData.LLOGIN_EXPIRE)
         {
             //登出提示
             if (CommonEvent.getInstance().notLogged != null)
