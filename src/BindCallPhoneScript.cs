@@ -111,7 +111,7 @@ public class BindCallPhoneScript : MonoBehaviour,PageInterface
         int loginState = int.Parse(json["loginState"].ToString());
         // loginState 0 means the session is gone. The login prompt is raised, and returnType is
         // not read.
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
