@@ -73,10 +73,10 @@ public class MyWithdrawalScript : MonoBehaviour,PageInterface
     private void UserWithdrawal(ResponseMsg response)
     {
         JsonData jsonData = JsonMapper.ToObject(response.mesgContent);
-        int flag_= int.Parse(jsonData["loginState"].ToString());
+        int loginState= int.Parse(jsonData["loginState"].ToString());
         // A loginState of 1 means the user is logged in. Any other value raises the not-logged
         // event.
-        if (flag_== 1)
+        if (loginState== 1)
         {
             int result = int.Parse(jsonData["returnFlag"].ToString());
             // A returnFlag of 0 is success and 1 to 4 each show a specific tip. Any other value
@@ -150,8 +150,8 @@ public class MyWithdrawalScript : MonoBehaviour,PageInterface
         JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
         // Here only loginState 0 counts as not logged in, unlike UserWithdrawal, which tests for
         // 1.
-        int flag_ = int.Parse(jsonData["loginState"].ToString());
-        if (flag_ == 0)
+        int loginState = int.Parse(jsonData["loginState"].ToString());
+        if (loginState == 0)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
