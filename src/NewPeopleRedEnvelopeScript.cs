@@ -43,8 +43,8 @@ public class NewPeopleRedEnvelopeScript : MonoBehaviour,PageInterface
     {
         JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
 
-        int flag_ = int.Parse(jsonData["loginState"].ToString());
-        if (flag_ == 0)
+        int loginState = int.Parse(jsonData["loginState"].ToString());
+        if (loginState == 0)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
