@@ -151,7 +151,7 @@ public class MyWithdrawalScript : MonoBehaviour,PageInterface
         // Here only loginState 0 counts as not logged in, unlike UserWithdrawal, which tests for
         // 1.
         int loginState = int.Parse(jsonData["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
