@@ -44,7 +44,7 @@ public class NewPeopleRedEnvelopeScript : MonoBehaviour,PageInterface
         JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
 
         int loginState = int.Parse(jsonData["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
