@@ -31,7 +31,7 @@ public class Home_MyselfScript : MonoBehaviour
     public RawImage headIconImage;
     private string headIconPath = string.Empty;
 
-    private bool loginType = false;
+    private bool isLoggedIn = false;
     public Text uuid;//ID号
 
     public static AndroidJavaObject activity = null;
@@ -102,7 +102,7 @@ public class Home_MyselfScript : MonoBehaviour
         AddListener();
         // A refresh is sent on re-enable only after SetLoginData has marked the user as logged in.
         // A guest page sends no account request.
-        if (loginType)
+        if (isLoggedIn)
         {
             UpdateAll();
         }
@@ -191,7 +191,7 @@ public class Home_MyselfScript : MonoBehaviour
         bindCallTypeText.text = (bindCallType) ? "已绑定" : "未绑定";
        
         // This flag is what lets OnEnable refresh the account later.
-        loginType = true;
+        isLoggedIn = true;
         this.headIconPath = headIconPath;
         // A failed avatar download must not stop the login display, so any exception here is
         // dropped.
@@ -434,8 +434,8 @@ public class Home_MyselfScript : MonoBehaviour
             CommonEvent.getInstance().notLogged(true);
         }
 
-        // Clearing loginType stops OnEnable from refreshing the account until the next login.
-        loginType = false;
+        // Clearing isLoggedIn stops OnEnable from refreshing the account until the next login.
+        isLoggedIn = false;
         NoLoginText.gameObject.SetActive(true);
         nicKNameText.text = string.Empty;
         amountText.text = "0";
@@ -494,7 +494,7 @@ public class Home_MyselfScript : MonoBehaviour
         {
             // Any loginState other than 1 resets the page to the logged-out look, the same way
             // logout does.
-            loginType = false;
+            isLoggedIn = false;
             NoLoginText.gameObject.SetActive(true);
             nicKNameText.text = string.Empty;
             amountText.text = "0";
@@ -546,7 +546,7 @@ public class Home_MyselfScript : MonoBehaviour
         }
         else
         {
-            loginType = false;
+            isLoggedIn = false;
             NoLoginText.gameObject.SetActive(true);
             nicKNameText.text = string.Empty;
             amountText.text = "0";
