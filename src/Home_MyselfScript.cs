@@ -216,9 +216,9 @@ public class Home_MyselfScript : MonoBehaviour
         // Once a phone is bound, the button opens nothing.
         if (!bindCallType)
         {
-            GameObject loginpage = PrefabManage.loadPerfab("Prefab/Myself/BindCallPhonePage");
+            GameObject bindCallPhonePage = PrefabManage.loadPerfab("Prefab/Myself/BindCallPhonePage");
             // The callback only flips the local flag and label. No account reload follows.
-            loginpage.GetComponent<BindCallPhoneScript>().bindCalltReturn += bindCalltReturn;
+            bindCallPhonePage.GetComponent<BindCallPhoneScript>().bindCalltReturn += bindCalltReturn;
         }
     }
 
@@ -302,7 +302,7 @@ public class Home_MyselfScript : MonoBehaviour
     /// </summary>
     public void MyOrderClick()
     {
-        GameObject loginpage = PrefabManage.loadPerfab("Prefab/Myself/MyOrderFormPage");
+        GameObject myOrderFormPage = PrefabManage.loadPerfab("Prefab/Myself/MyOrderFormPage");
     }
 
     /// <summary>
@@ -310,12 +310,12 @@ public class Home_MyselfScript : MonoBehaviour
     /// </summary>
     public void MyDidNotPayOrderFormClick()
     {
-        GameObject loginpage = PrefabManage.loadPerfab("Prefab/Myself/MyDidNotPayOrderFormPage");
+        GameObject myDidNotPayOrderFormPage = PrefabManage.loadPerfab("Prefab/Myself/MyDidNotPayOrderFormPage");
     }
 
     public void StayEvaluationOrderFormClick()
     {
-        GameObject loginpage = PrefabManage.loadPerfab("Prefab/Myself/StayEvaluationOrderFormPage");
+        GameObject stayEvaluationOrderFormPage = PrefabManage.loadPerfab("Prefab/Myself/StayEvaluationOrderFormPage");
     }
 
     /// <summary>
@@ -340,7 +340,7 @@ public class Home_MyselfScript : MonoBehaviour
     /// </summary>
     public void OpenMyCollectionClick()
     {
-        GameObject loginpage = PrefabManage.loadPerfab("Prefab/Myself/MyCollectionPage");
+        GameObject myCollectionPage = PrefabManage.loadPerfab("Prefab/Myself/MyCollectionPage");
     }
 
     /// <summary>
@@ -348,7 +348,7 @@ public class Home_MyselfScript : MonoBehaviour
     /// </summary>
     public void OpenMyReleaseClick()
     {
-        GameObject loginpage = PrefabManage.loadPerfab("Prefab/Myself/MyPublishPage");
+        GameObject myPublishPage = PrefabManage.loadPerfab("Prefab/Myself/MyPublishPage");
 
     }
 
