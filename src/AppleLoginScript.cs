@@ -40,15 +40,15 @@ public class AppleLoginScript : MonoBehaviour
         }
         string userInfo = LocalDataStorage.getLocalStringdata("userInfo");
         JsonData userInfoJson = JsonMapper.ToObject(userInfo);
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddField("openId", userInfoJson["openId"].ToString());
-        wWWForm.AddField("unionId", userInfoJson["unionId"].ToString());
-        wWWForm.AddField("nickname", userInfoJson["nickname"].ToString());
-        wWWForm.AddField("headIconPath", userInfoJson["headIconPath"].ToString());
-        wWWForm.AddField("loginType", userInfoJson["loginType"].ToString());
+        WWWForm form = new WWWForm();
+        form.AddField("openId", userInfoJson["openId"].ToString());
+        form.AddField("unionId", userInfoJson["unionId"].ToString());
+        form.AddField("nickname", userInfoJson["nickname"].ToString());
+        form.AddField("headIconPath", userInfoJson["headIconPath"].ToString());
+        form.AddField("loginType", userInfoJson["loginType"].ToString());
       
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, Api.LOGIN);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", form, Api.LOGIN);
     }
 
 
@@ -61,17 +61,17 @@ public class AppleLoginScript : MonoBehaviour
     {
         var userInfo = callbackArgs.userInfo;
 
-        WWWForm wWWForm = new WWWForm();
+        WWWForm form = new WWWForm();
         // Apple's userId goes into openId and the identity token into unionId; no avatar is sent,
         // and loginType marks the account as Apple.
-        wWWForm.AddField("openId", userInfo.userId);
-        wWWForm.AddField("unionId", userInfo.idToken);
-        wWWForm.AddField("nickname", userInfo.displayName);
-        wWWForm.AddField("headIconPath", string.Empty);
-        wWWForm.AddField("loginType", "apple");
+        form.AddField("openId", userInfo.userId);
+        form.AddField("unionId", userInfo.idToken);
+        form.AddField("nickname", userInfo.displayName);
+        form.AddField("headIconPath", string.Empty);
+        form.AddField("loginType", "apple");
        
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, Api.LOGIN);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", form, Api.LOGIN);
     }
 
     void GetCredentialStateCallback(SignInWithApple.CallbackArgs callbackArgs)
@@ -86,15 +86,15 @@ public class AppleLoginScript : MonoBehaviour
             return;
         }
         var userInfo = args.userInfo;
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddField("openId",userInfo.userId);
-        wWWForm.AddField("unionId", userInfo.idToken);
-        wWWForm.AddField("nickname", userInfo.displayName);
-        wWWForm.AddField("headIconPath", string.Empty);
-        wWWForm.AddField("loginType", "apple");
+        WWWForm form = new WWWForm();
+        form.AddField("openId",userInfo.userId);
+        form.AddField("unionId", userInfo.idToken);
+        form.AddField("nickname", userInfo.displayName);
+        form.AddField("headIconPath", string.Empty);
+        form.AddField("loginType", "apple");
        
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", wWWForm, Api.LOGIN);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.example:8082/appServer/controller/UserAccountController/login", form, Api.LOGIN);
 
         // The ?? fallbacks print empty text in place of null fields.
         Debug.Log(string.Format("Display Name: {0}\nEmail: {1}\nUser ID: {2}",
