@@ -176,121 +176,121 @@ public class WechatOperateScript : MonoBehaviour {
 	{
 		isShareorder = false;
 		string content =string.Empty;
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle ("打黑枪，"+"房间名: "+"俱乐部号:");
-		content1.SetText (content);
-		content1.SetUrl ("http://download.fishgame.example/chexuan");
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle ("打黑枪，"+"房间名: "+"俱乐部号:");
+		shareContent.SetText (content);
+		shareContent.SetUrl ("http://download.fishgame.example/chexuan");
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 
 	public void inviteFriendClubChexuan(int clubId)
 	{
 		isShareorder = false;
 		string content = "快快加入俱乐部，和我的小伙伴一起战斗!";
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle ("打黑枪，俱乐部号："+clubId);
-		content1.SetText (content);
-        content1.SetUrl("http://download.fishgame.example/chexuan");
-		content1.SetImageUrl("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle ("打黑枪，俱乐部号："+clubId);
+		shareContent.SetText (content);
+        shareContent.SetUrl("http://download.fishgame.example/chexuan");
+		shareContent.SetImageUrl("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 
 
 	public void shareAppToFriend(string title,string content,string url)
 	{
 		isShareorder = false;
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle (title);
-		content1.SetText (content);
-		content1.SetUrl (url);
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle (title);
+		shareContent.SetText (content);
+		shareContent.SetUrl (url);
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 	public void shareRedmoney(string title,string content,int id)
 	{
 		isShareorder = false;
 		string url = "http://www.fishgame.example:8080/manageServer/html/shop_redmoney.html?id="+id+"&title="+Uri.EscapeDataString(title);
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle (title);
-		content1.SetText (content);
-		content1.SetUrl (url);
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle (title);
+		shareContent.SetText (content);
+		shareContent.SetUrl (url);
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 	public void shareGroupBuy(string title,string content,int id)
 	{
 		isShareorder = false;
 		string url = "http://www.fishgame.example:8080/manageServer/html/group_buy.html?id="+id+"&title="+Uri.EscapeDataString(title);
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle (title);
-		content1.SetText (content);
-		content1.SetUrl (url);
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle (title);
+		shareContent.SetText (content);
+		shareContent.SetUrl (url);
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 	public void shareOrder(string orderid)
 	{
 		isShareorder = true;
 		OrderID = orderid;
 		string url = "http://www.fishgame.example:8080/manageServer/html/order.html";
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle ("鱼炮炮");
-		content1.SetText ("在《鱼炮炮》买票能打折，快来领取红包钓鱼吧！！！");
-		content1.SetUrl (url);
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle ("鱼炮炮");
+		shareContent.SetText ("在《鱼炮炮》买票能打折，快来领取红包钓鱼吧！！！");
+		shareContent.SetUrl (url);
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 	public void shareTiezi(string title,string content,int id)
 	{
 		isShareorder = false;
 		string url = "http://www.fishgame.example:8080/manageServer/html/tiezi.html?id="+id+"&title="+Uri.EscapeDataString(title);
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle (title);
-		content1.SetText (content);
-		content1.SetUrl (url);
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle (title);
+		shareContent.SetText (content);
+		shareContent.SetUrl (url);
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 	public void shareShop(string title,string content,int id)
 	{
 		isShareorder = false;
 		string url = "http://www.fishgame.example:8080/manageServer/html/shop.html?id="+id+"&title="+Uri.EscapeDataString(title);
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle (title);
-		content1.SetText (content);
-		content1.SetUrl (url);
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle (title);
+		shareContent.SetText (content);
+		shareContent.SetUrl (url);
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 	public void shareActivity(string title,string content,string id)
 	{
 		isShareorder = false;
 		string url = "http://www.fishgame.example:8080/manageServer/html/match.html?id="+id+"&title="+Uri.EscapeDataString(title);
-		ShareContent content1 = new ShareContent ();
-		content1.SetTitle (title);
-		content1.SetText (content);
-		content1.SetUrl (url);
-		content1.SetImageUrl ("http://www.fishgame.example/icon96.png");
-		content1.SetShareType ((int)ContentType.Webpage);
-		content1.SetObjectID(string.Empty);
-		shareSdk.ShareContent (PlatformType.WeChat, content1);
+		ShareContent shareContent = new ShareContent ();
+		shareContent.SetTitle (title);
+		shareContent.SetText (content);
+		shareContent.SetUrl (url);
+		shareContent.SetImageUrl ("http://www.fishgame.example/icon96.png");
+		shareContent.SetShareType ((int)ContentType.Webpage);
+		shareContent.SetObjectID(string.Empty);
+		shareSdk.ShareContent (PlatformType.WeChat, shareContent);
 	}
 	#endregion
 
