@@ -71,16 +71,16 @@ public class AddRoundImgScritp : MonoBehaviour, AssemblyCSharp.PageInterface
             {
                 // The ratio compares squared distances: fingers moving from 100 to 110 pixels
                 // apart give 12100 / 10000 = 1.21, so a view 1000 wide becomes 1210 wide.
-                double temp01 = System.Math.Round(Math.Pow(tempPosition01.x - tempPosition02.x, 2.0) + Math.Pow(tempPosition01.y - tempPosition02.y, 2.0),2);
-                double temp02= System.Math.Round(Math.Pow(fingerposition01.x - fingerposition02.x, 2.0) + Math.Pow(fingerposition01.y - fingerposition02.y,2.0),2);
-                double temp03 = temp02 / temp01;
-                if(temp03>1)
+                double lastDistanceSquared = System.Math.Round(Math.Pow(tempPosition01.x - tempPosition02.x, 2.0) + Math.Pow(tempPosition01.y - tempPosition02.y, 2.0),2);
+                double distanceSquared= System.Math.Round(Math.Pow(fingerposition01.x - fingerposition02.x, 2.0) + Math.Pow(fingerposition01.y - fingerposition02.y,2.0),2);
+                double ratio = distanceSquared / lastDistanceSquared;
+                if(ratio>1)
                 {
-                    loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2((float)(vector2.x * temp03), (float)(vector2.y * temp03));
+                    loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2((float)(vector2.x * ratio), (float)(vector2.y * ratio));
                 }
                 else
                 {
-                    loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2((float)(vector2.x * temp03), (float)(vector2.y * temp03));
+                    loadImg.GetComponent<RectTransform>().sizeDelta = new Vector2((float)(vector2.x * ratio), (float)(vector2.y * ratio));
                 }
                 Debug.Log("放大倍数" + magnification);
             }
