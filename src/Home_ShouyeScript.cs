@@ -218,7 +218,7 @@ public class Home_ShouyeScript : MonoBehaviour {
         // Latitude and longitude are sent as strings and may be empty or default values.
         form.AddField("lat", GlobalData.lovationVo.lat + string.Empty);     //***String类型   ***纬度，非必填
         form.AddField("lon", GlobalData.lovationVo.lon + string.Empty);     //***String类型   ***经度，非必填
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmList", form, 1002);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmList", form, Api.GETFISHPONDLIST);
 
     }
 
@@ -252,7 +252,7 @@ public class Home_ShouyeScript : MonoBehaviour {
     private void selectFishFarm(FishPondItemVo fishPondItemVo) {
         WWWForm wWWForm = new WWWForm();
         wWWForm.AddField("fishFarmId", fishPondItemVo.id);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmDetail", wWWForm, 1003);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmDetail", wWWForm, Api.GETFISHPONDINFO);
     }
 
 
