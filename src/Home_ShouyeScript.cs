@@ -71,8 +71,8 @@ public class Home_ShouyeScript : MonoBehaviour {
         JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
         // The array is wrapped as {"list": [...]} because JsonUtility cannot parse a bare
         // top-level array into ResponseVo.
-        String json1 = "{ \"list\": " + jsonData["fishFarmList"].ToJson() + "}";
-        ResponseVo<FishPondItemVo> responseVo = JsonUtility.FromJson<ResponseVo<FishPondItemVo>>(json1);
+        String listJson = "{ \"list\": " + jsonData["fishFarmList"].ToJson() + "}";
+        ResponseVo<FishPondItemVo> responseVo = JsonUtility.FromJson<ResponseVo<FishPondItemVo>>(listJson);
         // The page number comes from the response, not the request, so a late reply for an older
         // page still decides between replace and append.
         this.currentPage = int.Parse(jsonData["page"].ToString());
