@@ -129,7 +129,7 @@ public class FishpondItemScript : MonoBehaviour
            wWWForm.AddField("searchId", fishopenId);
            wWWForm.AddField("type", 1);
            wWWForm.AddField("operateType", 0);
-           WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/follow", wWWForm, 5);
+           WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/follow", wWWForm, Api.FOLLOW);
     }
 
     public void Click() {
@@ -143,6 +143,6 @@ public class FishpondItemScript : MonoBehaviour
         lastClickTime = dateTime;
         WWWForm wWWForm = new WWWForm();
         wWWForm.AddField("fishFarmId", fishopenId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FishFarmUserController/getFishFarmDetail", wWWForm, 1003);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FishFarmUserController/getFishFarmDetail", wWWForm, Api.GETFISHPONDINFO);
     }
 }
