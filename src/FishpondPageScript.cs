@@ -368,7 +368,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
     {
         WWWForm wWWForm = new WWWForm();
         wWWForm.AddField("cityId", fishPondVo.baseInfo.cityId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/CommonController/getCityNameByCityId", wWWForm, 11);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/CommonController/getCityNameByCityId", wWWForm, Api.GET_CITY);
     }
 
     /// <summary>
@@ -406,7 +406,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
         wWWForm.AddField("searchId", fishPondVo.baseInfo.id);
         wWWForm.AddField("type", 1);
         wWWForm.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/CommentController/getCommentList", wWWForm, 9);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/CommentController/getCommentList", wWWForm, Api.GETCOMMENTLIST_FISHFARM);
     }
 
 
@@ -495,7 +495,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
         WWWForm wWWForm = new WWWForm();
         wWWForm.AddField("searchId", fishPondVo.baseInfo.id);
         wWWForm.AddField("type", 1);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/ShareController/share", wWWForm, 6);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/ShareController/share", wWWForm, Api.SHARE);
     }
 
 
@@ -541,7 +541,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
             wWWForm.AddField("operateType", 1);
         }
        
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/follow", wWWForm, 5);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/follow", wWWForm, Api.FOLLOW);
     }
 
     private  void Follow(ResponseMsg responseMsg) {
