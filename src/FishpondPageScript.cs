@@ -340,7 +340,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
 
             int loginState = int.Parse(dataJson["loginState"].ToString());
             // A not-logged-in reply is ignored here with no message.
-            if (loginState != 0)
+            if (loginState != GlobalData.LLOGIN_EXPIRE)
             {
                 int type = int.Parse(dataJson["type"].ToString());
                 switch (type)
