@@ -134,7 +134,7 @@ public class CoupondScript : MonoBehaviour, PageInterface
             // loginState 0 means the user is not logged in; the "type" field is read only
             // otherwise.
             int loginState = int.Parse(dataJson["loginState"].ToString());
-            if (loginState == 0)
+            if (loginState == GlobalData.LLOGIN_EXPIRE)
             {
                 //需要登录
                 if (CommonEvent.getInstance().notLogged != null)
