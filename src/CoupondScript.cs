@@ -120,7 +120,7 @@ public class CoupondScript : MonoBehaviour, PageInterface
             WWWForm wWWForm = new WWWForm();
             wWWForm.AddField("fishFarmId", fishPondVo.baseInfo.id);
             // 5000 is the event id that routes the reply to GetFishpondRedpaperList.
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/DiscountController/getFishFarmRedMoneyVoList", wWWForm, 5000);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/DiscountController/getFishFarmRedMoneyVoList", wWWForm, Api.GETFISHPONDREDPAPERLIST);
 
     }
 
