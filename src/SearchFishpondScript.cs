@@ -81,7 +81,7 @@ public class SearchFishpondScript : MonoBehaviour, PageInterface
         form.AddField("searchInfo", inputField.text);
         form.AddField("lat", GlobalData.lovationVo.lat.ToString());
         form.AddField("lon", GlobalData.lovationVo.lon.ToString());
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/FishFarmUserController/searchFishFarm", form, 1004);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/FishFarmUserController/searchFishFarm", form, Api.SEARCHFISHPONDLIST);
     }
 
     /// <summary>
