@@ -132,7 +132,7 @@ public class ConfirmOrderPageScript : MonoBehaviour, PageInterface
         orderid = orderId;
         WWWForm form = new WWWForm();
         form.AddField("orderId", orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/getPreOrderInfo", form, 4008);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/getPreOrderInfo", form, Api.GETPREORDERINFO);
     }
 
 
@@ -463,7 +463,7 @@ public class ConfirmOrderPageScript : MonoBehaviour, PageInterface
         this.orderId = orderId;
         WWWForm form = new WWWForm();
         form.AddField("orderId",orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/getQRCode", form, 4013);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/getQRCode", form, Api.GET_QRCODE);
         Debug.Log("orderId2===="+orderId);
     }
 
