@@ -46,7 +46,7 @@ public class OrderElectronicTicketScript : MonoBehaviour,PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("orderId", orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/OrderController/getTicketCheckStatus", form, 4014);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/OrderController/getTicketCheckStatus", form, Api.GET_TICKET_CHECK_STATUS);
         Invoke("getTicketCheckStatus", 0.5f);
     }
 
