@@ -139,8 +139,8 @@ public class OrderElectronicTicketScript : MonoBehaviour,PageInterface
     void ShareorderResponse(ResponseMsg response)
     {
         JsonData jsonData = JsonMapper.ToObject(response.mesgContent);
-        int flag_ = int.Parse(jsonData["loginState"].ToString());
-        if (flag_ == 1)
+        int loginState = int.Parse(jsonData["loginState"].ToString());
+        if (loginState == 1)
         {
             int operationType_ = int.Parse(jsonData["operationType"].ToString());
             // An operationType of 0 is a successful share. Other values show the share button again.
