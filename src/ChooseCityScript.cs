@@ -63,13 +63,13 @@ public class ChooseCityScript : MonoBehaviour, PageInterface
         {
             for (int i = 0; i < resultVo.list.Count; i++)
             {
-                GameObject obj = PrefabManage.loadPerfab(LoadPefabPath.CHOOSECITY_PROVINCEITEM_PATH, content);
-                obj.GetComponent<ChooseProvinceItemScript>().SetData(resultVo.list[i]);
+                GameObject provinceItem = PrefabManage.loadPerfab(LoadPefabPath.CHOOSECITY_PROVINCEITEM_PATH, content);
+                provinceItem.GetComponent<ChooseProvinceItemScript>().SetData(resultVo.list[i]);
                 if (i == 0)
                 {
                     // The first province starts switched on, so one province is selected when the
                     // list appears.
-                    obj.GetComponent<Toggle>().isOn = true;
+                    provinceItem.GetComponent<Toggle>().isOn = true;
                 }
             }
         }
@@ -89,9 +89,9 @@ public class ChooseCityScript : MonoBehaviour, PageInterface
             }
             for (int i = 0; i < resultVo.list.Count; i++)
             {
-                GameObject obj = PrefabManage.loadPerfab(LoadPefabPath.CHOOSECITY_CITYITEM_PATH, cityContent);
-                obj.GetComponent<ChooseCityItemScript>().SetData(resultVo.list[i]);
-                obj.GetComponent<ChooseCityItemScript>().cityClickCallBack = cityClickCallBack;
+                GameObject cityItem = PrefabManage.loadPerfab(LoadPefabPath.CHOOSECITY_CITYITEM_PATH, cityContent);
+                cityItem.GetComponent<ChooseCityItemScript>().SetData(resultVo.list[i]);
+                cityItem.GetComponent<ChooseCityItemScript>().cityClickCallBack = cityClickCallBack;
             }
         }
     }
