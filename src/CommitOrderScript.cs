@@ -244,9 +244,9 @@ public class CommitOrderScript : MonoBehaviour, PageInterface
         string orderId = responseInfo["orderId"].ToString();
         Debug.Log("CommitOrderScript");
         // The confirm-order page opens on top, and this page stays open.
-        GameObject obj = PrefabManage.loadPerfab(LoadPefabPath.CONFIRM_ORDER_PAGE_PATH);
+        GameObject confirmOrderPage = PrefabManage.loadPerfab(LoadPefabPath.CONFIRM_ORDER_PAGE_PATH);
 
-        obj.GetComponent<ConfirmOrderPageScript>().setOrderId(orderId);
+        confirmOrderPage.GetComponent<ConfirmOrderPageScript>().setOrderId(orderId);
     }
 
 
