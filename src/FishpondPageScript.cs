@@ -648,9 +648,8 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
     /// </summary>
     public void copyMap(string msg)
     {
-        string msgStr = msg;
 
-          Debug.Log(msgStr);
+          Debug.Log(msg);
 
         if (Application.platform == RuntimePlatform.Android)
         {
@@ -660,7 +659,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
                 {
                     // copyTextToClipboard is called as a static on the activity class, passing the
                     // activity as context.
-                    jo.CallStatic("copyTextToClipboard", jo, msgStr);
+                    jo.CallStatic("copyTextToClipboard", jo, msg);
                 }
             }
         }
@@ -670,7 +669,7 @@ public class FishpondPageScript : MonoBehaviour, PageInterface
 
             var te = new TextEditor
             {
-                content = new GUIContent(msgStr.ToString())
+                content = new GUIContent(msg.ToString())
             };
             te.SelectAll();
             te.Copy();
