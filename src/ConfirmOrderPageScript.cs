@@ -264,7 +264,7 @@ public class ConfirmOrderPageScript : MonoBehaviour, PageInterface
     ///选择红包界面添加
     /// </summary>
     /// <param name="redMoneyBaseVos"></param>
-    public void RedEnvelopeSetData(List<RedMoneyBaseVo> redMoneyBaseVos, int fishpondId)
+    public void RedEnvelopeSetData(List<RedMoneyBaseVo> redMoneyBaseVos, int redmoneyType)
     {
         // A null list adds no rows, and the panel opens empty.
         if (redMoneyBaseVos != null)
@@ -272,7 +272,7 @@ public class ConfirmOrderPageScript : MonoBehaviour, PageInterface
             for (int x = 0; x < redMoneyBaseVos.Count; x++)
             {
                 GameObject usecouponItem = PrefabManage.loadPerfab("Prefab/Home/UseCoupondItem", redEnvelopelnterfaceContent);
-                usecouponItem.GetComponent<UseCoupondItemScript>().SetData(redMoneyBaseVos[x], fishpondId);
+                usecouponItem.GetComponent<UseCoupondItemScript>().SetData(redMoneyBaseVos[x], redmoneyType);
                 usecouponItem.GetComponent<UseCoupondItemScript>().GetRedEnvelopeID += this.GetRedEnvelopeID;
             }
         }
