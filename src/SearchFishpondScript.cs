@@ -109,9 +109,9 @@ public class SearchFishpondScript : MonoBehaviour, PageInterface
         {
 
             for (int i = 0; i < responseVo.list.Count; i++) {
-                GameObject trans = PrefabManage.loadPerfab("Prefab/Home/SearchFishpondItem", content);
-                trans.GetComponent<SearchFishpondItemScript>().SetData(responseVo.list[i]);
-                trans.GetComponent<SearchFishpondItemScript>().selectFishFarm = new SearchFishpondItemScript.eventHandle(selectFishFarmCallback);
+                GameObject searchItem = PrefabManage.loadPerfab("Prefab/Home/SearchFishpondItem", content);
+                searchItem.GetComponent<SearchFishpondItemScript>().SetData(responseVo.list[i]);
+                searchItem.GetComponent<SearchFishpondItemScript>().selectFishFarm = new SearchFishpondItemScript.eventHandle(selectFishFarmCallback);
             }
         }
         else
