@@ -243,10 +243,10 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
             WWWForm wf = new WWWForm();
             // Response id 4003 routes to GetMatchSignUpOrderByPage, and 4004 below routes to the
             // fish-farm handler.
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/OrderController/getUserMatchSignUpOrder", wf, 4003);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/OrderController/getUserMatchSignUpOrder", wf, Api.GETMATCHSIGNUPORDERBYPAGE);
         } else if (orderType == 2) {
             WWWForm wf = new WWWForm();
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/OrderController/getUserFishFarmOrder", wf, 4004);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/OrderController/getUserFishFarmOrder", wf, Api.GETFISHFARMORDERBYPAGE);
         }
     }
     /// <summary>
