@@ -82,10 +82,10 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
         // The dataList array is wrapped as {"list": [...]} because JsonUtility cannot parse a bare
         // top-level array.
         String res = "{ \"list\": " + data["dataList"].ToJson() + "}";
-        ResponseVo<OrderVo> drawMatchList = JsonUtility.FromJson<ResponseVo<OrderVo>>(res);
+        ResponseVo<OrderVo> orderList = JsonUtility.FromJson<ResponseVo<OrderVo>>(res);
         // Old rows are cleared only when the new list has items; an empty reply shows the no-data
         // object and keeps the previous rows.
-        if (drawMatchList != null && drawMatchList.list.Count > 0) {
+        if (orderList != null && orderList.list.Count > 0) {
             nodataObj.SetActive(false);
             foreach (Transform child in content.transform) {
                 // Only order rows are removed, so the more-indicators and other fixed children
@@ -94,9 +94,9 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
                     Destroy(child.gameObject);
                 }
             }
-            for (int i = 0; i < drawMatchList.list.Count; i++) {
+            for (int i = 0; i < orderList.list.Count; i++) {
                 GameObject order = PrefabManage.loadPerfab("Prefab/Myself/ActivityOrder_Item", content);
-                order.GetComponent<ActivityOrderItemScript>().SetData(drawMatchList.list[i]);
+                order.GetComponent<ActivityOrderItemScript>().SetData(orderList.list[i]);
             }
             // Rows are appended after the existing children, so the bottom indicator is moved back
             // to the end.
@@ -128,21 +128,21 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
         }
 
         String res = "{ \"list\": " + data["dataList"].ToJson() + "}";
-        ResponseVo<OrderVo> drawMatchList = JsonUtility.FromJson<ResponseVo<OrderVo>>(res);
+        ResponseVo<OrderVo> orderList = JsonUtility.FromJson<ResponseVo<OrderVo>>(res);
         // Unlike the activity handler, this one clears rows on an empty list too; the no-data
         // object follows the count.
-        if (drawMatchList.list != null) {
+        if (orderList.list != null) {
 
-            nodataObj.SetActive(drawMatchList.list.Count == 0);
+            nodataObj.SetActive(orderList.list.Count == 0);
 
             foreach (Transform child in content.transform) {
                 if (child.GetComponent<ShopOrderItemScript>() || child.GetComponent<ActivityOrderItemScript>()) {
                     Destroy(child.gameObject);
                 }
             }
-            for (int i = 0; i < drawMatchList.list.Count; i++) {
+            for (int i = 0; i < orderList.list.Count; i++) {
                 GameObject order = PrefabManage.loadPerfab("Prefab/Myself/ShopOrder_Item", content);
-                order.GetComponent<ShopOrderItemScript>().SetData(drawMatchList.list[i]);
+                order.GetComponent<ShopOrderItemScript>().SetData(orderList.list[i]);
             }
             downMoreObj.transform.SetAsLastSibling();
             LayoutRebuilder.ForceRebuildLayoutImmediate(content.GetComponent<RectTransform>());
@@ -170,13 +170,13 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
             return;
         }
 
-        OrderDetailsVo dayOrderDetailsVo = JsonUtility.FromJson<OrderDetailsVo>(data["orderDetails"].ToJson());
-        if(dayOrderDetailsVo != null)
+        OrderDetailsVo orderDetailsVo = JsonUtility.FromJson<OrderDetailsVo>(data["orderDetails"].ToJson());
+        if(orderDetailsVo != null)
         {
             // The details page is loaded without a parent, and 1 is passed to it as the second
             // SetData argument.
             GameObject myOrderDetails = PrefabManage.loadPerfab("Prefab/Myself/OrderFormDetailsPage");
-            myOrderDetails.GetComponent<OrderFormDetailsPageScript>().SetData(dayOrderDetailsVo, 1);
+            myOrderDetails.GetComponent<OrderFormDetailsPageScript>().SetData(orderDetailsVo, 1);
         }
 
 
