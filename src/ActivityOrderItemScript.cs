@@ -60,7 +60,7 @@ public class ActivityOrderItemScript : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         form.AddField("msg", ordervo.orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/getOrderDetails", form, 4005);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/getOrderDetails", form, Api.GETORDERDETAILS);
     }
 
     public void refoundTicketClick()
@@ -72,7 +72,7 @@ public class ActivityOrderItemScript : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         form.AddField("orderId", ordervo.orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/refoundTicket", form, 4010);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishing-app.example:8082/appServer/controller/OrderController/refoundTicket", form, Api.REFOUND_ORDER);
     }
     public void cancleClick()
     {
