@@ -55,7 +55,7 @@ public class DidNotPayOrderItemScript : MonoBehaviour {
         sendData.AddField("orderId", ordervo.orderId);
         // The server reply comes back through the shared HTTP handler under code 4012, not to this
         // script.
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/OrderController/deleteOrCancleOrder", sendData, 4012);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/OrderController/deleteOrCancleOrder", sendData, Api.DELETE_OR_CANCLE_ORDER);
     }
 
     private void CancleClick()
