@@ -92,6 +92,6 @@ public class MyAllOrderItemScript : MonoBehaviour {
         WWWForm sendData = new WWWForm();
         // The order id is sent under the field name "msg".
         sendData.AddField("msg", ordervo.orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/OrderController/getOrderDetails", sendData, 4005);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishapp.example:8082/appServer/controller/OrderController/getOrderDetails", sendData, Api.GETORDERDETAILS);
     }
 }
