@@ -43,7 +43,7 @@ public class MyAllOrderScript : MonoBehaviour {
     public void GetUserAllOrderResponseClick() {
         nodataObj.SetActive(false);
         WWWForm form = new WWWForm();
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/OrderController/getUserAllOrder", form, 4011);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/OrderController/getUserAllOrder", form, Api.GET_ALL_ORDER);
     }
 
     private void getUserAllOrderResponse(ResponseMsg responseMsg) {
