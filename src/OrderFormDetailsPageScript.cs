@@ -344,7 +344,7 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("orderId", orderdetailsVo.orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/OrderController/getTicketCheckStatus", form, 4014);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/OrderController/getTicketCheckStatus", form, Api.GET_TICKET_CHECK_STATUS);
         Invoke("getTicketCheckStatus", 0.5f);
     }
 
@@ -358,7 +358,7 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("orderId",orderdetailsVo.orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/OrderController/deleteOrCancleOrder", form, 4012);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/OrderController/deleteOrCancleOrder", form, Api.DELETE_OR_CANCLE_ORDER);
     }
 
     void CancleClick()
