@@ -57,7 +57,7 @@ public class FishFarmRedMoneyItemScript : MonoBehaviour
         wWWForm.AddField("fishFarmId", redPackMerchantUserPro.fishFarmId);
         // 1003 routes the reply to the venue-detail handler, which opens the detail page.
         WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FishFarmUserController/getFishFarmDetail",
-            wWWForm, 1003);
+            wWWForm, Api.GETFISHPONDINFO);
     }
 
     public delegate void eventHandle(int fishFarmId);
