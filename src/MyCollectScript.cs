@@ -154,7 +154,7 @@ public class MyCollectScript : MonoBehaviour, PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/PostController/getPostList", form, 2000);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/PostController/getPostList", form, Api.GETTIEZILIST);
     }
 
     /// <summary>
@@ -164,7 +164,7 @@ public class MyCollectScript : MonoBehaviour, PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/PostController/getPostList", form, 2000);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/PostController/getPostList", form, Api.GETTIEZILIST);
     }
 
     /// <summary>
