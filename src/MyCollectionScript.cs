@@ -419,7 +419,7 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
         form.AddField("lon", GlobalData.lovationVo.lon+"");
         // The final number is the id under which WWWUtil reports the reply; 7000, 7001 and 7002
         // must match the events handled above.
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/getMyFollowFishFarmListPagingPro", form, 7000);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/getMyFollowFishFarmListPagingPro", form, Api.GET_MY_FOLLOW_FISH_FARM_LIST_PAGING_PRO);
     }
 
     /// <summary>
@@ -429,7 +429,7 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/getMyFollowMatchOutLineListPagingPro", form, 7002);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/getMyFollowMatchOutLineListPagingPro", form, Api.GET_MY_FOLLOW_MATCH_OUT_LINE_LIST_PAGING_PRO);
     }
 
     /// <summary>
@@ -439,7 +439,7 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/getMyFollowPostListPaging", form, 7001);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/getMyFollowPostListPaging", form, Api.GET_MY_FOLLOW_POST_LIST_PAGING);
     }
 
     /// <summary>
