@@ -132,7 +132,7 @@ public class MyCommentScript : MonoBehaviour, PageInterface
         form.AddField("page", page);
         // Reply id 2000 is shared with MyCollectScript, so any listener for that id receives the
         // response.
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/PostController/getPostList", form, 2000);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/PostController/getPostList", form, Api.GETTIEZILIST);
     }
     /// <summary>
     /// 返回按钮点击
