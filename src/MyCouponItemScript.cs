@@ -41,6 +41,6 @@ public class MyCouponItemScript : MonoBehaviour {
         // Requests the details of the pond this packet belongs to, through the same 1003 response
         // as the home list.
         wWWForm.AddField("fishFarmId", this.redPackMerchantUser.fishFarmId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmDetail", wWWForm, 1003);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmDetail", wWWForm, Api.GETFISHPONDINFO);
     }
 }
