@@ -46,11 +46,11 @@ public class MyCouponScript : MonoBehaviour, PageInterface
 			requestUrl = "https://api.fishing-venue.example:8082/syratixServer/controller/DiscountController/getRedPackSystemUserListPagingPro";
 			// requestCode picks which HttpEventHandle event receives the reply. 5005 and 5006 are
 			// expected to reach the two handlers subscribed in AddListener.
-			requestCode = 5005;
+			requestCode = Api.GET_SYSTEM_REDMONEY_USER_HAVE_GET;
 		} else if (pageType == 2) {
 			titleText.text = "商家红包";
 			requestUrl = "https://api.fishing-venue.example:8082/syratixServer/controller/DiscountController/getRedPackMerchantUserListPagingPro";
-			requestCode = 5006;
+			requestCode = Api.GET_FISHFARM_REDMONEY_USER_HAVE_GET;
 		}
 		getPageData ();
 	}
@@ -79,7 +79,7 @@ public class MyCouponScript : MonoBehaviour, PageInterface
 	{
 		WWWForm form = new WWWForm ();
 		form.AddField ("fishFarmId", fishFarmId);
-		WWWUtil.getInstance ().HttpsPostAsyn ("https://api.fishing-venue.example:8082/syratixServer/controller/FishFarmUserController/getFishFarmDetail", form, 1003);    
+		WWWUtil.getInstance ().HttpsPostAsyn ("https://api.fishing-venue.example:8082/syratixServer/controller/FishFarmUserController/getFishFarmDetail", form, Api.GETFISHPONDINFO);    
     }
 
 	/// <summary>
