@@ -43,7 +43,7 @@ public class MyPlatformCouponItemScript : MonoBehaviour
             //如果没过期，那么请求 等待支付的  非活动订单
             WWWForm wf = new WWWForm();
             // Response id 4002 routes the reply to its handler.
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/OrderController/getWaitForPayOrder", wf, 4002);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/OrderController/getWaitForPayOrder", wf, Api.GETWAITFORPAYORDERBYPAGE);
         }
     }
 }
