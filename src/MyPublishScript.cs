@@ -132,7 +132,7 @@ public class MyPublishScript : MonoBehaviour,PageInterface
         // The activity endpoint counts pages from 1, so page 0 is sent as 1; its response
         // therefore treats currentPage == 1 as the first page.
         wf.AddField("msg", page + 1);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/MatchController/getSelfPublishMatchByPage", wf, 3007);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/MatchController/getSelfPublishMatchByPage", wf, Api.GETSELFPUBLISHMATCHBYPAGE);
     }
 
     public void ObtainMyPost(int page)
@@ -140,7 +140,7 @@ public class MyPublishScript : MonoBehaviour,PageInterface
         WWWForm wf = new WWWForm();
         // The post endpoint counts pages from 0, matching the data.page == 0 check in its handler.
         wf.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/PostController/getMyPublishPostListPagingPro", wf, 2002);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/PostController/getMyPublishPostListPagingPro", wf, Api.GET_MY_PUBLISH_POST_LIST_PAGING_PRO);
 
     }
 
