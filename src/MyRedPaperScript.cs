@@ -149,13 +149,13 @@ public class MyRedPaperScript : MonoBehaviour,PageInterface {
     {
         WWWForm wf = new WWWForm();
         wf.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/PostController/getPostList", wf, 2000);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/PostController/getPostList", wf, Api.GETTIEZILIST);
     }
     public void RequestActivityOrder(int page)
     {
         WWWForm wf = new WWWForm();
         wf.AddField("page", page);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/PostController/getPostList", wf, 2000);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishapp.example:8082/appServer/controller/PostController/getPostList", wf, Api.GETTIEZILIST);
     }
 
     public void ChangeOrderType()
