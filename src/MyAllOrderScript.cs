@@ -63,8 +63,8 @@ public class MyAllOrderScript : MonoBehaviour {
                 Destroy(child.gameObject);
             }
         }
-		String json1 = "{ \"list\": " + jsonData["dataList"].ToJson() + "}";
-		ResponseVo<OrderVo> responseVo = JsonUtility.FromJson<ResponseVo<OrderVo>>(json1);
+		String listJson = "{ \"list\": " + jsonData["dataList"].ToJson() + "}";
+		ResponseVo<OrderVo> responseVo = JsonUtility.FromJson<ResponseVo<OrderVo>>(listJson);
 		// An empty or missing list shows both a tip and the no-data object.
 		if (responseVo.list == null||responseVo.list.Count<= 0) {
             TipsManagerScript.getInstance().SetTipsFalse("没有数据");
@@ -95,8 +95,8 @@ public class MyAllOrderScript : MonoBehaviour {
 
 	private void GetOrderDetailsMy(ResponseMsg responseMsg) {
 		JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
-		int iosTest = int.Parse(jsonData["loginState"].ToString());
-		if (iosTest == 0) {
+		int loginState = int.Parse(jsonData["loginState"].ToString());
+		if (loginState == 0) {
 			if (CommonEvent.getInstance().notLogged != null) {
 				CommonEvent.getInstance().notLogged(true);
 			}
@@ -111,9 +111,9 @@ public class MyAllOrderScript : MonoBehaviour {
 		}
 		OrderDetailsVo orderDetailsVo = JsonUtility.FromJson<OrderDetailsVo>(jsonData["orderDetails"].ToJson());
 		if (orderDetailsVo != null) {
-            GameObject gameObject = PrefabManage.loadPerfab("Prefab/Myself/OrderFormDetailsPage");
+            GameObject detailsPage = PrefabManage.loadPerfab("Prefab/Myself/OrderFormDetailsPage");
             // The second argument 1 marks this details page as opened from the all-orders list.
-            gameObject.GetComponent<OrderFormDetailsPageScript>().SetData(orderDetailsVo, 1);
+            detailsPage.GetComponent<OrderFormDetailsPageScript>().SetData(orderDetailsVo, 1);
 		}
 	}
 }
