@@ -359,9 +359,9 @@ public class MyPublishScript : MonoBehaviour,PageInterface
             return;
         }
 
-        String flag0 = data["flag"].ToString();
+        String flag = data["flag"].ToString();
         // The flag arrives as a string; only "0" counts as success and reloads the list.
-        if (flag0 == "0")
+        if (flag == "0")
         {
             TipsManagerScript.getInstance().SetTipsTrue("成功!!");
             UpdateAll();
