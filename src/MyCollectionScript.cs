@@ -117,11 +117,11 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
             {
                 for (int i = 0; i < result.MatchOutLineProList.Count; i++)
                 {
-                    GameObject obj = PrefabManage.loadPerfab("Prefab/Activity/Activity_Item", content);
-                    obj.GetComponent<ActivityItemScript>().SetData(result.MatchOutLineProList[i]);
+                    GameObject item = PrefabManage.loadPerfab("Prefab/Activity/Activity_Item", content);
+                    item.GetComponent<ActivityItemScript>().SetData(result.MatchOutLineProList[i]);
                     // Set by index, not Add, so a second page-0 reply (two quick refreshes) or a
                     // page repeating a shown id points the id at its newest row.
-                    TieZiDic[result.MatchOutLineProList[i].id] = obj;
+                    TieZiDic[result.MatchOutLineProList[i].id] = item;
                 }
                 // currentPage was already incremented by UpdateNextPage, so going past totalPage
                 // means the user scrolled beyond the last page.
@@ -180,10 +180,10 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
 
                 for (int i = 0; i < result.postProList.Count; i++)
                 {
-                    GameObject obj = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
+                    GameObject item = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
                     // The second argument 1 is passed to TieziItemScript.SetData as is.
-                    obj.GetComponent<TieziItemScript>().SetData(result.postProList[i],1);
-                    TieZiDic[result.postProList[i].id] = obj;
+                    item.GetComponent<TieziItemScript>().SetData(result.postProList[i],1);
+                    TieZiDic[result.postProList[i].id] = item;
                 }
                 downMoreObj.transform.SetAsLastSibling();
                 //重置布局
@@ -235,9 +235,9 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
             {
                 for (int i = 0; i < result.fishFarmOutlineProList.Count; i++)
                 {
-                    GameObject obj = PrefabManage.loadPerfab("Prefab/Home/Fishpond_Item", content);
-                    obj.GetComponent<FishpondItemScript>().SetData(result.fishFarmOutlineProList[i]);
-                    TieZiDic[result.fishFarmOutlineProList[i].id] = obj;
+                    GameObject item = PrefabManage.loadPerfab("Prefab/Home/Fishpond_Item", content);
+                    item.GetComponent<FishpondItemScript>().SetData(result.fishFarmOutlineProList[i]);
+                    TieZiDic[result.fishFarmOutlineProList[i].id] = item;
                 }
                 downMoreObj.transform.SetAsLastSibling();
                 //重置布局
@@ -270,7 +270,7 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
         {
             for (int i = 0; i < result.list.Count; i++)
             {
-                GameObject obj = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
+                GameObject item = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
             }
             downMoreObj.transform.SetAsLastSibling();
             //重置布局
@@ -487,8 +487,8 @@ public class MyCollectionScript : MonoBehaviour, PageInterface
             CommonEvent.getInstance().notLogged(true);
             return;
         }
-        GameObject mainCanvas = PrefabManage.loadPerfab("Prefab/Home/FishpondPage");
-        mainCanvas.GetComponent<FishpondPageScript>().SetData(responseMsg);
+        GameObject fishpondPage = PrefabManage.loadPerfab("Prefab/Home/FishpondPage");
+        fishpondPage.GetComponent<FishpondPageScript>().SetData(responseMsg);
     }
 
     /// <summary>
