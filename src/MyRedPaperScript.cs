@@ -75,8 +75,8 @@ public class MyRedPaperScript : MonoBehaviour,PageInterface {
         if (tieziList!= null)
         {
             for (int i = 0; i < tieziList.list.Count; i++) {
-                GameObject order = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
-                order.GetComponent<TieziItemScript>().SetData(tieziList.list[i]);
+                GameObject item = PrefabManage.loadPerfab("Prefab/Tiezi/TieZi_Item", content);
+                item.GetComponent<TieziItemScript>().SetData(tieziList.list[i]);
             }
             downMoreObj.transform.SetAsLastSibling();
             LayoutRebuilder.ForceRebuildLayoutImmediate(content.GetComponent<RectTransform>());
