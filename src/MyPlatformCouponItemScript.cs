@@ -9,36 +9,36 @@ public class MyPlatformCouponItemScript : MonoBehaviour
     public Text amountText;
     public Text timeText;
     public Text lingqu;
-    private RedPackSystemUserPro redPackMerchantUser;
+    private RedPackSystemUserPro redPackSystemUser;
 
-    public void SetData(RedPackSystemUserPro redPackMerchantUserPro)
+    public void SetData(RedPackSystemUserPro redPackSystemUserPro)
     {
-        redPackMerchantUser = redPackMerchantUserPro;
+        redPackSystemUser = redPackSystemUserPro;
         // Expired coupons always use background 4; valid ones pick 1, 2 or 3 at random, because
         // Random.Range with ints excludes the upper bound.
-        int index = redPackMerchantUserPro.pastDue == true ? 4 : UnityEngine.Random.Range(1, 4);
+        int index = redPackSystemUserPro.pastDue == true ? 4 : UnityEngine.Random.Range(1, 4);
         bgImage.sprite = Resources.Load<Sprite>("Image/MySelf/hongbao" + index);
         // money is in cents and cast to int before dividing, e.g. 1250 becomes "12.5".
-        amountText.text = "<size=65>￥ </size>" + (((int)redPackMerchantUserPro.money / 100.0).ToString()) + "<size=46> 红包</size>";
-        if (redPackMerchantUser.pastDue)
+        amountText.text = "<size=65>￥ </size>" + (((int)redPackSystemUserPro.money / 100.0).ToString()) + "<size=46> 红包</size>";
+        if (redPackSystemUser.pastDue)
         {
             lingqu.color = new Color32(149, 149, 149, 255);
         }
         // redMoneyType 1 means no expiry; any other type shows its start and end dates.
-        if (redPackMerchantUserPro.redMoneyType == 1)
+        if (redPackSystemUserPro.redMoneyType == 1)
         {
             timeText.text = "有效期:永久";
         }
         else
         {
-            timeText.text = "有效期:" + TimeToolScript.getTimeStr3(redPackMerchantUserPro.startUseTime) + "-" + TimeToolScript.getTimeStr3(redPackMerchantUserPro.endUseTime);
+            timeText.text = "有效期:" + TimeToolScript.getTimeStr3(redPackSystemUserPro.startUseTime) + "-" + TimeToolScript.getTimeStr3(redPackSystemUserPro.endUseTime);
         }
     }
 
     public void IniteImmediateUseClick()
     {
         // Expired coupons do nothing on click.
-        if (!redPackMerchantUser.pastDue)
+        if (!redPackSystemUser.pastDue)
         {
             //如果没过期，那么请求 等待支付的  非活动订单
             WWWForm wf = new WWWForm();
