@@ -39,8 +39,8 @@ public class FishFarmRedMoneyItemScript : MonoBehaviour
             // Null entries are skipped, but the first entry must still be non-null.
             if (redPackMerchantUserPros[i] != null)
             {
-                GameObject gameObject = PrefabManage.loadPerfab("Prefab/Myself/MyCoupon_Item",content);
-                gameObject.GetComponent<MyCouponItemScript>().SetData(redPackMerchantUserPros[i]);
+                GameObject couponItem = PrefabManage.loadPerfab("Prefab/Myself/MyCoupon_Item",content);
+                couponItem.GetComponent<MyCouponItemScript>().SetData(redPackMerchantUserPros[i]);
             }
 
         }
@@ -53,11 +53,11 @@ public class FishFarmRedMoneyItemScript : MonoBehaviour
 
     public void clickItem()
     {
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddField("fishFarmId", redPackMerchantUserPro.fishFarmId);
+        WWWForm form = new WWWForm();
+        form.AddField("fishFarmId", redPackMerchantUserPro.fishFarmId);
         // 1003 routes the reply to the venue-detail handler, which opens the detail page.
         WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FishFarmUserController/getFishFarmDetail",
-            wWWForm, Api.GETFISHPONDINFO);
+            form, Api.GETFISHPONDINFO);
     }
 
     public delegate void eventHandle(int fishFarmId);
