@@ -37,10 +37,10 @@ public class MyCouponItemScript : MonoBehaviour {
 
     //点击立即使用
     public void ImmediateUseClick() {
-        WWWForm wWWForm = new WWWForm();
+        WWWForm form = new WWWForm();
         // Requests the details of the pond this packet belongs to, through the same 1003 response
         // as the home list.
-        wWWForm.AddField("fishFarmId", this.redPackMerchantUser.fishFarmId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmDetail", wWWForm, Api.GETFISHPONDINFO);
+        form.AddField("fishFarmId", this.redPackMerchantUser.fishFarmId);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.fishpond.example:8082/pondServer/controller/FishFarmUserController/getFishFarmDetail", form, Api.GETFISHPONDINFO);
     }
 }
