@@ -22,7 +22,7 @@ public class MyCouponItemScript : MonoBehaviour {
         if (redPackMerchantUserPro.pastDue == true) {
             index = 4;
         } else {
-            index = (int)(UnityEngine.Random.Range(1, 4));
+            index = UnityEngine.Random.Range(1, 4);
         }
         bgImage.sprite = Resources.Load<Sprite>("Image/MySelf/hongbao" + index);
         // money is in cents, so 1250 is shown as ￥12.5; the fraction comes from the division by
