@@ -111,8 +111,8 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
     void GheckMatchTicket(ResponseMsg response)
     {
         // The reply is a bare integer, and 0 means the ticket has been checked in.
-        int flag_ = int.Parse(response.mesgContent);
-        if (flag_ == 0)
+        int checkState = int.Parse(response.mesgContent);
+        if (checkState == 0)
         {
             TipsManagerScript.getInstance().SetTipsTrue("已检票");
             CancelInvoke("getTicketCheckStatus");
@@ -285,8 +285,8 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
 
     public void OpenSendCommentPage()
     {
-        GameObject go_ = PrefabManage.loadPerfab("Prefab/Myself/SendCommentPage");
-        go_.GetComponent<SendCommentPageScript>().SetData(orderVo);
+        GameObject sendCommentPage = PrefabManage.loadPerfab("Prefab/Myself/SendCommentPage");
+        sendCommentPage.GetComponent<SendCommentPageScript>().SetData(orderVo);
     }
 
     /// <summary>
@@ -372,8 +372,8 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
     /// </summary>
     void getTicketCheckStaus(ResponseMsg msg)
     {
-        int flag_ = int.Parse(msg.mesgContent);
-        if (flag_ == 0)
+        int checkState = int.Parse(msg.mesgContent);
+        if (checkState == 0)
         {
             num++;
             electronicTicketsObj.SetActive(false);
