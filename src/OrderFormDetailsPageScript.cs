@@ -73,7 +73,7 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
     OrderVo orderVo;
     OrderDetailsVo orderdetailsVo;
     string ticketActivationCode;
-    int num = -1;
+    int checkedReplyCount = -1;
     // Use this for initialization
     void Start()
     {
@@ -367,7 +367,7 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
     }
 
     /// <summary>
-    /// num starts at -1, so the checked-in tip appears only on the first such reply. Later replies
+    /// checkedReplyCount starts at -1, so the checked-in tip appears only on the first such reply. Later replies
     /// only hide the ticket.
     /// </summary>
     void getTicketCheckStaus(ResponseMsg msg)
@@ -375,9 +375,9 @@ public class OrderFormDetailsPageScript : MonoBehaviour,PageInterface
         int checkState = int.Parse(msg.mesgContent);
         if (checkState == 0)
         {
-            num++;
+            checkedReplyCount++;
             electronicTicketsObj.SetActive(false);
-            if (num == 0)
+            if (checkedReplyCount == 0)
             {
                 TipsManagerScript.getInstance().SetTipsTrue("已检票");
             }
