@@ -50,7 +50,7 @@ public class MyAllOrderScript : MonoBehaviour {
         JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
         // A loginState of 0 means the session has expired; the login prompt is raised and the list
         // is left unchanged.
-        if (int.Parse(jsonData["loginState"].ToString()) == 0) {
+        if (int.Parse(jsonData["loginState"].ToString()) == GlobalData.LLOGIN_EXPIRE) {
             //未登录
             if (CommonEvent.getInstance().notLogged != null) {
                 CommonEvent.getInstance().notLogged(true);
@@ -96,7 +96,7 @@ public class MyAllOrderScript : MonoBehaviour {
 	private void GetOrderDetailsMy(ResponseMsg responseMsg) {
 		JsonData jsonData = JsonMapper.ToObject(responseMsg.mesgContent);
 		int loginState = int.Parse(jsonData["loginState"].ToString());
-		if (loginState == 0) {
+		if (loginState == GlobalData.LLOGIN_EXPIRE) {
 			if (CommonEvent.getInstance().notLogged != null) {
 				CommonEvent.getInstance().notLogged(true);
 			}
