@@ -70,7 +70,7 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
         JsonData data = JsonMapper.ToObject(responseMsg.mesgContent);
         // A loginState of 0 stops handling and raises notLogged; the list is left untouched.
         int loginState = int.Parse(data["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
 			if (CommonEvent.getInstance ().notLogged != null) {
                 CommonEvent.getInstance().notLogged.Invoke( true);
@@ -118,7 +118,7 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
         }
         JsonData data = JsonMapper.ToObject(responseMsg.mesgContent);
         int loginState = int.Parse(data["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
 			if (CommonEvent.getInstance ().notLogged != null) {
                 CommonEvent.getInstance().notLogged.Invoke( true);
@@ -153,7 +153,7 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
     {
         JsonData data = JsonMapper.ToObject(responseMsg.mesgContent);
         int loginState = int.Parse(data["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
 			if (CommonEvent.getInstance ().notLogged != null) {
                 CommonEvent.getInstance().notLogged.Invoke( true);
@@ -301,7 +301,7 @@ public class MyOrderFormScript : MonoBehaviour, PageInterface
     {
         JsonData data = JsonMapper.ToObject(responseMsg.mesgContent);
         int loginState = int.Parse(data["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
 			if (CommonEvent.getInstance ().notLogged != null) {
                 CommonEvent.getInstance().notLogged.Invoke( true);
