@@ -243,7 +243,7 @@ public class MyPublishScript : MonoBehaviour,PageInterface
     {
         JsonData data = JsonMapper.ToObject(response.mesgContent);
         int loginState = int.Parse(data["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
@@ -299,7 +299,7 @@ public class MyPublishScript : MonoBehaviour,PageInterface
     {
         JsonData data = JsonMapper.ToObject(response.mesgContent);
         int loginState = int.Parse(data["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
@@ -350,7 +350,7 @@ public class MyPublishScript : MonoBehaviour,PageInterface
     {
         JsonData data = JsonMapper.ToObject(response.mesgContent);
         int loginState = int.Parse(data["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
             {
