@@ -103,7 +103,7 @@ public class SendCommentPageScript : MonoBehaviour, PageInterface
 		int loginState=int.Parse(json["loginState"].ToString());
 		// A loginState of 0 means the session is gone, and the global notLogged event is raised
 		// instead of reading the result.
-		if (loginState!=0)
+		if (loginState!=GlobalData.LLOGIN_EXPIRE)
 		{
 			int infoFlag=int.Parse(json["type"].ToString());
 			switch (infoFlag)
