@@ -47,7 +47,7 @@ public class StayEvaluationOrderFormPageScript : MonoBehaviour,PageInterface
 	{
 		JsonData json = JsonMapper.ToObject(response.mesgContent);
 		int loginState = int.Parse(json["loginState"].ToString());
-		if (loginState == 0)
+		if (loginState == GlobalData.LLOGIN_EXPIRE)
 		{
 			if (CommonEvent.getInstance().notLogged != null)
 			{
@@ -83,7 +83,7 @@ public class StayEvaluationOrderFormPageScript : MonoBehaviour,PageInterface
 	{
 		JsonData json = JsonMapper.ToObject(response.mesgContent);
 		int loginState = int.Parse(json["loginState"].ToString());
-		if (loginState == 0)
+		if (loginState == GlobalData.LLOGIN_EXPIRE)
 		{
 			if (CommonEvent.getInstance().notLogged != null)
 			{
