@@ -302,7 +302,7 @@ public class ActivityItemScript : MonoBehaviour
             WWWForm form = new WWWForm();
             form.AddField("msg", orderId);
 
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/cancelSignUpMatch", form, 3006);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/cancelSignUpMatch", form, Api.CANCELSIGNUPMATCH);
         }
         else if (type == 1)//约钓
         {
@@ -310,7 +310,7 @@ public class ActivityItemScript : MonoBehaviour
             form.AddField("searchId", fishopenId);
             form.AddField("type", 3);
             form.AddField("operateType", 0);
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/FollowController/follow", form, 5);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/FollowController/follow", form, Api.FOLLOW);
         }
     }
 
@@ -323,7 +323,7 @@ public class ActivityItemScript : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("msg", orderId);
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/getMatchInfo", form, 3002);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/getMatchInfo", form, Api.GETMATCHINFO);
     }
 
     public void CancelMyActivityClick()
@@ -344,6 +344,6 @@ public class ActivityItemScript : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("msg", orderId);
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/cancelMatch", form, 3005);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/cancelMatch", form, Api.CANCELMATCH);
     }
 }
