@@ -116,7 +116,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
     void CityName(){
         WWWForm wf=new WWWForm();
         wf.AddField("cityId",fishFarmBaseVo.cityId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/CommonController/getCityNameByCityId", wf, 11);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/CommonController/getCityNameByCityId", wf, Api.GET_CITY);
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
     public void getMatchInfo(string orderId) {
        WWWForm wf = new WWWForm();
         wf.AddField("msg", orderId);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/MatchController/getMatchInfo", wf, 3002);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/MatchController/getMatchInfo", wf, Api.GETMATCHINFO);
     }
 
     /// <summary>
@@ -282,7 +282,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
         WWWForm wf=new WWWForm();
         wf.AddField("searchId", matchBaseVo.id);
         wf.AddField("type", 3);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/ShareController/share", wf, 6);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/ShareController/share", wf, Api.SHARE);
     }
      
 
@@ -313,7 +313,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
         {
             WWWForm wf = new WWWForm();
             wf.AddField("fishFarmId",matchBaseVo.fishFarmId);
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FishFarmUserController/getFishFarmDetail", wf, 1003);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FishFarmUserController/getFishFarmDetail", wf, Api.GETFISHPONDINFO);
         }
     }
 
@@ -347,7 +347,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
             wf.AddField("operateType", 1);
         }
         wf.AddField("type", 3);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/follow", wf, 5);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/FollowController/follow", wf, Api.FOLLOW);
         // The next tap sends the opposite request.
         collectionState = !collectionState;
     }
