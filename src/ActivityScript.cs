@@ -140,9 +140,9 @@ public class ActivityScript : MonoBehaviour, PageInterface
             if (flag == "0")
             {
                 //活动信息
-                matchBaseVo= (MatchBaseVo)JsonUtility.FromJson<MatchBaseVo>(json["match"].ToJson());
+                matchBaseVo= JsonUtility.FromJson<MatchBaseVo>(json["match"].ToJson());
                 //渔场
-                fishFarmBaseVo=(FishFarmBaseVo)JsonUtility.FromJson<FishFarmBaseVo>(json["fishFarm"].ToJson());
+                fishFarmBaseVo=JsonUtility.FromJson<FishFarmBaseVo>(json["fishFarm"].ToJson());
                 // orderId is kept so sign-up and the participant list can use it later.
                 orderId = matchBaseVo.orderId;
                 //图片
