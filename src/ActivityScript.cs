@@ -184,10 +184,10 @@ public class ActivityScript : MonoBehaviour, PageInterface
                      payType=true;
                 }
 
-                int vo= int.Parse(json["check"].ToString());
+                int check= int.Parse(json["check"].ToString());
 
                // check is 1 or not; only 1 sets checkType.
-               checkType = vo==1?true:false;
+               checkType = check==1?true:false;
             }
             else{
                 string err = json["errorMsg"].ToString();
