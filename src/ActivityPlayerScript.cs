@@ -112,7 +112,7 @@ public class ActivityPlayerScript : MonoBehaviour, PageInterface
         form.AddField("msg", orderId);
         form.AddField("page", index);
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/getMatchSignUpUser", form, 3003);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/MatchController/getMatchSignUpUser", form, Api.GETMATCGSIGNUPUSER);
     }
 
     private void GetMatchSignUpUser(ResponseMsg response)
@@ -121,7 +121,7 @@ public class ActivityPlayerScript : MonoBehaviour, PageInterface
 
         int loginState = int.Parse(jd["loginState"].ToString());
 
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
                 CommonEvent.getInstance().notLogged(true);
