@@ -84,7 +84,7 @@ public class ActivityPreOderInfoScript : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("orderId", orderId);
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/OrderController/getPreOrderInfo", form, 4008);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.server.example:8082/syratixServer/controller/OrderController/getPreOrderInfo", form, Api.GETPREORDERINFO);
 
     }
 
@@ -94,7 +94,7 @@ public class ActivityPreOderInfoScript : MonoBehaviour
         JsonData jd = JsonMapper.ToObject(responseMsg.mesgContent);
         int loginState = int.Parse(jd["loginState"].ToString());
 
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
                 CommonEvent.getInstance().notLogged(true);
@@ -269,7 +269,7 @@ public class ActivityPreOderInfoScript : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("00", string.Empty);
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.ip138.com/ipv4/?oid=YOUR_IP138_OID&mid=YOUR_IP138_MID&token=YOUR_IP138_TOKEN", form, 8001);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.ip138.com/ipv4/?oid=YOUR_IP138_OID&mid=YOUR_IP138_MID&token=YOUR_IP138_TOKEN", form, Api.GET_IP_ADDR);
     }
 
     /// <summary>
