@@ -343,7 +343,7 @@ namespace AssemblyCSharp
                 
                 WWWForm wf=new WWWForm();
                 wf.AddField("msg", JsonMapper.ToJson(matchBaseVo));
-                WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/MatchController/createMatch", wf, 3001);
+                WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/MatchController/createMatch", wf, Api.CREATEACTIVITY);
               
             }
             else {
@@ -444,7 +444,7 @@ namespace AssemblyCSharp
             WWWForm wf = new WWWForm();
             wf.AddField("msg", string.Empty);
 
-            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/MatchController/getSendPostSeverFee", wf, 3008);
+            WWWUtil.getInstance().HttpsPostAsyn("https://www.fishing-app.example:8082/appServer/controller/MatchController/getSendPostSeverFee", wf, Api.GET_POST_FEE);
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace AssemblyCSharp
                 Destroy(rawImage.texture);
             rawImage.texture=texture;
             loadPicWaringText.text="上传中";
-            WWWHelper.getInstance().uploadImg("https://www.fishing-app.example:8082/appServer/controller/UploadAndDownController/uploadImg",bytes,6004,1);
+            WWWHelper.getInstance().uploadImg("https://www.fishing-app.example:8082/appServer/controller/UploadAndDownController/uploadImg",bytes,Api.UPLOAD_IMAGE_BIG,1);
        
         }
 
