@@ -359,9 +359,9 @@ namespace AssemblyCSharp
         private void CreateActivity(ResponseMsg responseMsg) {
             JsonData json = JsonMapper.ToObject(responseMsg.mesgContent);
 
-            int needOpenPayUtil = int.Parse(json["loginState"].ToString());
+            int loginState = int.Parse(json["loginState"].ToString());
           
-            if (needOpenPayUtil == 0)//返回0是未登录
+            if (loginState == GlobalData.LLOGIN_EXPIRE)//返回0是未登录
             {
                 if (CommonEvent.getInstance().notLogged != null)
                 {
