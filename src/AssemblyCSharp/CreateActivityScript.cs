@@ -395,15 +395,15 @@ namespace AssemblyCSharp
 
         private void getPostFeeCallBack(ResponseMsg responseMsg) {
             // The fee arrives in fen and is divided as a double, so 150 shows as 1.5元.
-            double vo = int.Parse(responseMsg.mesgContent)/100.0;
-            if (vo == 0)
+            double fee = int.Parse(responseMsg.mesgContent)/100.0;
+            if (fee == 0)
             {
                 postFeeText.text="发布";
             }
             else {
-                postFeeText.text = "发布（"+vo+"元）";
+                postFeeText.text = "发布（"+fee+"元）";
             }
-            postFee=vo;
+            postFee=fee;
         }
 
         private void uploadPicBigResponse(ResponseMsg responseMsg) {
