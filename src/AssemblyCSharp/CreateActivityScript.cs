@@ -296,11 +296,11 @@ namespace AssemblyCSharp
         /// </summary>
         public void TrueClick()
         {
-            bool activityNameB = activityNameInput.text == string.Empty || baomingMoneyInput.text == string.Empty||
+            bool infoIncomplete = activityNameInput.text == string.Empty || baomingMoneyInput.text == string.Empty||
                 phoneNumInput.text==string.Empty||fishpondNameInput.text==string.Empty||peopleNumMinInput.text==string.Empty||
                 peopleNumMaxInput.text== string.Empty||huiyudanjia.text==string.Empty || huiyunumber.text== string.Empty||selectFishFarmId == -1;
 
-            if (activityNameB == false)
+            if (infoIncomplete == false)
             {
                 MatchBaseVo matchBaseVo = new MatchBaseVo();
 
