@@ -59,7 +59,7 @@ public class OrderTruePageScript : MonoBehaviour, PageInterface
     {
         WWWForm form = new WWWForm();
         form.AddField("msg",index);
-        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/MatchController/matchSignUp",form, 3004);
+        WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/MatchController/matchSignUp",form, Api.MATCHSIGNUP);
     }
 
     /// <summary>
