@@ -54,11 +54,11 @@ public class OrderTruePageScript : MonoBehaviour, PageInterface
     /// <summary>
     /// 活动序号
     /// </summary>
-    /// <param name="index"></param>
-    public void matchSignUp(string index)
+    /// <param name="orderId"></param>
+    public void matchSignUp(string orderId)
     {
         WWWForm form = new WWWForm();
-        form.AddField("msg",index);
+        form.AddField("msg",orderId);
         WWWUtil.getInstance().HttpsPostAsyn("https://www.app-server.example:8082/syratixServer/controller/MatchController/matchSignUp",form, Api.MATCHSIGNUP);
     }
 
