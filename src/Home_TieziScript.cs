@@ -129,9 +129,9 @@ public class Home_TieziScript : MonoBehaviour
                 {
                     TipsManagerScript.getInstance().SetTipsTrue("取消点赞成功");
                 }
-                int id1 = int.Parse(jd["id"].ToString());
-                scrollRect.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(id1, int.Parse(jd["type"].ToString()), 1);
-                scrollRect2.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(id1, int.Parse(jd["type"].ToString()), 1);
+                int postId = int.Parse(jd["id"].ToString());
+                scrollRect.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(postId, int.Parse(jd["type"].ToString()), 1);
+                scrollRect2.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(postId, int.Parse(jd["type"].ToString()), 1);
                 break;
             case 2:
                 if (CommonEvent.getInstance().notLogged != null)
@@ -159,15 +159,15 @@ public class Home_TieziScript : MonoBehaviour
         {
             case "1":
                 int type = int.Parse(jd["operateType"].ToString());
-                string a = string.Empty;
+                string tip = string.Empty;
                 if (type == 1)
-                    a = "收藏成功";
+                    tip = "收藏成功";
                 else
-                    a = "取消收藏成功";
-                int id1 = int.Parse(jd["id"].ToString());
-                scrollRect.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(id1, type, 0);
-                scrollRect2.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(id1, type, 0);
-                TipsManagerScript.getInstance().SetTipsTrue(a);
+                    tip = "取消收藏成功";
+                int postId = int.Parse(jd["id"].ToString());
+                scrollRect.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(postId, type, 0);
+                scrollRect2.GetComponent<TieZiListContentScript>().UpdatePostPraiseNum(postId, type, 0);
+                TipsManagerScript.getInstance().SetTipsTrue(tip);
                 break;
             case "2":
                 if (CommonEvent.getInstance().notLogged != null)
