@@ -149,7 +149,7 @@ public class TieziItemScript : MonoBehaviour
         {
             form.AddField("id", this.postPro.id);
             WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl
-                + Config.deleteMyPublishPost, form, 2003);
+                + Config.deleteMyPublishPost, form, Api.DELETE_MY_PUBLISH_POST);
         }
         else if (this.type == 1)
         {
@@ -159,7 +159,7 @@ public class TieziItemScript : MonoBehaviour
             // as in FollowUpdate.
             form.AddField("operateType", 0);
             WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl
-                + Config.follow, form, 5);
+                + Config.follow, form, Api.FOLLOW);
         }
 
     }
@@ -200,7 +200,7 @@ public class TieziItemScript : MonoBehaviour
         {
             form.AddField("operateType", 1);
         }
-        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.follow, form, 5);
+        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.follow, form, Api.FOLLOW);
 
     }
     /// <summary>
@@ -220,7 +220,7 @@ public class TieziItemScript : MonoBehaviour
         {
             form.AddField("type", 1);
         }
-        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.updatePostPraiseNum, form, 2004);
+        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.updatePostPraiseNum, form, Api.UP_DATE_POST_PRAISE_NUM);
     }
     /// <summary>
     /// 收藏和点赞完成后的事件
@@ -282,7 +282,7 @@ public class TieziItemScript : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("searchId", postPro.id);
         form.AddField("type", 2);
-        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.share, form, 6);
+        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.share, form, Api.SHARE);
     }
     /// <summary>
     /// :增加分享次数
