@@ -81,7 +81,7 @@ public class TieziPageScript : MonoBehaviour, PageInterface
 
     private PostProVo postProVo;
 
-    GameObject OBJ;
+    GameObject pinlunPageObj;
 
     void Start()
     {
@@ -130,8 +130,8 @@ public class TieziPageScript : MonoBehaviour, PageInterface
         inputbutton.SetActive(false);
         // The comment input is a separate prefab and needs this post's id; inputbutton is turned
         // back on when it closes or after a comment is posted.
-        OBJ = PrefabManage.loadPerfab("Prefab/Tiezi/TieziPinlunPage");
-        OBJ.GetComponent<TieziPinLunScript>().tieziId = tieziId;
+        pinlunPageObj = PrefabManage.loadPerfab("Prefab/Tiezi/TieziPinlunPage");
+        pinlunPageObj.GetComponent<TieziPinLunScript>().tieziId = tieziId;
     }
 
     public void close()
@@ -323,8 +323,8 @@ public class TieziPageScript : MonoBehaviour, PageInterface
                     TipsManagerScript.getInstance().SetTipsTrue("发表成功");
                     // Closes the separate comment input if it is open and reloads comments from
                     // page 0.
-                    if(OBJ!= null)
-                        Destroy(OBJ);
+                    if(pinlunPageObj!= null)
+                        Destroy(pinlunPageObj);
                     inputbutton.SetActive(true);
                     GetCommentList();
                     break;
