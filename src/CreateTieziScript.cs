@@ -153,7 +153,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
         // A value of -1 is sent for msg; the server's reading of it is not shown here.
         form.AddField("msg", -1);
         WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl
-            + Config.getSelfPublishMatchByPage, form, 3007);
+            + Config.getSelfPublishMatchByPage, form, Api.GETSELFPUBLISHMATCHBYPAGE);
 
     }
     /// <summary>
@@ -165,7 +165,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
         string mesg = response.mesgContent;
         JsonData jd = JsonMapper.ToObject(mesg);
         int loginState = int.Parse(jd["loginState"].ToString());
-        if (loginState == 0)
+        if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
             if (CommonEvent.getInstance().notLogged != null)
                 CommonEvent.getInstance().notLogged(true);
@@ -254,7 +254,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
         else
             form.AddField("matchId", 1);
         form.AddField("picPathList", JsonMapper.ToJson(picPathList));
-        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.publishPost, form, 2005);
+        WWWUtil.getInstance().HttpsPostAsyn(Config.httpRequestUrl + Config.publishPost, form, Api.PUBLISH_POST);
     }
 
     /// <summary>
