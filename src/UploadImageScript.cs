@@ -217,7 +217,7 @@ public class UploadImageScript : MonoBehaviour, PageInterface
     public void saveToSendPic(byte[] bytes)
     {
         // 6003 identifies the response event for this upload. index tells the upload slots apart.
-        WWWHelper.getInstance().uploadImg("https://www.app-server.example:8082/syratixServer/controller/UploadAndDownController/uploadImgSaveSmallAndBig", bytes, 6003, index);
+        WWWHelper.getInstance().uploadImg("https://www.app-server.example:8082/syratixServer/controller/UploadAndDownController/uploadImgSaveSmallAndBig", bytes, Api.UPLOAD_IMAGE, index);
         //打开上传提示
         text.gameObject.SetActive(true);
         text.text = "上传中";
