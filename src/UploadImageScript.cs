@@ -158,7 +158,7 @@ public class UploadImageScript : MonoBehaviour, PageInterface
                 //显示选择的图片
                 if (rawImage.texture != null)
                     Destroy(rawImage.texture);
-                rawImage.texture = texture as Texture;
+                rawImage.texture = texture;
                 bytes = ReadTexture(path);
 
                 //判断是否是安卓系统
