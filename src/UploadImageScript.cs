@@ -172,10 +172,10 @@ public class UploadImageScript : MonoBehaviour, PageInterface
                     float height = texture.height*0.7f;
                     Debug.LogError("texture.width=======" + texture.width);
                     //AndroidJavaClass 用来调用包内的java方法
-                    AndroidJavaClass mJavaTest = new AndroidJavaClass("com.solnerex.syratix.PictureCompressUtil");
+                    AndroidJavaClass pictureCompressUtil = new AndroidJavaClass("com.solnerex.syratix.PictureCompressUtil");
 
                     //调用压缩图片的静态方法
-                    byte[] newPicBytes = mJavaTest.CallStatic<byte[]>("compressPic", path, width ,height);
+                    byte[] newPicBytes = pictureCompressUtil.CallStatic<byte[]>("compressPic", path, width ,height);
                     // A null result from the native compressor counts as a failed upload.
                     if (newPicBytes==null)
                     {
