@@ -418,9 +418,7 @@ public class ActivityScript : MonoBehaviour, PageInterface
     //复制到剪贴板
     public void copyMap(string msg)
     {
-        string str = msg;
-
-        Debug.Log(str);
+        Debug.Log(msg);
 
         // Android copies through a native static method on the activity; other platforms except
         // iOS use the IMGUI TextEditor clipboard, and iOS copies nothing.
@@ -430,14 +428,14 @@ public class ActivityScript : MonoBehaviour, PageInterface
             {
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    jo.CallStatic("copyTextToClipboard", jo, str);
+                    jo.CallStatic("copyTextToClipboard", jo, msg);
                 }
             }
         }
         else if (Application.platform != RuntimePlatform.IPhonePlayer)
         {
             TextEditor textEditor = new TextEditor();
-            textEditor.content = new GUIContent(str.ToString());
+            textEditor.content = new GUIContent(msg.ToString());
             textEditor.SelectAll();
             textEditor.Copy();
         }
