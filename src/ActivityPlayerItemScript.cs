@@ -25,8 +25,7 @@ public class ActivityPlayerItemScript : MonoBehaviour
     public void activityPlayerItemAssignment(UserBaseVo userBaseVo)
     {
         // The head icon path is used as a full URL, with no host prefix like the posters.
-        string path = userBaseVo.headIconPath;
-        CacheImage.getInstance().DownLoad(this, path, headImg);
+        CacheImage.getInstance().DownLoad(this, userBaseVo.headIconPath, headImg);
 
         nickNameText.text = userBaseVo.nickname;
     }
