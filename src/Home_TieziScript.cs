@@ -199,8 +199,7 @@ public class Home_TieziScript : MonoBehaviour
     /// </summary>
     private void Share(ResponseMsg response)
     {
-        string mesg = response.mesgContent;
-        JsonData jd = JsonMapper.ToObject(mesg);
+        JsonData jd = JsonMapper.ToObject(response.mesgContent);
         int resultType = int.Parse(jd["resultType"].ToString());
 
         switch (resultType)
