@@ -162,8 +162,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
     /// </summary>
     private void GetSelfPublishMatchByPage(ResponseMsg response)
     {
-        string mesg = response.mesgContent;
-        JsonData jd = JsonMapper.ToObject(mesg);
+        JsonData jd = JsonMapper.ToObject(response.mesgContent);
         int loginState = int.Parse(jd["loginState"].ToString());
         if (loginState == GlobalData.LLOGIN_EXPIRE)
         {
@@ -263,8 +262,7 @@ public class CreateTieziScript : MonoBehaviour, PageInterface
     /// </summary>
     private void PublishPost(ResponseMsg response)
     {
-        string mesg = response.mesgContent;
-        JsonData jd = JsonMapper.ToObject(mesg);
+        JsonData jd = JsonMapper.ToObject(response.mesgContent);
 
         int requestResult = int.Parse(jd["resultType"].ToString());
         switch (requestResult)
