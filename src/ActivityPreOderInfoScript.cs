@@ -269,7 +269,7 @@ public class ActivityPreOderInfoScript : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("00", string.Empty);
 
-        WWWUtil.getInstance().HttpsPostAsyn("https://api.ip138.com/ipv4/?oid=YOUR_IP138_OID&mid=YOUR_IP138_MID&token=YOUR_IP138_TOKEN", form, Api.GET_IP_ADDR);
+        WWWUtil.getInstance().HttpsPostAsyn("https://api.ip138.com/ipv4/?oid=YOUR_IP138_OID&mid=YOUR_IP138_MID&token=YOUR_IP138_TOKEN", form, 8001);
     }
 
     /// <summary>
