@@ -73,8 +73,8 @@ public class OrderElectronicTicketScript : MonoBehaviour,PageInterface
     void getTicketCheckStaus(ResponseMsg msg)
     {
 
-        int flag_ = int.Parse(msg.mesgContent);
-        if (flag_ == 0)
+        int checkState = int.Parse(msg.mesgContent);
+        if (checkState == 0)
         {
             TipsManagerScript.getInstance().SetTipsTrue("已检票");
             CancelInvoke("getTicketCheckStatus");
